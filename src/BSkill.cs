@@ -1,47 +1,6 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-public enum ESkillType
-{
-	ESkillType_Damage=1,//伤害
-	ESkillType_Heal=2,   //恢复hp
-	ESkillType_adbuff=3, //增加buff
-	ESkillType_damageAndHeal=4,//伤害并吸血
-	ESkillType_damageAndHealminhpfirend=5,//伤害并吸血最低血量友方
-	ESkillType_breakEnemySkill=6,//打断敌方技能
-	ESkillType_HealMaxHPPct=7,//恢复生命上限百分比hp
-	ESkillType_damage_hplimit_damage=8,//根据血量替换伤害类型
-	ESkillType_randomdamage=9,//随机伤害
-	ESkillType_randomdamage_boss_big=10,//boss加成伤害
-	ESkillType_huanxue=11,//换血
-	ESkillType_Damage_1_big=12,//造成敌人数大于一的伤害
-	ESkillType_damage_bufftype_damage=13,//当目标fuyo类型buff则伤害加成
-	ESkillType_fuhou=14,//复活队友
-	ESkillType_jindutiao=15,//减少BOSS进度条或者复活时间
-	ESkillType_refreshcd=16,//刷新CD
-	ESkillType_randomGold=17,//随机产生金币
-	ESkillType_killAddGold=18,//击杀获取金币
-	ESkillType_randomdamage_limit_addbuff=19,//概率造成BUFF
-	ESkillType_taotai=20,
-}
-public enum ESkill_Color_type
-{
-	Eskill_Color_red,
-	Eskill_Color_orange,
-	ESkill_Color_green,
-	ESkill_Color_blue,
-	ESkill_Color_purple,
-}
-public enum ECastTargetType
-{
-	ECTT_SingleEnemy=2,//单个敌人
-	ECTT_Self=3,//自己
-	ECTT_SingleFriend=4,//单个友军
-	ECTT_AllFriend=5,//全体友军
-	ECTT_AllEnemy=6,//全体敌人
-	ECTT_DieFriend=7,//死亡友军
-	
-}
 public class BSkill
 {
 	public int SkillID;
@@ -89,25 +48,25 @@ public class BSkill
 	{
 		// Per-colour attributes sit in consecutive IDs in enum order (red, orange, green, blue,
 		// purple), so the colour index is added to the red ID.
-		if(player.GetAtt(EAttID.EAID_red_SkillCDDec_pct+(int)colorType)>0)
+		if(player.GetAtt(EAttID.EAID_Skill_color_black_cdDec_pct+(int)colorType)>0)
 		{
-			return player.GetAtt(EAttID.EAID_red_SkillCDDec_pct+(int)colorType)*0.01f;
+			return player.GetAtt(EAttID.EAID_Skill_color_black_cdDec_pct+(int)colorType)*0.01f;
 		}
 		return 0f;
 	}
 	float GetColorADDec()
 	{
-		if(player.GetAtt(EAttID.EAID_red_atkcd_dec_pct+(int)colorType)>0)
+		if(player.GetAtt(EAttID.EAID_Skill_color_black_ADDec_pct+(int)colorType)>0)
 		{
-			return player.GetAtt(EAttID.EAID_red_atkcd_dec_pct+(int)colorType)*0.01f;
+			return player.GetAtt(EAttID.EAID_Skill_color_black_ADDec_pct+(int)colorType)*0.01f;
 		}
 		return 0f;
 	}
 	public float GetColorDamageADD()
 	{
-		if(player.GetAtt(EAttID.EAID_red_damage_add_pct+(int)colorType)>0)
+		if(player.GetAtt(EAttID.EAID_Skill_color_black_damageadd_pct+(int)colorType)>0)
 		{
-			return player.GetAtt(EAttID.EAID_red_damage_add_pct+(int)colorType)*0.01f;
+			return player.GetAtt(EAttID.EAID_Skill_color_black_damageadd_pct+(int)colorType)*0.01f;
 		}
 		return 0f;
 	}

@@ -651,7 +651,7 @@ public class BUnitbase
         {
             // The value is (base + add) times (1 + pct/100), truncated, then plus the flat amount.
             // For example, 1000 with 20 percent and 50 flat gives 1250.
-            int att = baseAtt[(int)EAttID.EAID_MaxHp] + addAtt[(int)EAttID.EAID_MaxHp];
+            int att = baseAtt[(int)EAttID.EAID_MaxHP] + addAtt[(int)EAttID.EAID_MaxHP];
             int cur = (int)(att * (1 + GetAtt(EAttID.EAID_AddHp_pct) * 0.01f)) + GetAtt(EAttID.EAID_AddHp_num);
             return cur;
         }
@@ -698,7 +698,7 @@ public class BUnitbase
                     va = 15;
                 }
             }
-            return baseAtt[(int)EAttID.EAID_Defense] + addAtt[(int)EAttID.EAID_Defense] + va;
+            return baseAtt[(int)EAttID.EAID_Defence] + addAtt[(int)EAttID.EAID_Defence] + va;
         }
     }
     public int GetAtt(EAttID etype)
@@ -774,7 +774,7 @@ public class BUnitbase
                 bBig = true;
             }
             UILabel label = m_HudTextComponent.Add(text, m_HudTextComponent.stayDuration, HeadTextColorType.DecHp, bBig);
-            if (damage.skillCtype == ESkillColorType.Normal)
+            if (damage.skillCtype == ESkill_Color_type.ESkill_Color_black)
             {
                 label.color = Color.white;
             }

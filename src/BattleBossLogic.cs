@@ -304,7 +304,7 @@ public class BattleBossLogic : MapItemLogic
     public override List<BUnitbase> GetSkillTarget(BUnitbase unit, ECastTargetType tType)
     {
         List<BUnitbase> equitTarget = new List<BUnitbase>();
-        if (unit.unitType == EBUnitType.Hero)
+        if (unit.unitType == EUnitType.Hero)
         {
             if (tType == ECastTargetType.ECTT_SingleEnemy)
             {

@@ -191,7 +191,7 @@ public class BossMapItemLogic:MapItemLogic
 	public override List<BUnitbase> GetSkillTarget(BUnitbase unit,ECastTargetType tType)
 	{
 		List<BUnitbase>list=new List<BUnitbase>();
-		if(unit.unitType==EUnitType.EUnitType_Hero)
+		if(unit.unitType==EUnitType.Hero)
 		{
 			list=base.GetSkillTarget(unit,tType);
 		}

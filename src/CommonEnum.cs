@@ -247,8 +247,9 @@ public enum EAttID
     EAID_AddHp_pct,                    // 命中就加自己的血量百分比  
     EAID_AddAttack_pct,                // 命中就加自己的伤害百分比
     EAID_AddHp_num,                    // 战斗开始的时候加生命
+    EAID_AttSpeed,
 	/// <summary>
-	/// The implicit values end at EAID_AddHp_num = 43. Only 44 to 49 remain, and an implicit value
+	/// The implicit values end at EAID_AttSpeed = 44. Only 45 to 49 remain, and an implicit value
 	/// would reach 50 and collide with EAID_max.
 	/// </summary>
 	EAID_max = 50,

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 using System;
 using System.Net;
 using System.Threading;
-using ICSharpCode.SharpZipLib.Checksums;
+using ICSharpCode.SharpZipLib.Checksum;
 
 public class DownLoadHelper : MonoBehaviour
 {

@@ -1,9 +1,7 @@
 using UnityEngine;
 
 using Thrift;
-using CBattle;
 using Thrift.Collections;
-using Pomelo.DotNetClient;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
 /// <summary>

@@ -190,14 +190,14 @@ public class HeroData
     {
         this.baseAtt = new int[50];
 
-        this.baseAtt[(int)EAttID.EAID_Max_HP] = this.heroConfig.Att_value[0] + this.Level * this.heroConfig.Level_att[0];
+        this.baseAtt[(int)EAttID.EAID_MaxHP] = this.heroConfig.Att_value[0] + this.Level * this.heroConfig.Level_att[0];
         // Attack growth per level is stored in tenths, e.g. 25 per level at level 4 adds 10.
-        this.baseAtt[(int)EAttID.EAID_Att_Power] = this.heroConfig.Att_value[1] + this.Level * this.heroConfig.Level_att[1] / 10;
-        this.baseAtt[(int)EAttID.EAID_Def_Power] = this.heroConfig.Att_value[2] + this.Level * this.heroConfig.Level_att[2];
+        this.baseAtt[(int)EAttID.EAID_Attack] = this.heroConfig.Att_value[1] + this.Level * this.heroConfig.Level_att[1] / 10;
+        this.baseAtt[(int)EAttID.EAID_Defence] = this.heroConfig.Att_value[2] + this.Level * this.heroConfig.Level_att[2];
         this.baseAtt[(int)EAttID.EAID_AttSpeed] = 5;
-        this.baseAtt[(int)EAttID.EAID_Critical_pct] = 5;
+        this.baseAtt[(int)EAttID.EAID_CritRate] = 5;
         // 150 means above 100% hit chance.
-        this.baseAtt[(int)EAttID.EAID_Hit_pct] = 150;//100%是几率命中
+        this.baseAtt[(int)EAttID.EAID_Hit] = 150;//100%是几率命中
         return this.baseAtt;
     }
 	

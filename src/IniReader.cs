@@ -36,7 +36,7 @@ public class IniReader {
             {
                 continue;
             }
-            oneLine[i].Trim();
+            oneLine[i] = oneLine[i].Trim();
             int nLength = oneLine[i].Length;
             if (nLength <=0) {
                 continue;

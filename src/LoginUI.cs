@@ -85,7 +85,7 @@ public class LoginUI : UILogicBase
         // return.
         transform.Find("Grid/hero/light").gameObject.GetComponent<UISprite>().color =  BattleConfig.HexToColor(BattleConfig.heroColor[herrid]);
 
-        AudioTools.PlayMusic("bgm_login_soundpkg",0.3f);
+        AudioTools.PlayMusic("bgm_login_soundpkg",0.3f, true);
         transform.Find("mask").gameObject.SetActive(true);
 
         clickindex = 0;

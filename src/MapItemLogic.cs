@@ -616,7 +616,7 @@ public class MapItemLogic
     public virtual List<BUnitbase> GetSkillTarget(BUnitbase unit, ECastTargetType tType)
     {
         List<BUnitbase> list = new List<BUnitbase>();
-        if (unit.unitType == EUnitBaseType.Hero)
+        if (unit.unitType == EUnitType.Hero)
         {
             if (tType == ECastTargetType.ECTT_SingleEnemy)
             {

@@ -3,7 +3,11 @@
 using System;
 using System.Collections.Generic;
 using System.Text;
+using System.Threading;
+using System.Threading.Tasks;
 using Thrift.Protocol;
+using Thrift.Protocol.Entities;
+using Thrift.Protocol.Utilities;
 
 namespace Common.Config.Table
 {
@@ -12,7 +16,7 @@ namespace Common.Config.Table
   /// writes.
   /// </summary>
   [Serializable]
-  public class SkillBaseConfigTable : TBase, TAbstractBase
+  public class SkillBaseConfigTable : TBase
   {
     private Dictionary<int, SkillBaseConfig> _skillBaseConfigMap;
     public SkillBaseConfigTable.Isset __isset;
@@ -32,12 +36,12 @@ namespace Common.Config.Table
       }
     }
 
-    public void Read(TProtocol iprot)
+    public async Task ReadAsync(TProtocol iprot, CancellationToken cancellationToken)
     {
-      iprot.ReadStructBegin();
+      await iprot.ReadStructBeginAsync(cancellationToken);
       while (true)
       {
-        TField tfield = iprot.ReadFieldBegin();
+        TField tfield = await iprot.ReadFieldBeginAsync(cancellationToken);
         if (tfield.Type == TType.Stop)
         {
           break;
@@ -50,36 +54,36 @@ namespace Common.Config.Table
               // A fresh map replaces any earlier one, so a repeated field 1 keeps only its last
               // contents.
               this.SkillBaseConfigMap = new Dictionary<int, SkillBaseConfig>();
-              TMap tmap = iprot.ReadMapBegin();
+              TMap tmap = await iprot.ReadMapBeginAsync(cancellationToken);
               for (int index = 0; index < tmap.Count; ++index)
               {
-                int key = iprot.ReadI32();
+                int key = await iprot.ReadI32Async(cancellationToken);
 
                 SkillBaseConfig skillBaseConfig = new SkillBaseConfig();
-                skillBaseConfig.Read(iprot);
+                await skillBaseConfig.ReadAsync(iprot, cancellationToken);
                 // Assigning through the indexer makes a duplicate key overwrite the earlier entry
                 // instead of throwing.
                 this.SkillBaseConfigMap[key] = skillBaseConfig;
               }
-              iprot.ReadMapEnd();
+              await iprot.ReadMapEndAsync(cancellationToken);
               break;
             }
             // Field 1 with a non-map type is skipped, the same way unknown IDs are.
-            TProtocolUtil.Skip(iprot, tfield.Type);
+            await TProtocolUtil.SkipAsync(iprot, tfield.Type, cancellationToken);
             break;
           default:
-            TProtocolUtil.Skip(iprot, tfield.Type);
+            await TProtocolUtil.SkipAsync(iprot, tfield.Type, cancellationToken);
             break;
         }
-        iprot.ReadFieldEnd();
+        await iprot.ReadFieldEndAsync(cancellationToken);
       }
-      iprot.ReadStructEnd();
+      await iprot.ReadStructEndAsync(cancellationToken);
     }
 
-    public void Write(TProtocol oprot)
+    public async Task WriteAsync(TProtocol oprot, CancellationToken cancellationToken)
     {
       TStruct structure = new TStruct("SkillBaseConfigTable");
-      oprot.WriteStructBegin(structure);
+      await oprot.WriteStructBeginAsync(structure, cancellationToken);
       TField field = new TField();
       // A null map or an unset flag writes only the stop marker.
       if (this.SkillBaseConfigMap != null && this.__isset.skillBaseConfigMap)
@@ -87,18 +91,18 @@ namespace Common.Config.Table
         field.Name = "skillBaseConfigMap";
         field.Type = TType.Map;
         field.ID = (short) 1;
-        oprot.WriteFieldBegin(field);
-        oprot.WriteMapBegin(new TMap(TType.I32, TType.Struct, this.SkillBaseConfigMap.Count));
+        await oprot.WriteFieldBeginAsync(field, cancellationToken);
+        await oprot.WriteMapBeginAsync(new TMap(TType.I32, TType.Struct, this.SkillBaseConfigMap.Count), cancellationToken);
         foreach (int index in this.SkillBaseConfigMap.Keys)
         {
-          oprot.WriteI32(index);
-          this.SkillBaseConfigMap[index].Write(oprot);
+          await oprot.WriteI32Async(index, cancellationToken);
+          await this.SkillBaseConfigMap[index].WriteAsync(oprot, cancellationToken);
         }
-        oprot.WriteMapEnd();
-        oprot.WriteFieldEnd();
+        await oprot.WriteMapEndAsync(cancellationToken);
+        await oprot.WriteFieldEndAsync(cancellationToken);
       }
-      oprot.WriteFieldStop();
-      oprot.WriteStructEnd();
+      await oprot.WriteFieldStopAsync(cancellationToken);
+      await oprot.WriteStructEndAsync(cancellationToken);
     }
 
     public override string ToString()

@@ -1,0 +1,17 @@
+// Stands in for NGUI's TweenAlpha: tweens the alpha of the object's widget or panel.
+using UnityEngine;
+
+public class TweenAlpha : UITweener
+{
+    public float from = 1f;
+    public float to = 1f;
+
+    protected override void OnUpdate(float factor)
+    {
+        UIRect rect = GetComponent<UIRect>();
+        if (rect != null)
+        {
+            rect.alpha = Mathf.LerpUnclamped(from, to, factor);
+        }
+    }
+}

@@ -1,0 +1,17 @@
+// Stands in for NGUI's TweenColor: tweens the colour of the object's widget.
+using UnityEngine;
+
+public class TweenColor : UITweener
+{
+    public Color from = Color.white;
+    public Color to = Color.white;
+
+    protected override void OnUpdate(float factor)
+    {
+        UIWidget widget = GetComponent<UIWidget>();
+        if (widget != null)
+        {
+            widget.color = Color.LerpUnclamped(from, to, factor);
+        }
+    }
+}

@@ -1,0 +1,6 @@
+// Stands in for NGUI's UISprite: a widget showing a named sprite of an atlas. Nothing is drawn.
+public class UISprite : UIWidget
+{
+    public string spriteName;
+    public float fillAmount = 1f;
+}

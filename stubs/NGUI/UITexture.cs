@@ -1,0 +1,7 @@
+// Stands in for NGUI's UITexture: a widget showing a texture. Nothing is drawn.
+using UnityEngine;
+
+public class UITexture : UIWidget
+{
+    public Texture mainTexture;
+}
