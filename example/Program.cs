@@ -52,7 +52,7 @@ public static class GameStart
                 GameObject item = Find(parts[1]);
                 UICamera.hoveredObject = Find(parts[2]);
                 UICamera.Notify(item, "OnDragStart", null);
-                UICamera.Notify(item, "OnDrag", Vector2.zero);
+                UICamera.Notify(item, "OnDrag", (Vector2)(UICamera.hoveredObject.transform.position - item.transform.position));
                 UICamera.Notify(item, "OnDragEnd", null);
                 break;
             case "type":
@@ -86,7 +86,7 @@ public static class GameStart
         StringBuilder sb = new StringBuilder();
         foreach (UIPanel panel in UnityEngine.Object.FindObjectsOfType<UIPanel>())
         {
-            if (panel.transform.parent == null || panel.transform.parent.GetComponent<UIPanel>() == null)
+            if (panel.transform.parent == null || panel.transform.parent.GetComponentInParent<UIPanel>() == null)
             {
                 ShowNode(panel.transform, panel.name, sb);
             }

@@ -1,22 +1,60 @@
 using System;
 using System.IO;
+using System.Runtime.CompilerServices;
+using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-// Test helper: every test runs with its own temporary PERSISTENT_DATA_PATH, set before the game reads it.
+// Test helper: the tests run with their own temporary PERSISTENT_DATA_PATH, set before the game reads
+// it, and drive the game as the start does, behind the title screen's licence check.
 public static class TestEnv
 {
-    static TestEnv()
+    [ModuleInitializer]
+    internal static void SetPaths()
     {
         string dir = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
         Directory.CreateDirectory(dir);
         Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", dir);
         Environment.SetEnvironmentVariable("TEMPORARY_CACHE_PATH", Path.Combine(dir, "cache"));
-        DataPath = dir;
     }
 
-    public static string DataPath { get; private set; }
-
     public static void Init() { }
+
+    // Whether the start quit on the licence check before the tests went on behind it.
+    public static bool QuitOnLicence;
+    static bool started;
+
+    // Builds the scene as the start does and runs it to the title screen, once per test run.
+    public static void StartGame()
+    {
+        if (started)
+        {
+            return;
+        }
+        started = true;
+        GameStart.BuildScene();
+        for (int i = 0; i < 300 && !PlayerLoop.QuitRequested; i++)
+        {
+            PlayerLoop.RunFrame();
+        }
+        QuitOnLicence = PlayerLoop.QuitRequested;
+        PlayerLoop.QuitRequested = false;
+    }
+
+    // Runs the player loop for the given seconds of game time.
+    public static void Run(float seconds)
+    {
+        float end = Time.time + seconds;
+        do
+        {
+            PlayerLoop.RunFrame();
+        } while (Time.time < end);
+    }
+
+    public static void Click(string path)
+    {
+        GameStart.RunCommand("click " + path);
+        PlayerLoop.RunFrame();
+    }
 }

@@ -6,7 +6,7 @@ public class UIPanel : UIRect
     public int depth;
     public UIDrawCall.Clipping clipping = UIDrawCall.Clipping.None;
     // Centre (x, y) and size (z, w) of the clip area.
-    public Vector4 clipRange = new Vector4(0f, 0f, 300f, 200f);
+    public Vector4 clipRange;
 
     float mAlpha = 1f;
 
