@@ -161,7 +161,7 @@ public class BattleBossResultUI : UILogicBase
         ShopItem shopitem = new ShopItem();
         ItemConfigTable pItemConfigTable = DataManager.Instance.GetItemTable();
         int buyid = BattleFuncion.GetRandom(0, pItemConfigTable.Data.Count - 1);
-        return buyid;
+        return pItemConfigTable.Data[buyid].Id;
     } 
     /// <summary>
     /// 0.4 s into the 1 s transition, this closes the result and fight screens and returns to the

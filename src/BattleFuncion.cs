@@ -36,9 +36,9 @@ public class BattleFuncion
     }
 
     /// <summary>
-    /// Hit chance is 100 + attacker Hit - defender Miss (percent), so a hero's Hit of 150 hits
-    /// unless blinded, and a monster (Hit 0) misses a hero as often as the hero's Miss. Hit_must
-    /// skips the roll. Crit chance is Crit + CritRate percent.
+    /// Hit chance is 100 + attacker Hit - defender Miss (percent): a hero (Hit 150) hits every
+    /// monster, and a monster (Hit 0) misses a hero as often as the hero's Miss. Hit_must skips
+    /// the roll. Crit chance is Crit + CritRate percent.
     /// Damage = (Attack * pct% * (1 + colour bonus) * (1 + DamageAdd_pct%) * (1 - target
     /// DamageDec_pct%) * (1 + bossAddDamagepct% against a boss) - target Defense + DamageAdd_num
     /// - target DamageDec_num), then times (200 + CritDamage)% on a crit, at least 1.

@@ -229,7 +229,7 @@ public class Battlelogic : Singleton<Battlelogic>
 
         for (int i = 0; i < HeroList.Count; i++)
         {
-            HeroList[i].initAtt();
+            HeroList[i].initAttHero();
         }
     }
 

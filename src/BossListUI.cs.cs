@@ -28,7 +28,7 @@ public class BossListUI : UILogicBase
         base.Awake(uibase);
         mono.AddClick(transform.Find("B/info/Sprite2/Button").gameObject, Close);
         //加载所有boss
-        GameObject o_item = GameObject.Find("info/item");
+        GameObject o_item = transform.Find("info/item").gameObject;
         Transform parent = transform.Find("info/ScrollView/Grid");
         
         // The template must be active while cloning so the copies start active.

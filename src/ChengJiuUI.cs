@@ -172,7 +172,7 @@ public class ChengJiuUI : UILogicBase
                 tarpos = MainUI.Instance.transform.Find("TR/Panel/Button").position;
             }
             Vector3 pos = go.transform.parent.Find("progressbar/Label").position;
-            UICurrencyCollect.Instance.BoombToCollectCurrency(ChengCon.Neednum[Singleton<GameData>.Instance.ChengjiuStar[id] - 1], pos, tarpos);
+            UICurrencyCollect.Instance.BoombToCollectCurrency(ChengCon.Diamondnum[Singleton<GameData>.Instance.ChengjiuStar[id] - 1], pos, tarpos);
             // The save happens once in Destroy, however many tiers are claimed while open.
             bsave = true;
         }

@@ -36,7 +36,8 @@ public class DownLoadHelper : MonoBehaviour
     /// <returns></returns>  
     public static DownLoadHelper GetInstance()
     {
-        _instance = GameObject.Find("AppMain").AddComponent<DownLoadHelper>();
+        if (_instance == null)
+            _instance = GameObject.Find("AppMain").AddComponent<DownLoadHelper>();
         return _instance;
     }
 
@@ -282,7 +283,7 @@ public class DownLoadHelper : MonoBehaviour
         {
             Debug.LogError("解压失败 不存在文件" + ZipFile);
             onCompleteCallback(false);
-            yield return false;
+            yield break;
         }
 
         int decompressedFileSize = GetDecompressedFileSize(strZipPath, string.Empty);

@@ -21,6 +21,12 @@ public class EmailUI : UILogicBase
             return _instance;
         }
     }
+    /// <summary>
+    /// 邮件服务器. The phone build sent to "smtp.qq.com"; here it is this machine, where no mail
+    /// server listens, so the send fails at once and the mailto fallback opens.
+    /// </summary>
+    public static string SmtpHost = "127.0.0.1";
+
     public void Open()
     {
         PanelManager.Instance.CreatePanel(EUILogicType.EmailUI);
@@ -61,7 +67,7 @@ public class EmailUI : UILogicBase
             mailMessage.Subject = biaoti + luxing+ Application.version;
             mailMessage.Body = neirong;
 
-            SmtpClient smtpClient = new SmtpClient("smtp.qq.com");
+            SmtpClient smtpClient = new SmtpClient(SmtpHost);
             smtpClient.Credentials = new NetworkCredential("feedback@mail.example", "YOUR_SMTP_PASSWORD");// 你的邮箱账户名和密码
             smtpClient.EnableSsl = true;
             ServicePointManager.ServerCertificateValidationCallback =

@@ -102,6 +102,7 @@ public class HeroDragDropItem : UIDragDropItem
 
                     if (item.bHero == null)
                     { // 普通战场
+                        bHero.mapItemLogic.bPause = false;
                         bHero.mapItemLogic.RemoveHero(bHero);
                         bHero.SetMapItem(item, false);
 
@@ -130,13 +131,12 @@ public class HeroDragDropItem : UIDragDropItem
                         // through to Back.
                         if (!tmpitem.heroList.Contains(bHero))
                         {
+                            bHero.mapItemLogic.bPause = false;
                             bHero.mapItemLogic.RemoveHero(bHero);
                             bHero.SetBossMapItem(item);
 
                             UIPanel panel = base.gameObject.GetComponent<UIPanel>();
                             panel.depth = 5;
-                            // Only the hero is unpaused here, unlike the normal-slot branch, which
-                            // also unpauses its slot.
                             bHero.bPause = false;
                             TweenScale twe = base.gameObject.GetComponent<TweenScale>();
                             twe.from = new Vector3(scalesize, scalesize, scalesize);

@@ -540,7 +540,7 @@ public class HeroInfoUI : UILogicBase
 			if (num < skillConfig.Max_level)
 			{
 				go.transform.Find("btn").gameObject.SetActive(true);
-				go.transform.Find("btn/Button/Label").gameObject.GetComponent<UILabel>().text = Language.xuexi;
+				go.transform.Find("btn/Button/Label").gameObject.GetComponent<UILabel>().text = Language.GetLanguage(Language.xuexi);
 				go.transform.Find("btn/use/Label").gameObject.GetComponent<UILabel>().text = Language.GetLanguage(Language.jinengdianshu) + ":[14CF00]" + skillConfig.Point_num;
 				go.transform.Find("desc").gameObject.GetComponent<UILabel>().width = 360;
 			}

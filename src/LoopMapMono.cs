@@ -13,6 +13,9 @@ public class LoopMapMono : MonoBehaviour
     public float moveSpeed = 35;
     void Awake()
     {
+        // The two pieces are the children s1 and s2 (the prefab's inspector links).
+        trans1 = transform.Find("s1");
+        trans2 = transform.Find("s2");
     }
 
     void Update()

@@ -143,11 +143,13 @@ public class TeamUI : UILogicBase
     }
 
     /// <summary>
-    /// 开始游戏, the way LoadGameUI enters a saved slot, with the tutorial in the first battle.
+    /// 开始游戏: the new team is saved in its slot, then the game starts the way LoadGameUI enters a
+    /// saved slot, with the tutorial in the first battle.
     /// </summary>
     void StartGame(GameObject go)
     {
         transform.Find("B/info/Sprite1").gameObject.SetActive(false);
+        Singleton<TeamData>.Instance.Save();
         int index = Singleton<TeamData>.Instance.TeamIndex;
         Singleton<Battlelogic>.Instance.bShowTeach = true;
         ChangeDayEffectUI.Instance.Open(2f);

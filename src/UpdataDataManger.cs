@@ -141,11 +141,13 @@ public class UpdataDataManger : Singleton<UpdataDataManger>
         saveLocalVersion(resname, "12121211");
 
         string savefile = FilePath.GetDataFilePath(localres + resname);
+        // .gz 解压成去掉 .gz 的文件, .zip 解压到 ResTxt 文件夹
+        string outfile = resname.EndsWith(".gz") ? savefile.Substring(0, savefile.Length - 3) : resname.EndsWith(".zip") ? FilePath.GetDataFilePath(localres) : savefile;
 
         FileUtils.DeleteFile(savefile);
         DownLoadHelper.GetInstance().StartDownload(url,
           savefile,
-          savefile,
+          outfile,
           (status) =>
           {
               if (status)
@@ -190,7 +192,7 @@ public class UpdataDataManger : Singleton<UpdataDataManger>
 
     public string GetServerfile(string url)
     {
-        string code = "";
+        string code = GlobalFunction.httpRequest(url);
         return code;
     }
 }

@@ -19,10 +19,11 @@ public class BattleFuncionTests
         return unit;
     }
 
-    // A real skill of monster 61, with a config of the test's own so that Hit_must is known.
+    // A real skill of monster 1 (the first stage's slime), with a config of the test's own so
+    // that Hit_must is known.
     private static BSkill Skill(BUnitbase player)
     {
-        int id = Singleton<DataManager>.Instance.GetMonsterConfig(61).Skill_list.Find(x => x != 0);
+        int id = Singleton<DataManager>.Instance.GetMonsterConfig(1).Skill_list.Find(x => x != 0);
         BSkill skill = new BSkill(id, player, null);
         skill.skillConfig = new SkillConfig();
         return skill;

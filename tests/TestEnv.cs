@@ -21,8 +21,10 @@ public static class TestEnv
 
     public static void Init() { }
 
-    // Whether the start quit on the licence check before the tests went on behind it.
+    // Whether the start quit on the licence check before the tests went on behind it, and the
+    // title screen's diamond label as the start left it.
     public static bool QuitOnLicence;
+    public static string TitleDiamondText;
     static bool started;
 
     // Builds the scene as the start does and runs it to the title screen, once per test run.
@@ -39,6 +41,8 @@ public static class TestEnv
             PlayerLoop.RunFrame();
         }
         QuitOnLicence = PlayerLoop.QuitRequested;
+        GameObject label = GameObject.Find("UIRoot/LoginUI/TR/Panel/Button/Label");
+        TitleDiamondText = label != null ? label.GetComponent<UILabel>().text : null;
         PlayerLoop.QuitRequested = false;
     }
 

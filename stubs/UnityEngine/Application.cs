@@ -70,8 +70,22 @@ namespace UnityEngine
 
         public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 
-        // There are no scenes: loading one is done at once.
-        public static AsyncOperation LoadLevelAsync(string levelName) { return new AsyncOperation(); }
+        // There are no scenes: loading one is done at once and unloads nothing; OnLevelWasLoaded(index)
+        // reaches every behaviour at the start of the next frame. A level name gets the next index
+        // when first loaded (0 is the start scene).
+        static readonly System.Collections.Generic.List<string> s_Levels = new System.Collections.Generic.List<string> { "" };
+
+        public static AsyncOperation LoadLevelAsync(string levelName)
+        {
+            int level = s_Levels.IndexOf(levelName);
+            if (level < 0)
+            {
+                level = s_Levels.Count;
+                s_Levels.Add(levelName);
+            }
+            PlayerLoop.Post(() => PlayerLoop.SendToAll("OnLevelWasLoaded", level));
+            return new AsyncOperation();
+        }
 
         // Asks the program that runs the frames to stop (PlayerLoop.QuitRequested) and sends
         // OnApplicationQuit to every behaviour; the process goes on.

@@ -19,6 +19,7 @@ namespace UnityEngine
         internal readonly List<Component> m_Components = new List<Component>();
         internal bool m_ActiveSelf = true;
         internal bool m_IsAsset;
+        internal bool m_KeptOnLoad;
         readonly Transform m_Transform;
 
         public GameObject() : this("New Game Object") { }
@@ -48,6 +49,18 @@ namespace UnityEngine
         public GameObject gameObject { get { return this; } }
         public int layer { get; set; }
         public string tag { get; set; } = "Untagged";
+
+        // The start scene is untitled (""); objects kept with DontDestroyOnLoad lie in "DontDestroyOnLoad".
+        public SceneManagement.Scene scene
+        {
+            get
+            {
+                Transform t = m_Transform;
+                while ((object)t.m_Parent != null)
+                    t = t.m_Parent;
+                return new SceneManagement.Scene(t.m_GameObject.m_KeptOnLoad ? "DontDestroyOnLoad" : "");
+            }
+        }
 
         // ---- active state ----
 
@@ -274,5 +287,15 @@ namespace UnityEngine
         {
             m_Components.Remove(c);
         }
+    }
+}
+
+namespace UnityEngine.SceneManagement
+{
+    public struct Scene
+    {
+        internal Scene(string name) { this.name = name; }
+
+        public string name { get; }
     }
 }

@@ -89,7 +89,17 @@ namespace UnityEngine
 
         internal virtual void DestroyNow() { m_Destroyed = true; }
 
-        public static void DontDestroyOnLoad(Object target) { }
+        // Keeps a root object (or a component's root object) through level loads: it then lies in
+        // the scene "DontDestroyOnLoad" (GameObject.scene). A child object is not kept, as in Unity.
+        public static void DontDestroyOnLoad(Object target)
+        {
+            GameObject go = target is Component ? ((Component)target).gameObject : target as GameObject;
+            if ((object)go == null) return;
+            if ((object)go.transform.parent != null)
+                Debug.LogWarning("DontDestroyOnLoad only works for root GameObjects or components on root GameObjects.");
+            else
+                go.m_KeptOnLoad = true;
+        }
 
         // ---- scene queries ----
 
