@@ -124,11 +124,13 @@ public static class GameStart
         reader.Start();
 
         float waitUntil = 0;
-        while (!PlayerLoop.QuitRequested)
+        while (true)
         {
             PlayerLoop.RunFrame();
             string line;
-            while (Time.time >= waitUntil && lines.TryDequeue(out line))
+            // Once the game has quit there is nothing left to wait for: the lines already typed
+            // run on its last screen.
+            while ((Time.time >= waitUntil || PlayerLoop.QuitRequested) && lines.TryDequeue(out line))
             {
                 try
                 {
@@ -138,6 +140,10 @@ public static class GameStart
                 {
                     Console.WriteLine(e.Message);
                 }
+            }
+            if (PlayerLoop.QuitRequested)
+            {
+                break;
             }
             Thread.Sleep(1000 / Math.Max(1, Application.targetFrameRate));
         }
