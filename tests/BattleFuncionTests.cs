@@ -2,11 +2,6 @@ using Xunit;
 
 public class BattleFuncionTests
 {
-    public BattleFuncionTests()
-    {
-        TestEnv.Init();
-    }
-
     // A monster-type unit (its Attack does not read the save's double-attack boost), with a buff
     // manager as Enemy gives it.
     private static BUnitbase Unit(int attack, int defence)

@@ -2,11 +2,6 @@ using Xunit;
 
 public class DataTests
 {
-    public DataTests()
-    {
-        TestEnv.Init();
-    }
-
     [Fact]
     public void DataManagerGivesRowsAndNullForUnknownIds()
     {

@@ -4,24 +4,10 @@ using Xunit;
 
 public class ManagerTests
 {
-    public ManagerTests()
-    {
-        TestEnv.Init();
-    }
-
-    // One frame as AppMain.Update runs it; without the start objects the test drives the timers itself.
-    private static void Frame()
-    {
-        PlayerLoop.RunFrame();
-        if (AppMain.Singleton == null)
-        {
-            TimerManager.Instance.OnUpdate();
-        }
-    }
-
     [Fact]
     public void TimerFiresEveryDelayUntilDisposed()
     {
+        TestEnv.StartGame();
         List<float> ticks = new List<float>();
         int nested = 0;
         float start = Time.time;
@@ -40,10 +26,7 @@ public class ManagerTests
             }
         }, true);
 
-        for (int i = 0; i < 100; i++)
-        {
-            Frame();
-        }
+        TestEnv.Run(3f);
 
         Assert.Equal(2, ticks.Count);
         float dt = Time.deltaTime;

@@ -19,8 +19,6 @@ public static class TestEnv
         Environment.SetEnvironmentVariable("TEMPORARY_CACHE_PATH", Path.Combine(dir, "cache"));
     }
 
-    public static void Init() { }
-
     // Whether the start quit on the licence check before the tests went on behind it, and the
     // title screen's diamond label as the start left it.
     public static bool QuitOnLicence;
