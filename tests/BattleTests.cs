@@ -40,7 +40,6 @@ public class BattleTests : IDisposable
     }
 
     static MapItemLogic Tile(int id) { return Singleton<Battlelogic>.Instance.GetMapItemLogic(id); }
-    static string Label(string path) { return GameObject.Find(path).GetComponent<UILabel>().text; }
     static int Gold() { return Singleton<TeamData>.Instance.GetGold(); }
 
     // The newest floating text of a HUD.
@@ -110,7 +109,7 @@ public class BattleTests : IDisposable
         TestEnv.Click("UIRoot/BossBoxOpenUI/bg");
         Assert.InRange(Singleton<GameData>.Instance.GetDiamond() - diamond, 3, 4);
         TestEnv.Run(1.5f);
-        Assert.Equal(Language.GetLanguage(Language.fuben) + ":2", Label("UIRoot/BattleUI/TR/stage/0/Label"));
+        Assert.Equal(Language.GetLanguage(Language.fuben) + ":2", TestEnv.Text("UIRoot/BattleUI/TR/stage/0/Label"));
         Assert.Equal(new int[8], map.mapProgress);
         Assert.NotNull(GameObject.Find(boss + "/lock"));
         Assert.NotNull(GameObject.Find(View + "3/heroitem(Clone)"));
@@ -162,22 +161,22 @@ public class BattleTests : IDisposable
         Assert.True(RunUntil(() => Tile(4).enemy != null && !Tile(4).enemy.BDie(), 30));
         Enemy enemy = Tile(4).enemy;
         TestEnv.Click(View + "4/map/enemy/Texture");
-        Assert.Equal(enemy.mConfig.Name, Label(tip + "name"));
-        Assert.Equal("Lv.1", Label(tip + "name/level"));
-        Assert.EndsWith(Singleton<DataManager>.Instance.GetSkillConfig(enemy.mConfig.Skill_list[0]).Name, Label(tip + "skill1/1/name"));
+        Assert.Equal(enemy.mConfig.Name, TestEnv.Text(tip + "name"));
+        Assert.Equal("Lv.1", TestEnv.Text(tip + "name/level"));
+        Assert.EndsWith(Singleton<DataManager>.Instance.GetSkillConfig(enemy.mConfig.Skill_list[0]).Name, TestEnv.Text(tip + "skill1/1/name"));
         TestEnv.Click("UIRoot/MonsterTipUI/bg");
         Assert.Null(GameObject.Find("UIRoot/MonsterTipUI"));
 
         Enemy boss = Tile(99).boss;
         TestEnv.Click(View + "99/map/enemy/texture");
-        Assert.Equal("Boss", Label(tip + "name/level"));
+        Assert.Equal("Boss", TestEnv.Text(tip + "name/level"));
         Assert.NotNull(GameObject.Find(tip + "skill/2/name"));
         TestEnv.Click(View + "99/map/battlebtn/Button");
         Assert.True(RunUntil(() => boss.HP < boss.MaxHp, 20));
         UISlider bar = GameObject.Find(tip + "funcbar").GetComponent<UISlider>();
         Assert.Equal(boss.HpBar.value, bar.value);
         Assert.True(bar.value < 1);
-        Assert.Equal(Function.GetNumShowStr(boss.HP) + "/" + Function.GetNumShowStr(boss.MaxHp), Label(tip + "att/1"));
+        Assert.Equal(Function.GetNumShowStr(boss.HP) + "/" + Function.GetNumShowStr(boss.MaxHp), TestEnv.Text(tip + "att/1"));
         TestEnv.Click("UIRoot/MonsterTipUI/bg");
     }
 
@@ -207,7 +206,7 @@ public class BattleTests : IDisposable
         Assert.Equal(hp + 20, hero.MaxHp);
 
         hero.heroData.AddExp(hero.heroData.MaxExp - hero.heroData.Exp, hero);
-        Assert.Equal(hero.heroData.Level.ToString(), Label(View + hero.mapItemLogic.MapID + "/heroitem(Clone)/level"));
+        Assert.Equal(hero.heroData.Level.ToString(), TestEnv.Text(View + hero.mapItemLogic.MapID + "/heroitem(Clone)/level"));
         Assert.True(hero.MaxHp > hp + 20);
         Assert.Equal(hero.MaxHp, hero.HP);
     }
@@ -252,13 +251,13 @@ public class BattleTests : IDisposable
         NewGame(0);
         string button = "UIRoot/TeachUI/B/info/Sprite1/Button";
         Assert.Null(GameObject.Find("UIRoot/MainUI"));
-        Assert.Equal("教程[1/8]", Label("UIRoot/TeachUI/info/titleLabel"));
+        Assert.Equal("教程[1/8]", TestEnv.Text("UIRoot/TeachUI/info/titleLabel"));
         for (int step = 2; step <= 8; step++)
         {
             TestEnv.Click(button);
             Assert.Null(GameObject.Find(button));   // hidden while the tip fades in
             TestEnv.Run(0.9f);
-            Assert.Equal("教程[" + step + "/8]", Label("UIRoot/TeachUI/info/titleLabel"));
+            Assert.Equal("教程[" + step + "/8]", TestEnv.Text("UIRoot/TeachUI/info/titleLabel"));
         }
         TestEnv.Click(button);
         Assert.Null(GameObject.Find("UIRoot/TeachUI"));

@@ -44,11 +44,6 @@ public class BossTests : IDisposable
         MainUI.Instance.Show();
     }
 
-    static string Label(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
-    }
-
     static int Now()
     {
         return (int)(DateTime.UtcNow - new DateTime(2010, 1, 1)).TotalSeconds;
@@ -82,14 +77,14 @@ public class BossTests : IDisposable
         InGame(8);
         TestEnv.Click("UIRoot/MainUI/B/Sprite/Button");
         Assert.Equal(5, GameObject.Find(List + "info/ScrollView/Grid").transform.childCount);
-        Assert.Equal(DataManager.Instance.GetMonsterConfig(31).Name, Label(Boss100 + "name"));
-        Assert.Equal("Lv.10", Label(Boss100 + "level"));
-        Assert.Equal("x30", Label(Boss100 + "reward/dnum"));
-        Assert.Equal("x2", Label(Boss100 + "reward/knum"));
+        Assert.Equal(DataManager.Instance.GetMonsterConfig(31).Name, TestEnv.Text(Boss100 + "name"));
+        Assert.Equal("Lv.10", TestEnv.Text(Boss100 + "level"));
+        Assert.Equal("x30", TestEnv.Text(Boss100 + "reward/dnum"));
+        Assert.Equal("x2", TestEnv.Text(Boss100 + "reward/knum"));
         Assert.NotNull(GameObject.Find(Boss100 + "funcbar"));
         Assert.NotNull(GameObject.Find(List + "info/ScrollView/Grid/101/lock"));
         Assert.Null(GameObject.Find(List + "info/ScrollView/Grid/101/Sprite1"));
-        Assert.Equal("6/6", Label(List + "info/time/num"));
+        Assert.Equal("6/6", TestEnv.Text(List + "info/time/num"));
         TestEnv.Click(List + "B/info/Sprite2/Button");
         Assert.Null(GameObject.Find("UIRoot/BossListUI"));
     }
@@ -104,16 +99,16 @@ public class BossTests : IDisposable
         TeamData.Instance.BossTimesAddTime = now - 1500;
         TestEnv.Click("UIRoot/MainUI/B/Sprite/Button");
         Assert.Null(GameObject.Find(Boss100 + "Sprite1"));
-        Assert.Contains(Label(Boss100 + "times"), new[] { "00:10:00", "00:09:59" });
-        Assert.Equal("Lv.15", Label(Boss100 + "level"));
+        Assert.Contains(TestEnv.Text(Boss100 + "times"), new[] { "00:10:00", "00:09:59" });
+        Assert.Equal("Lv.15", TestEnv.Text(Boss100 + "level"));
         // 1500 s give two attempts; the 300 s left count on.
-        Assert.Equal("5/6", Label(List + "info/time/num"));
+        Assert.Equal("5/6", TestEnv.Text(List + "info/time/num"));
         Assert.Equal(now - 300, TeamData.Instance.BossTimesAddTime);
-        Assert.Contains(Label(List + "info/time/times"), new[] { "00:05:00", "00:04:59" });
+        Assert.Contains(TestEnv.Text(List + "info/time/times"), new[] { "00:05:00", "00:04:59" });
 
         TeamData.Instance.BossTimesAddTime = now - 700;
         TestEnv.Click("UIRoot/MainUI/B/Sprite/Button");
-        Assert.Equal("6/6", Label(List + "info/time/num"));
+        Assert.Equal("6/6", TestEnv.Text(List + "info/time/num"));
         Assert.Equal(0, TeamData.Instance.BossTimesAddTime);
         Assert.Null(GameObject.Find(List + "info/time/times"));
     }
@@ -127,11 +122,11 @@ public class BossTests : IDisposable
         BossData boss = StartFight();
         Assert.Null(GameObject.Find("UIRoot/MainUI"));
         Assert.Null(GameObject.Find("UIRoot/BossListUI"));
-        Assert.Equal("Lv.10", Label(Fight + "bossmapitem/level"));
+        Assert.Equal("Lv.10", TestEnv.Text(Fight + "bossmapitem/level"));
         Assert.Equal(TeamData.Instance.GetTeamNum(), GameObject.Find(Fight + "out/Grid").transform.childCount);
 
         RunUntil(() => GameObject.Find("UIRoot/BattleBossResultUI") != null, 20f);
-        Assert.Equal("x30", Label(Result + "info/get/diamond"));
+        Assert.Equal("x30", TestEnv.Text(Result + "info/get/diamond"));
         Assert.Equal(diamonds + 30, GameData.Instance.GetDiamond());
         Assert.Equal(2, GameObject.Find(Result + "info/get/Grid").transform.childCount);
         Assert.Equal(15, boss.GetLevel());
@@ -191,11 +186,11 @@ public class BossTests : IDisposable
         Assert.Null(GameObject.Find("UIRoot/BattleBossResultUI"));
         TestEnv.Run(2.5f);
         string name = DataManager.Instance.GetMonsterConfig(31).Name;
-        Assert.Equal(Language.GetLanguage(Language.weijisha) + " " + name, Label(Result + "info/fail"));
+        Assert.Equal(Language.GetLanguage(Language.weijisha) + " " + name, TestEnv.Text(Result + "info/fail"));
         Assert.Null(GameObject.Find(Result + "info/get"));
         int damage = fight.HeroList.Sum(h => h.OutPut);
         Assert.True(damage > 0);
-        Assert.Equal(Function.GetNumShowStr(damage), Label(Result + "info/damage"));
+        Assert.Equal(Function.GetNumShowStr(damage), TestEnv.Text(Result + "info/damage"));
         Transform rows = GameObject.Find(Fight + "out/Grid").transform;
         for (int i = 0; i < fight.HeroList.Count; i++)
         {
@@ -218,7 +213,7 @@ public class BossTests : IDisposable
         RunUntil(() => GameObject.Find("UIRoot/BossBoxOpenUI") != null, 20f);
         int diamonds = GameData.Instance.GetDiamond();
         TestEnv.Click("UIRoot/BossBoxOpenUI/bg");
-        int num = int.Parse(Label("UIRoot/BossBoxOpenUI/info/Panel/item/Label"));
+        int num = int.Parse(TestEnv.Text("UIRoot/BossBoxOpenUI/info/Panel/item/Label"));
         Assert.InRange(num, 5, 6);
         Assert.Equal(diamonds + num, GameData.Instance.GetDiamond());
         TestEnv.Run(1.1f);
@@ -238,7 +233,7 @@ public class BossTests : IDisposable
         TestEnv.Run(3.9f);
         Assert.Null(GameObject.Find("UIRoot/BossBoxOpenUI/info/Panel"));
         TestEnv.Run(0.2f);
-        int num = int.Parse(Label("UIRoot/BossBoxOpenUI/info/Panel/item/Label"));
+        int num = int.Parse(TestEnv.Text("UIRoot/BossBoxOpenUI/info/Panel/item/Label"));
         TestEnv.Click("UIRoot/BossBoxOpenUI/bg");
         Assert.Equal(diamonds + num, GameData.Instance.GetDiamond());
         TestEnv.Run(1f);

@@ -14,18 +14,9 @@ public class CardTests
         TestEnv.StartGame();
     }
 
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
-    }
-
     static void OpenCards()
     {
-        if (LoginUI.Instance.transform == null)
-        {
-            LoginUI.Instance.Open();
-            PlayerLoop.QuitRequested = false;
-        }
+        TestEnv.OpenTitle();
         TestEnv.Click("UIRoot/LoginUI/Grid/card");
     }
 
@@ -101,9 +92,9 @@ public class CardTests
         // As the shop does: the card is added, then shown.
         Singleton<GameData>.Instance.AddCard(1);
         ShowCardUI.Instance.Open(1);
-        Assert.Equal("生命卡:", Text("UIRoot/ShowCardUI/info/card/name"));
-        Assert.Equal("20", Text("UIRoot/ShowCardUI/info/card/name/Label"));
-        Assert.Equal("[普通]", Text("UIRoot/ShowCardUI/info/card/q"));
+        Assert.Equal("生命卡:", TestEnv.Text("UIRoot/ShowCardUI/info/card/name"));
+        Assert.Equal("20", TestEnv.Text("UIRoot/ShowCardUI/info/card/name/Label"));
+        Assert.Equal("[普通]", TestEnv.Text("UIRoot/ShowCardUI/info/card/q"));
 
         // 生命卡: +20 HP for every hero.
         List<int> hp = heroes.Select(h => h.GetAtt(EAttID.EAID_MaxHP)).ToList();

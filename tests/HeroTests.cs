@@ -16,29 +16,6 @@ public class HeroTests
         TestEnv.StartGame();
     }
 
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
-    }
-
-    static bool Shown(string path)
-    {
-        return GameObject.Find(path) != null;
-    }
-
-    // A message that PopWordUI shows now.
-    static bool Popped(string text)
-    {
-        foreach (Transform word in PopWordUI.Instance.transform)
-        {
-            if (word.gameObject.activeSelf && word.GetComponent<UILabel>().text == text)
-            {
-                return true;
-            }
-        }
-        return false;
-    }
-
     static void OpenList()
     {
         if (LoginUI.Instance.transform == null)
@@ -106,7 +83,7 @@ public class HeroTests
         TestEnv.Run(0.1f);
         Assert.InRange(GameObject.Find("UIRoot/HeroListUI").GetComponent<UIPanel>().alpha, 0f, 0.99f);
         TestEnv.Run(0.2f);
-        Assert.False(Shown("UIRoot/HeroListUI"));
+        Assert.False(TestEnv.Shown("UIRoot/HeroListUI"));
     }
 
     [Fact]
@@ -115,20 +92,20 @@ public class HeroTests
         OpenList();
         TestEnv.Click(List + "info/ScrollView/Grid/3");
         HeroConfig mage = Singleton<DataManager>.Instance.GetHeroData(3);
-        Assert.Equal("法师", Text(Info + "info/title"));
-        Assert.Equal((mage.Att_value[0] + mage.Level_att[0]).ToString(), Text(Info + "info/hero/att/1"));
-        Assert.Equal((mage.Att_value[1] + mage.Level_att[1] / 10).ToString(), Text(Info + "info/hero/att/2"));
+        Assert.Equal("法师", TestEnv.Text(Info + "info/title"));
+        Assert.Equal((mage.Att_value[0] + mage.Level_att[0]).ToString(), TestEnv.Text(Info + "info/hero/att/1"));
+        Assert.Equal((mage.Att_value[1] + mage.Level_att[1] / 10).ToString(), TestEnv.Text(Info + "info/hero/att/2"));
         // The title screen shows the hero without its controls.
-        Assert.False(Shown(Info + "B/info/Sprite1"));
-        Assert.False(Shown(Info + "info/hero/skillpoint"));
+        Assert.False(TestEnv.Shown(Info + "B/info/Sprite1"));
+        Assert.False(TestEnv.Shown(Info + "info/hero/skillpoint"));
 
         TestEnv.Click(Info + "info/hero/infobtn");
-        Assert.Equal(mage.Name, Text("UIRoot/HeroTipUI/title"));
-        Assert.True(Text("UIRoot/HeroTipUI/desc").Length < mage.Desc.Length);
+        Assert.Equal(mage.Name, TestEnv.Text("UIRoot/HeroTipUI/title"));
+        Assert.True(TestEnv.Text("UIRoot/HeroTipUI/desc").Length < mage.Desc.Length);
         TestEnv.Run(2f);
-        Assert.Equal(mage.Desc, Text("UIRoot/HeroTipUI/desc"));
+        Assert.Equal(mage.Desc, TestEnv.Text("UIRoot/HeroTipUI/desc"));
         TestEnv.Click("UIRoot/HeroTipUI/bg");
-        Assert.False(Shown("UIRoot/HeroTipUI"));
+        Assert.False(TestEnv.Shown("UIRoot/HeroTipUI"));
         CloseAll();
     }
 
@@ -140,22 +117,22 @@ public class HeroTests
         SetDiamonds(288);
         OpenList();
         TestEnv.Click(List + "info/ScrollView/Grid/" + locked[0]);
-        Assert.True(Shown(Info + "info/hero/lock"));
+        Assert.True(TestEnv.Shown(Info + "info/hero/lock"));
         TestEnv.Click(Info + "B/info/Sprite4/Button");
 
         Assert.True(data.BHaveHero(locked[0]));
         Assert.Equal(0, data.GetDiamond());
-        Assert.False(Shown(Info + "B/info/Sprite4"));
-        Assert.False(Shown(List + "info/ScrollView/Grid/" + locked[0] + "/lock"));
+        Assert.False(TestEnv.Shown(Info + "B/info/Sprite4"));
+        Assert.False(TestEnv.Shown(List + "info/ScrollView/Grid/" + locked[0] + "/lock"));
         data.Load();
         Assert.True(data.BHaveHero(locked[0]));
 
         // Not enough diamonds.
         TestEnv.Click(List + "info/ScrollView/Grid/" + locked[1]);
         TestEnv.Click(Info + "B/info/Sprite4/Button");
-        Assert.True(Popped("钻石不足"));
+        Assert.True(TestEnv.Popped("钻石不足"));
         Assert.False(data.BHaveHero(locked[1]));
-        Assert.True(Shown(Info + "B/info/Sprite4"));
+        Assert.True(TestEnv.Shown(Info + "B/info/Sprite4"));
         CloseAll();
         // Other tests start with the four first heroes.
         data.GetMyHeros().Remove(locked[0]);
@@ -168,24 +145,24 @@ public class HeroTests
         HeroData hero = OpenInfo(1);
         TeamData team = Singleton<TeamData>.Instance;
         TestEnv.Run(0.1f);
-        Assert.Equal("1", Text(Info + "info/hero/level"));
-        Assert.Equal("0/10", Text(Info + "info/hero/exp"));
-        Assert.Equal(new[] { "140", "15", "4" }, new[] { 1, 2, 3 }.Select(i => Text(Info + "info/hero/att/" + i)));
-        Assert.Equal("1", Text(Info + "info/hero/skillpoint/point"));
-        Assert.Equal("100", Text(Info + "B/info/Sprite1/Button/use/Label"));
+        Assert.Equal("1", TestEnv.Text(Info + "info/hero/level"));
+        Assert.Equal("0/10", TestEnv.Text(Info + "info/hero/exp"));
+        Assert.Equal(new[] { "140", "15", "4" }, new[] { 1, 2, 3 }.Select(i => TestEnv.Text(Info + "info/hero/att/" + i)));
+        Assert.Equal("1", TestEnv.Text(Info + "info/hero/skillpoint/point"));
+        Assert.Equal("100", TestEnv.Text(Info + "B/info/Sprite1/Button/use/Label"));
 
         team.AddGold(100 - team.GetGold());
         TestEnv.Click(Info + "B/info/Sprite1/Button");
         Assert.Equal(2, hero.Level);
         Assert.Equal(0, team.GetGold());
-        Assert.Equal("2", Text(Info + "info/hero/level"));
-        Assert.Equal(new[] { "160", "18", "5" }, new[] { 1, 2, 3 }.Select(i => Text(Info + "info/hero/att/" + i)));
-        Assert.Equal("220", Text(Info + "B/info/Sprite1/Button/use/Label"));
-        Assert.Equal("Lv.2", Text("UIRoot/TeamUI/info/heros/1/Label"));
+        Assert.Equal("2", TestEnv.Text(Info + "info/hero/level"));
+        Assert.Equal(new[] { "160", "18", "5" }, new[] { 1, 2, 3 }.Select(i => TestEnv.Text(Info + "info/hero/att/" + i)));
+        Assert.Equal("220", TestEnv.Text(Info + "B/info/Sprite1/Button/use/Label"));
+        Assert.Equal("Lv.2", TestEnv.Text("UIRoot/TeamUI/info/heros/1/Label"));
 
         // Not enough gold.
         TestEnv.Click(Info + "B/info/Sprite1/Button");
-        Assert.True(Popped("金币不足"));
+        Assert.True(TestEnv.Popped("金币不足"));
         Assert.Equal(2, hero.Level);
         CloseAll();
     }
@@ -196,30 +173,30 @@ public class HeroTests
         // Level 2: two points, one a skill level.
         HeroData hero = OpenInfo(2);
         string rows = Info + "info/ScrollView/Grid/";
-        Assert.Equal("学习", Text(rows + "2/btn/Button/Label"));
+        Assert.Equal("学习", TestEnv.Text(rows + "2/btn/Button/Label"));
 
         // The active skill 2 goes into the empty slot 2; the passive skill 3 into none.
         TestEnv.Click(rows + "2/btn/Button");
         Assert.Equal(1, hero.GetSkillLevel(2));
         Assert.Equal(new[] { 1, 2 }, hero.EquipSkillID);
-        Assert.Equal("Lv.1", Text(Info + "info/hero/skill/2/level"));
+        Assert.Equal("Lv.1", TestEnv.Text(Info + "info/hero/skill/2/level"));
         TestEnv.Click(rows + "3/btn/Button");
         Assert.Equal(new[] { 1, 2 }, hero.EquipSkillID);
-        Assert.Equal("0", Text(Info + "info/hero/skillpoint/point"));
+        Assert.Equal("0", TestEnv.Text(Info + "info/hero/skillpoint/point"));
 
         // Not enough points.
         TestEnv.Click(rows + "1/btn/Button");
-        Assert.True(Popped("技能点不足"));
+        Assert.True(TestEnv.Popped("技能点不足"));
         Assert.Equal(1, hero.GetSkillLevel(1));
 
         // Slot 2 through the picker: remove, then put skill 2 back.
         TestEnv.Click(Info + "info/hero/skill/2/bg");
         TestEnv.Click(Info + "selectskill/x/Sprite");
         Assert.Equal(0, hero.EquipSkillID[1]);
-        Assert.False(Shown(Info + "selectskill"));
-        Assert.False(Shown(Info + "info/hero/skill/2/Texture"));
+        Assert.False(TestEnv.Shown(Info + "selectskill"));
+        Assert.False(TestEnv.Shown(Info + "info/hero/skill/2/Texture"));
         TestEnv.Click(Info + "info/hero/skill/2/bg");
-        Assert.False(Shown(Info + "selectskill/x"));
+        Assert.False(TestEnv.Shown(Info + "selectskill/x"));
         Assert.Equal(new[] { "2" }, GameObject.Find(Info + "selectskill/Grid").transform.Cast<Transform>().Select(t => t.name));
         TestEnv.Click(Info + "selectskill/Grid/2/bg");
         Assert.Equal(new[] { 1, 2 }, hero.EquipSkillID);
@@ -235,25 +212,25 @@ public class HeroTests
         {
             TestEnv.Click(Info + "info/ScrollView/Grid/2/btn/Button");
         }
-        Assert.Contains("Lv.3", Text(Info + "info/ScrollView/Grid/2/name"));
+        Assert.Contains("Lv.3", TestEnv.Text(Info + "info/ScrollView/Grid/2/name"));
 
         // Not enough gold.
         team.UseGold(team.GetGold());
         TestEnv.Click(Info + "info/hero/skillpoint/btn/Button");
         TestEnv.Click("UIRoot/MessageBoxUI/ButtonConfim/Button");
-        Assert.True(Popped("金币不足"));
+        Assert.True(TestEnv.Popped("金币不足"));
         Assert.Equal(3, hero.GetSkillLevel(2));
 
         team.AddGold(450);
         TestEnv.Click(Info + "info/hero/skillpoint/btn/Button");
-        Assert.Contains("400金币", Text("UIRoot/MessageBoxUI/infoLabel"));
+        Assert.Contains("400金币", TestEnv.Text("UIRoot/MessageBoxUI/infoLabel"));
         TestEnv.Click("UIRoot/MessageBoxUI/ButtonConfim/Button");
         Assert.Equal(50, team.GetGold());
         Assert.Equal(0, hero.GetSkillLevel(2));
         Assert.Equal(new[] { 1, 0 }, hero.EquipSkillID);
         TestEnv.Run(0.1f);
-        Assert.Equal("5", Text(Info + "info/hero/skillpoint/point"));
-        Assert.DoesNotContain("Lv.", Text(Info + "info/ScrollView/Grid/2/name"));
+        Assert.Equal("5", TestEnv.Text(Info + "info/hero/skillpoint/point"));
+        Assert.DoesNotContain("Lv.", TestEnv.Text(Info + "info/ScrollView/Grid/2/name"));
         CloseAll();
     }
 
@@ -272,11 +249,11 @@ public class HeroTests
             hero.heroData.GoldLevelUp();
         }
         TestEnv.Click("UIRoot/BattleUI/ScrollView/" + hero.mapItemLogic.MapID + "/heroitem(Clone)");
-        Assert.EndsWith("/" + hero.MaxHp, Text(Info + "info/hero/att/1"));
-        Assert.True(Shown(Info + "B/info/Sprite3/Button/point"));
+        Assert.EndsWith("/" + hero.MaxHp, TestEnv.Text(Info + "info/hero/att/1"));
+        Assert.True(TestEnv.Shown(Info + "B/info/Sprite3/Button/point"));
 
         TestEnv.Click(Info + "B/info/Sprite3/Button");
-        Assert.Equal("1", Text(Talent + "info/skillpoint/point"));
+        Assert.Equal("1", TestEnv.Text(Talent + "info/skillpoint/point"));
         // The free reroll, until an offer raises an attribute.
         List<string> offers;
         SkillConfig talent;
@@ -296,13 +273,13 @@ public class HeroTests
         Assert.Equal(before + talent.Skill_value2[0], hero.GetAtt(att));
         Assert.Equal(new[] { talent.Id }, hero.heroData.HeroTalentIDList);
         TestEnv.Run(0.1f);
-        Assert.Equal("0", Text(Talent + "info/skillpoint/point"));
-        Assert.False(Shown(Talent + "info/ScrollView/Grid/" + talent.Id + "/btn"));
+        Assert.Equal("0", TestEnv.Text(Talent + "info/skillpoint/point"));
+        Assert.False(TestEnv.Shown(Talent + "info/ScrollView/Grid/" + talent.Id + "/btn"));
         Assert.Equal(new[] { offers[0] }, GameObject.Find(Talent + "info/ScrollView2/Grid").transform.Cast<Transform>().Select(t => t.name));
 
         // None left.
         TestEnv.Click(Talent + "info/ScrollView/Grid/" + offers[1] + "/btn/Button");
-        Assert.True(Popped("天赋点数不足"));
+        Assert.True(TestEnv.Popped("天赋点数不足"));
         Assert.Single(hero.heroData.HeroTalentIDList);
 
         // The reroll offers only talents not learned.
@@ -314,25 +291,25 @@ public class HeroTests
         SetDiamonds(4);
         TestEnv.Click(Talent + "info/skillpoint/btn/Button");
         TestEnv.Click("UIRoot/MessageBoxUI/ButtonConfim/Button");
-        Assert.True(Popped("钻石不足"));
+        Assert.True(TestEnv.Popped("钻石不足"));
         Assert.Single(hero.heroData.HeroTalentIDList);
         SetDiamonds(7);
         TestEnv.Click(Talent + "info/skillpoint/btn/Button");
-        Assert.Contains("5钻石", Text("UIRoot/MessageBoxUI/infoLabel"));
+        Assert.Contains("5钻石", TestEnv.Text("UIRoot/MessageBoxUI/infoLabel"));
         before = hero.GetAtt(att);
         GameStart.RunCommand("click UIRoot/MessageBoxUI/ButtonConfim/Button");
         Assert.Equal(before - talent.Skill_value2[0], hero.GetAtt(att));
         Assert.Equal(2, Singleton<GameData>.Instance.GetDiamond());
         Assert.Empty(hero.heroData.HeroTalentIDList);
         TestEnv.Run(0.1f);
-        Assert.Equal("1", Text(Talent + "info/skillpoint/point"));
+        Assert.Equal("1", TestEnv.Text(Talent + "info/skillpoint/point"));
 
         // Learned again and closed: the info screen's red dot goes.
         TestEnv.Click(Talent + "info/ScrollView/Grid/" + offers[0] + "/btn/Button");
         TestEnv.Click(Talent + "B/info/Sprite2/Button");
         TestEnv.Run(0.3f);
-        Assert.False(Shown("UIRoot/HeroTalentUI"));
-        Assert.False(Shown(Info + "B/info/Sprite3/Button/point"));
+        Assert.False(TestEnv.Shown("UIRoot/HeroTalentUI"));
+        Assert.False(TestEnv.Shown(Info + "B/info/Sprite3/Button/point"));
         CloseAll();
     }
 
@@ -341,6 +318,6 @@ public class HeroTests
     {
         HeroUpUI.Instance.Open();
         TestEnv.Click("UIRoot/HeroUpUI/bg");
-        Assert.False(Shown("UIRoot/HeroUpUI"));
+        Assert.False(TestEnv.Shown("UIRoot/HeroUpUI"));
     }
 }

@@ -23,25 +23,6 @@ public class MainScreenTests : IDisposable
         TestEnv.Run(0.1f);
     }
 
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
-    }
-
-    static bool Shown(string path)
-    {
-        return GameObject.Find(path) != null;
-    }
-
-    static bool Popped(string text)
-    {
-        foreach (UILabel label in GameObject.Find("UIRoot/PopWordUI").GetComponentsInChildren<UILabel>())
-        {
-            if (label.text == text) return true;
-        }
-        return false;
-    }
-
     // A team saved at the stage with its first tiles at the given progress, loaded from slot 1.
     static Battlelogic Play(int stage, int tiles = 0, int progress = 100)
     {
@@ -57,9 +38,9 @@ public class MainScreenTests : IDisposable
     {
         Play(1);
         Singleton<TeamData>.Instance.AddGold(1234);
-        Assert.Equal(Function.GetNumShowStr(Singleton<TeamData>.Instance.GetGold()), Text(Main + "TR/Panel/Button1/Label"));
+        Assert.Equal(Function.GetNumShowStr(Singleton<TeamData>.Instance.GetGold()), TestEnv.Text(Main + "TR/Panel/Button1/Label"));
         Singleton<GameData>.Instance.UseDiamond(1);
-        Assert.Equal(Function.GetNumShowStr(Singleton<GameData>.Instance.GetDiamond()), Text(Main + "TR/Panel/Button/Label"));
+        Assert.Equal(Function.GetNumShowStr(Singleton<GameData>.Instance.GetDiamond()), TestEnv.Text(Main + "TR/Panel/Button/Label"));
 
         string[][] buttons =
         {
@@ -85,16 +66,16 @@ public class MainScreenTests : IDisposable
         data.DoubleSpeedTime = 125.5f;
         data.DoubleGoldTime = 5000;
         TestEnv.Run(0.01f);
-        Assert.Equal("00:02:05", Text(Main + "B/Buttonspeed/time"));
-        Assert.Equal("00:59:59", Text(Main + "B/Buttongold/time"));
-        Assert.False(Shown(Main + "B/Buttonattack/time"));
+        Assert.Equal("00:02:05", TestEnv.Text(Main + "B/Buttonspeed/time"));
+        Assert.Equal("00:59:59", TestEnv.Text(Main + "B/Buttongold/time"));
+        Assert.False(TestEnv.Shown(Main + "B/Buttonattack/time"));
         Assert.Equal(2f, battle.Speed);
 
         TestEnv.Run(1f);
-        Assert.Equal("00:02:04", Text(Main + "B/Buttonspeed/time"));
+        Assert.Equal("00:02:04", TestEnv.Text(Main + "B/Buttonspeed/time"));
         data.DoubleSpeedTime = 0.01f;
         TestEnv.Run(0.1f);
-        Assert.False(Shown(Main + "B/Buttonspeed/time"));
+        Assert.False(TestEnv.Shown(Main + "B/Buttonspeed/time"));
         Assert.Equal(1f, battle.Speed);
     }
 
@@ -103,12 +84,12 @@ public class MainScreenTests : IDisposable
     {
         Play(7);
         TestEnv.Click(Main + "B/Sprite/Button");
-        Assert.True(Popped("通关副本8开启"));
-        Assert.False(Shown("UIRoot/BossListUI"));
+        Assert.True(TestEnv.Popped("通关副本8开启"));
+        Assert.False(TestEnv.Shown("UIRoot/BossListUI"));
 
         Play(8);
         TestEnv.Click(Main + "B/Sprite/Button");
-        Assert.True(Shown("UIRoot/BossListUI"));
+        Assert.True(TestEnv.Shown("UIRoot/BossListUI"));
     }
 
     [Fact]
@@ -148,12 +129,12 @@ public class MainScreenTests : IDisposable
         string icon = Main + "BR/Grid/" + hero.ID;
         // The label is a frame behind the falling timer, less than one gold at these levels.
         int price = Math.Max(1, (int)(80 * hero.Level * hero.dieTime / 12));
-        Assert.InRange(int.Parse(Text(icon + "/num")), price, price + 1);
+        Assert.InRange(int.Parse(TestEnv.Text(icon + "/num")), price, price + 1);
 
         TeamData team = Singleton<TeamData>.Instance;
         team.UseGold(team.GetGold());
         TestEnv.Click(icon);
-        Assert.True(Popped("金币不足"));
+        Assert.True(TestEnv.Popped("金币不足"));
         Assert.Equal(EAIState.EAIState_die, hero.AIState);
 
         team.AddGold(1000);
@@ -162,7 +143,7 @@ public class MainScreenTests : IDisposable
         Assert.Equal(1000 - price, team.GetGold());
         TestEnv.Run(0.2f);
         Assert.NotEqual(EAIState.EAIState_die, hero.AIState);
-        Assert.False(Shown(icon));
+        Assert.False(TestEnv.Shown(icon));
     }
 
     [Fact]
@@ -175,10 +156,10 @@ public class MainScreenTests : IDisposable
             TestEnv.Run(0.1f);
         }
         TestEnv.Run(0.1f);
-        Assert.True(Shown(Main + "BR/Buttonauto/effect"));
+        Assert.True(TestEnv.Shown(Main + "BR/Buttonauto/effect"));
         TestEnv.Click(Main + "BR/Buttonauto");
         Assert.True(battle.HeroList.TrueForAll(h => h.mapItemLogic.MapID >= 4 && h.mapItemLogic.mapprogress < 1));
-        Assert.False(Shown(Main + "BR/Buttonauto/effect"));
+        Assert.False(TestEnv.Shown(Main + "BR/Buttonauto/effect"));
 
         // Every tile cleared: the boss is unlocked.
         battle = Play(1, 8);

@@ -87,10 +87,10 @@ public class SettingsTests
         EmailUI.Instance.Open();
         const string info = "UIRoot/EmailUI/info/";
         TestEnv.Click(info + "Sprite1/Button");
-        Assert.True(ShopTests.Popped(Language.GetLanguage(Language.qingtianxiezhuti)));
+        Assert.True(TestEnv.Popped(Language.GetLanguage(Language.qingtianxiezhuti)));
         GameStart.RunCommand("type " + info + "zhuti/Input Bug & crash");
         TestEnv.Click(info + "Sprite1/Button");
-        Assert.True(ShopTests.Popped(Language.GetLanguage(Language.qingtianxieneirong)));
+        Assert.True(TestEnv.Popped(Language.GetLanguage(Language.qingtianxieneirong)));
 
         GameStart.RunCommand("type " + info + "neirong/Input Hero stuck?");
         List<string> logs = new List<string>();

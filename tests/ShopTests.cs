@@ -7,15 +7,6 @@ public class ShopTests
 {
     const string Shop = "UIRoot/ShopUI/ScrollView/info/";
 
-    internal static bool Popped(string text)
-    {
-        foreach (UILabel label in GameObject.Find("UIRoot/PopWordUI").GetComponentsInChildren<UILabel>())
-        {
-            if (label.text == text) return true;
-        }
-        return false;
-    }
-
     // A new player with a team on the main screen.
     internal static GameData NewGame()
     {
@@ -32,11 +23,6 @@ public class ShopTests
         return card == null ? 0 : card.num;
     }
 
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
-    }
-
     [Fact]
     public void ShopRefreshesThenSellsCardsAndGivesFreeItemsForAnAd()
     {
@@ -44,18 +30,18 @@ public class ShopTests
         TestEnv.Click("UIRoot/MainUI/B/Sprite4/Button");
         Assert.Equal(4, gd.freeShopItem.Count);
         Assert.Equal(4, gd.cardShopItem.Count);
-        Assert.Contains(Text(Shop + "shop1/time"), new[] { "00:05:00", "00:04:59" });
-        Assert.Equal(Text(Shop + "shop1/time"), Text(Shop + "shop2/time"));
+        Assert.Contains(TestEnv.Text(Shop + "shop1/time"), new[] { "00:05:00", "00:04:59" });
+        Assert.Equal(TestEnv.Text(Shop + "shop1/time"), TestEnv.Text(Shop + "shop2/time"));
 
         // Within the five minutes the lists stay as they are.
         gd.freeShopItem[0] = new ShopItem { Type = 1, ID = 1, num = 30 };
         gd.freeShopItem[1] = new ShopItem { Type = 2, ID = 5, num = 1 };
         ShopUI.Instance.Open();
         PlayerLoop.RunFrame();    // the old panel goes
-        Assert.Equal("30", Text(Shop + "shop1/Grid/0/diamond/Label"));
+        Assert.Equal("30", TestEnv.Text(Shop + "shop1/Grid/0/diamond/Label"));
 
         int card = gd.cardShopItem[0].ID, had = Cards(card), diamonds = gd.GetDiamond();
-        int price = int.Parse(Text(Shop + "shop2/Grid/0/Sprite2/Button/Label"));
+        int price = int.Parse(TestEnv.Text(Shop + "shop2/Grid/0/Sprite2/Button/Label"));
         TestEnv.Click(Shop + "shop2/Grid/0/Sprite2/Button");
         Assert.Equal(diamonds - price, gd.GetDiamond());
         Assert.Equal(had + 1, Cards(card));
@@ -87,7 +73,7 @@ public class ShopTests
         gd.UseDiamond(gd.GetDiamond());
         int card = gd.cardShopItem[1].ID, had = Cards(card);
         TestEnv.Click(Shop + "shop2/Grid/1/Sprite2/Button");
-        Assert.True(Popped(Language.GetLanguage(Language.jinbibuzu)));
+        Assert.True(TestEnv.Popped(Language.GetLanguage(Language.jinbibuzu)));
         Assert.False(gd.cardShopItem[1].bBuy);
         Assert.Equal(had, Cards(card));
         ShopUI.Instance.CloseUI();
@@ -111,10 +97,10 @@ public class ShopTests
         Assert.Contains("Event(ad_pld_adreward)", Umeng.Analytics.Calls);
 
         TestEnv.Click("UIRoot/MainUI/B/Buttongold");
-        Assert.Equal("获得金币x2", Text("UIRoot/GetAdBuffUI/titleLabel"));
+        Assert.Equal("获得金币x2", TestEnv.Text("UIRoot/GetAdBuffUI/titleLabel"));
         TestEnv.Click("UIRoot/GetAdBuffUI/info/btn/Button");
         TestEnv.Click("UIRoot/MainUI/B/Buttonattack");
-        Assert.Equal("英雄攻击+50%", Text("UIRoot/GetAdBuffUI/titleLabel"));
+        Assert.Equal("英雄攻击+50%", TestEnv.Text("UIRoot/GetAdBuffUI/titleLabel"));
         TestEnv.Click("UIRoot/GetAdBuffUI/info/btn/Button");
         TestEnv.Run(0.1f);
         Assert.Equal((int)(attack * 1.5f), hero.Attack);
@@ -138,14 +124,14 @@ public class ShopTests
 
         TestEnv.Click("UIRoot/MainUI/TR/btn/Button1");
         const string row = "UIRoot/ChengJiuUI/info/ScrollView/Grid/3/";
-        Assert.Equal("5/5", Text(row + "progressbar/Label"));
+        Assert.Equal("5/5", TestEnv.Text(row + "progressbar/Label"));
         Assert.NotNull(GameObject.Find(row + "effect"));
         TestEnv.Run(1.5f);
         int diamonds = gd.GetDiamond();
         TestEnv.Click(row + "bg");
         Assert.Equal(1, gd.ChengjiuStar[3]);
         Assert.Equal(diamonds + 30, gd.GetDiamond());
-        Assert.Equal("5/30", Text(row + "progressbar/Label"));
+        Assert.Equal("5/30", TestEnv.Text(row + "progressbar/Label"));
         Assert.Equal("c42", GameObject.Find(row + "star0").GetComponent<UISprite>().spriteName);
         Assert.Equal(3, UICurrencyCollect.Instance.transform.childCount);   // 30 diamonds fly as 3 gems
 

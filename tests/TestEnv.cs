@@ -59,4 +59,34 @@ public static class TestEnv
         GameStart.RunCommand("click " + path);
         PlayerLoop.RunFrame();
     }
+
+    // The title screen, opened again behind the licence check when a game has closed it.
+    public static void OpenTitle()
+    {
+        if (LoginUI.Instance.transform == null)
+        {
+            LoginUI.Instance.Open();
+            PlayerLoop.QuitRequested = false;
+        }
+    }
+
+    public static string Text(string path)
+    {
+        return GameObject.Find(path).GetComponent<UILabel>().text;
+    }
+
+    public static bool Shown(string path)
+    {
+        return GameObject.Find(path) != null;
+    }
+
+    // A message that PopWordUI shows now.
+    public static bool Popped(string text)
+    {
+        foreach (UILabel label in GameObject.Find("UIRoot/PopWordUI").GetComponentsInChildren<UILabel>())
+        {
+            if (label.text == text) return true;
+        }
+        return false;
+    }
 }

@@ -13,26 +13,6 @@ public class TitleTests
         TestEnv.StartGame();
     }
 
-    static string Text(string path)
-    {
-        return GameObject.Find(path).GetComponent<UILabel>().text;
-    }
-
-    static bool Shown(string path)
-    {
-        return GameObject.Find(path) != null;
-    }
-
-    // The title screen, opened again behind the licence check when a game has closed it.
-    internal static void OpenTitle()
-    {
-        if (LoginUI.Instance.transform == null)
-        {
-            LoginUI.Instance.Open();
-            PlayerLoop.QuitRequested = false;
-        }
-    }
-
     // A team of the owned heroes saved in the slot, at the stage, its first tiles at the progress
     // (percent); its first hero one level up; the tutorial already seen.
     internal static void SaveTeam(int slot, int stage, int tiles = 0, int progress = 100)
@@ -53,7 +33,7 @@ public class TitleTests
     [Fact]
     public void TitleShowsDiamondsAndHeroOpensItsScreensAndSixQuickTapsGiveDiamondsOnce()
     {
-        OpenTitle();
+        TestEnv.OpenTitle();
         GameData data = Singleton<GameData>.Instance;
         string tex = GameObject.Find("UIRoot/LoginUI/Grid/hero/Texture").GetComponent<UITexture>().mainTexture.name;
         HeroConfig hero = Singleton<DataManager>.Instance.GetHeroList().Find(h => h.Icon == tex);
@@ -81,26 +61,26 @@ public class TitleTests
             TestEnv.Click("UIRoot/LoginUI/title/bg");
         }
         Assert.Equal(before + 100, data.GetDiamond());
-        Assert.Equal((before + 100).ToString(), Text("UIRoot/LoginUI/TR/Panel/Button/Label"));
+        Assert.Equal((before + 100).ToString(), TestEnv.Text("UIRoot/LoginUI/TR/Panel/Button/Label"));
     }
 
     [Fact]
     public void SavedSlotShowsItsStageAndTeamAndLoadsIntoTheGame()
     {
         SaveTeam(3, 5);
-        OpenTitle();
+        TestEnv.OpenTitle();
         TestEnv.Click("UIRoot/LoginUI/Grid/new");
-        Assert.Equal("存档3:关卡5", Text(Slots + "info/Grid/3/Label"));
-        Assert.Equal("Lv.2", Text(Slots + "info/Grid/3/Grid/0/Label"));
-        Assert.Equal("Lv.1", Text(Slots + "info/Grid/3/Grid/3/Label"));
+        Assert.Equal("存档3:关卡5", TestEnv.Text(Slots + "info/Grid/3/Label"));
+        Assert.Equal("Lv.2", TestEnv.Text(Slots + "info/Grid/3/Grid/0/Label"));
+        Assert.Equal("Lv.1", TestEnv.Text(Slots + "info/Grid/3/Grid/3/Label"));
 
         // The team in memory now is another slot's; loading brings back slot 3's.
         Singleton<TeamData>.Instance.TeamIndex = 2;
         Singleton<TeamData>.Instance.init(new List<int> { 5 });
         TestEnv.Click(Slots + "info/Grid/3/Sprite1/Button");
         TestEnv.Run(1f);
-        Assert.True(Shown("UIRoot/MainUI") && Shown("UIRoot/BattleUI"));
-        Assert.False(Shown("UIRoot/LoadGameUI") || Shown("UIRoot/LoginUI"));
+        Assert.True(TestEnv.Shown("UIRoot/MainUI") && TestEnv.Shown("UIRoot/BattleUI"));
+        Assert.False(TestEnv.Shown("UIRoot/LoadGameUI") || TestEnv.Shown("UIRoot/LoginUI"));
         Assert.Equal(3, Singleton<TeamData>.Instance.TeamIndex);
         Assert.Equal(2, Singleton<TeamData>.Instance.HeroDataList[0].Level);
         Assert.Equal(5, Singleton<Battlelogic>.Instance.stageID);
@@ -113,24 +93,24 @@ public class TitleTests
     {
         SaveTeam(4, 1);
         string file = FilePath.GetDataFilePath("teamdata4");
-        OpenTitle();
+        TestEnv.OpenTitle();
         TestEnv.Click("UIRoot/LoginUI/Grid/new");
         TestEnv.Click(Slots + "B/info/Sprite1/Button");
-        Assert.Equal("取消删除", Text(Slots + "B/info/Sprite1/Button/Label"));
-        Assert.False(Shown(Slots + "info/Grid/4/Sprite1"));
+        Assert.Equal("取消删除", TestEnv.Text(Slots + "B/info/Sprite1/Button/Label"));
+        Assert.False(TestEnv.Shown(Slots + "info/Grid/4/Sprite1"));
 
         TestEnv.Click(Slots + "info/Grid/4/Sprite2/Button");
-        Assert.Equal("确定要删除这个存档吗？", Text("UIRoot/MessageBoxUI/infoLabel"));
+        Assert.Equal("确定要删除这个存档吗？", TestEnv.Text("UIRoot/MessageBoxUI/infoLabel"));
         TestEnv.Click("UIRoot/MessageBoxUI/ButtonCancle/Button");
-        Assert.False(Shown("UIRoot/MessageBoxUI"));
+        Assert.False(TestEnv.Shown("UIRoot/MessageBoxUI"));
         Assert.True(File.Exists(file));
-        Assert.Equal("存档4:关卡1", Text(Slots + "info/Grid/4/Label"));
+        Assert.Equal("存档4:关卡1", TestEnv.Text(Slots + "info/Grid/4/Label"));
 
         TestEnv.Click(Slots + "info/Grid/4/Sprite2/Button");
         TestEnv.Click("UIRoot/MessageBoxUI/ButtonConfim/Button");
         Assert.False(File.Exists(file));
-        Assert.Equal("存档4:空", Text(Slots + "info/Grid/4/Label"));
-        Assert.Equal("创建", Text(Slots + "info/Grid/4/Sprite1/Button/Label"));
+        Assert.Equal("存档4:空", TestEnv.Text(Slots + "info/Grid/4/Label"));
+        Assert.Equal("创建", TestEnv.Text(Slots + "info/Grid/4/Sprite1/Button/Label"));
         LoadGameUI.Instance.CloseUI();
     }
 
