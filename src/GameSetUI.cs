@@ -210,13 +210,13 @@ public class GameSetUI : UILogicBase
         if (PlayerPrefs.GetString("Sound") == "0")
         {
             PlayerPrefs.SetString("Sound", "1");
-            AudioTools.BSoundOpen = true;
+            AudioTools.audiotools.AudioSetting(PlayerPrefs.GetString("Music") != "0", true);
             transform.Find("setting/2/Labels").gameObject.GetComponent<UILabel>().text = Language.GetLanguage(Language.kaiqi);
         }
         else
         {
             PlayerPrefs.SetString("Sound", "0");
-            AudioTools.BSoundOpen = false;
+            AudioTools.audiotools.AudioSetting(PlayerPrefs.GetString("Music") != "0", false);
             transform.Find("setting/2/Labels").gameObject.GetComponent<UILabel>().text = Language.GetLanguage(Language.guangbi);
         }
     }

@@ -257,7 +257,7 @@ public class ShopUI : UILogicBase
         }
         else
         {
-            PopWordUI.Instance.Pop(Language.GetLanguage(Language.jinbibuzu), Color.red);
+            PopWordUI.Instance.Pop(Language.GetLanguage(Language.zhanshibuzu), Color.red);
         }
     }
 

@@ -150,7 +150,6 @@ public class TeamUI : UILogicBase
     {
         transform.Find("B/info/Sprite1").gameObject.SetActive(false);
         Singleton<TeamData>.Instance.Save();
-        int index = Singleton<TeamData>.Instance.TeamIndex;
         Singleton<Battlelogic>.Instance.bShowTeach = true;
         ChangeDayEffectUI.Instance.Open(2f);
         Singleton<TimerManager>.Instance.Schedule(0.5f, timer =>
@@ -161,7 +160,6 @@ public class TeamUI : UILogicBase
             CloseUI();
             LoadGameUI.Instance.CloseUI();
             LoginUI.Instance.CloseUI();
-            TalkingDataManager.GetInstance().TDSetAccount(index.ToString());
         }, true);
     }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -59,20 +58,18 @@ public class UIMonoBehaviourBase : MonoBehaviour
     }
 
     /// <summary>
-    /// 延时调用: runs action after sec seconds, unless the panel has been closed by then.
+    /// 延时调用: runs action after sec seconds, unless the panel has been closed by then. The wait
+    /// runs on AppMain, so a hidden panel still gets its call.
     /// </summary>
     public void BehaviourInvoke(Action action, float sec)
     {
-        StartCoroutine(InvokeLater(action, sec));
-    }
-
-    IEnumerator InvokeLater(Action action, float sec)
-    {
-        yield return new WaitForSeconds(sec);
-        if (uiLogic != null && action != null)
+        AppMain.Singleton.Invoketmp(delegate
         {
-            action();
-        }
+            if (uiLogic != null && action != null)
+            {
+                action();
+            }
+        }, sec);
     }
 
     void Update()

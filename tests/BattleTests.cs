@@ -262,5 +262,6 @@ public class BattleTests : IDisposable
         TestEnv.Click(button);
         Assert.Null(GameObject.Find("UIRoot/TeachUI"));
         Assert.NotNull(GameObject.Find("UIRoot/MainUI"));
+        Assert.False(TestEnv.Shown("UIRoot/MainUI/BR/Buttonauto/finger"));
     }
 }

@@ -29,6 +29,7 @@ public class SettingsTests
 
         TestEnv.Click(set + "2");
         Assert.Equal("0", PlayerPrefs.GetString("Sound"));
+        Assert.True(Source("SoundSource0").mute);
         AudioSource[] sounds = GameObject.Find("AudioTools").GetComponentsInChildren<AudioSource>();
         AudioClip[] clips = System.Array.ConvertAll(sounds, s => s.clip);
         AudioTools.PlaySound("coin_drop1_soundpkg");
@@ -36,6 +37,8 @@ public class SettingsTests
         Assert.Equal(clips, System.Array.ConvertAll(sounds, s => s.clip));
         TestEnv.Click(set + "2");
         Assert.Equal(Language.GetLanguage(Language.kaiqi), GameObject.Find(set + "2/Labels").GetComponent<UILabel>().text);
+        Assert.False(Source("SoundSource0").mute);
+        Assert.False(Source("MusicSource").mute);
 
         UILabel tip = GameObject.Find("UIRoot/GameSetUI/top/tip/info").GetComponent<UILabel>();
         TestEnv.Run(0.2f);

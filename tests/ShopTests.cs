@@ -73,7 +73,7 @@ public class ShopTests
         gd.UseDiamond(gd.GetDiamond());
         int card = gd.cardShopItem[1].ID, had = Cards(card);
         TestEnv.Click(Shop + "shop2/Grid/1/Sprite2/Button");
-        Assert.True(TestEnv.Popped(Language.GetLanguage(Language.jinbibuzu)));
+        Assert.True(TestEnv.Popped(Language.GetLanguage(Language.zhanshibuzu)));
         Assert.False(gd.cardShopItem[1].bBuy);
         Assert.Equal(had, Cards(card));
         ShopUI.Instance.CloseUI();

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -21,9 +22,11 @@ public class StartTests
         LoginUI.Instance.Open();
         PlayerLoop.QuitRequested = false;
         TestEnv.Click("UIRoot/LoginUI/Grid/new");
+        int calls = TalkingDataGA.Calls.Count;
         TestEnv.Click("UIRoot/LoadGameUI/info/Grid/2/Sprite1/Button");
         TestEnv.Click("UIRoot/TeamUI/B/info/Sprite1/Button");
         TestEnv.Run(1f);
+        Assert.Single(TalkingDataGA.Calls.Skip(calls), c => c.StartsWith("TDGAAccount.SetAccount("));
 
         Assert.True(FileUtils.FileExists(path));
         TeamData team = Singleton<TeamData>.Instance;
