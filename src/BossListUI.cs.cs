@@ -53,7 +53,7 @@ public class BossListUI : UILogicBase
             b_item.transform.Find("reward/knum").gameObject.GetComponent<UILabel>().text = "x" + TeamData.Instance.BossCard[bossdata.ID % 100];
             //是否变成进度条
             float cdtime = bossdata.GetBossLefeCDTime();
-            if (cdtime <= 6)
+            if (cdtime <= 0)
             {
                 UISlider hpbar = b_item.transform.Find("funcbar").gameObject.GetComponent<UISlider>();
                 hpbar.value = bossdata.GetHossHpBarValue();

@@ -127,7 +127,7 @@ public class ChengJiuUI : UILogicBase
             // The star goes up before the next tier is read, so the reward paid below uses star -
             // 1. For example, claiming at 0 stars pays Diamondnum[0].
             Singleton<GameData>.Instance.ChengjiuStar[id]++;
-            if (ChengCon.Neednum[Singleton<GameData>.Instance.ChengjiuStar[id]] > 0 && Singleton<GameData>.Instance.ChengjiuData[id] < ChengCon.Neednum[Singleton<GameData>.Instance.ChengjiuStar[id]])
+            if (ChengCon.Neednum[Singleton<GameData>.Instance.ChengjiuStar[id]] == 0 || Singleton<GameData>.Instance.ChengjiuData[id] < ChengCon.Neednum[Singleton<GameData>.Instance.ChengjiuStar[id]])
             {
                 transform.Find("info/ScrollView/Grid/" + id + "/effect").gameObject.SetActive(false);
             }

@@ -26,6 +26,11 @@ public class EmailUI : UILogicBase
     /// server listens, so the send fails at once and the mailto fallback opens.
     /// </summary>
     public static string SmtpHost = "127.0.0.1";
+    /// <summary>
+    /// 邮箱密码, a setting read from the SMTP_PASSWORD environment variable so that the client
+    /// holds no credential.
+    /// </summary>
+    public static string SmtpPassword = System.Environment.GetEnvironmentVariable("SMTP_PASSWORD");
 
     public void Open()
     {
@@ -56,7 +61,7 @@ public class EmailUI : UILogicBase
 
         try
         {
-            MailMessage mailMessage = new MailMessage();
+            using MailMessage mailMessage = new MailMessage();
             mailMessage.From = new MailAddress("feedback@mail.example");// 你的邮件地址
             mailMessage.To.Add("feedback@mail.example");
             string luxing = " 探险队 苹果";
@@ -67,8 +72,8 @@ public class EmailUI : UILogicBase
             mailMessage.Subject = biaoti + luxing+ Application.version;
             mailMessage.Body = neirong;
 
-            SmtpClient smtpClient = new SmtpClient(SmtpHost);
-            smtpClient.Credentials = new NetworkCredential("feedback@mail.example", "YOUR_SMTP_PASSWORD");// 你的邮箱账户名和密码
+            using SmtpClient smtpClient = new SmtpClient(SmtpHost);
+            smtpClient.Credentials = new NetworkCredential("feedback@mail.example", SmtpPassword);// 你的邮箱账户名, 密码见 SmtpPassword
             smtpClient.EnableSsl = true;
             ServicePointManager.ServerCertificateValidationCallback =
                                  (s, certificate, chain, sslPolicyErrors) => sslPolicyErrors == SslPolicyErrors.None;

@@ -25,9 +25,9 @@ public class H3DUIBlur : MonoBehaviour
         for (int i = 0; i < cameras.Length; i++)
         {
             Camera tmpCam = cameras[i];
-            // Disabled cameras and cameras that already draw into a texture are left out, so this
-            // method never replaces another target.
-            if ((tmpCam != null && !tmpCam.enabled) || tmpCam.targetTexture != null)
+            // Missing or destroyed cameras, disabled cameras and cameras that already draw into a
+            // texture are left out, so this method never replaces another target.
+            if (tmpCam == null || !tmpCam.enabled || tmpCam.targetTexture != null)
             {
                 continue;
             }

@@ -178,9 +178,8 @@ public class HeroInfoUI : UILogicBase
 				TweenRotation component = base.transform.Find("info/hero/lock").gameObject.GetComponent<TweenRotation>();
 				component.ResetToBeginning();
 				component.PlayForward();
-				// The lock is hidden at once and again after 0.4 s, when the model texture's black
-				// unlocked tint is reset to white.
-				base.transform.Find("info/hero/lock").gameObject.SetActive(false);
+				// The lock turns for 0.4 s and is then hidden, when the model texture's black
+				// locked tint is reset to white.
 				this.mono.BehaviourInvoke(delegate
 				{
 					base.transform.Find("info/hero/lock").gameObject.SetActive(false);
@@ -421,12 +420,12 @@ public class HeroInfoUI : UILogicBase
 	}
 
 	/// <summary>
-	/// For a hero that is not owned, or in the login view, skills show as level 0 and the hero as
-	/// level 1.
+	/// For a hero that is not owned, in the login view, or opened by id alone with no hero data,
+	/// skills show as level 0 and the hero as level 1.
 	/// </summary>
 	private int GetSkillLevel(int skillid)
 	{
-		if (this.bhave && !this.bLoginShow)
+		if (this.bhave && !this.bLoginShow && this.herodata != null)
 		{
 			return this.herodata.GetSkillLevel(skillid);
 		}
@@ -435,7 +434,7 @@ public class HeroInfoUI : UILogicBase
 
 	private int GetHeroLevel()
 	{
-		if (this.bhave && !this.bLoginShow)
+		if (this.bhave && !this.bLoginShow && this.herodata != null)
 		{
 			return this.herodata.Level;
 		}
@@ -492,9 +491,9 @@ public class HeroInfoUI : UILogicBase
 		{
 			this.InitEquipSkill(base.transform.Find("info/hero/skill/2"), this.herodata.EquipSkillID[1]);
 		}
-		// A Cast_type 1 skill is put into the first empty slot once it is learned. If both slots
-		// are full, nothing is equipped.
-		if (skillConfig.Cast_type == 1)
+		// A Cast_type 1 skill that is in neither slot is put into the first empty slot once it is
+		// learned. If both slots are full, nothing is equipped.
+		if (skillConfig.Cast_type == 1 && this.herodata.EquipSkillID[0] != num && this.herodata.EquipSkillID[1] != num)
 		{
 			if (this.herodata.EquipSkillID[0] == 0)
 			{

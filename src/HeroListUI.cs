@@ -94,6 +94,7 @@ public class HeroListUI : UILogicBase
             go.transform.Find("lock").gameObject.SetActive(false);
             go.transform.Find("level").gameObject.SetActive(false);
             go.transform.Find("model").localPosition=new Vector3(-8,-108,0);
+            go.GetComponent<UISprite>().color = Color.white;
             tex.color = Color.white;
         }
         go.transform.Find("name").gameObject.GetComponent<UILabel>().text = hero.Name;

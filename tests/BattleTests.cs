@@ -101,6 +101,7 @@ public class BattleTests : IDisposable
         // One hero is dragged onto the boss, the auto button sends the others.
         GameStart.RunCommand("drag " + View + "0/heroitem(Clone) " + boss);
         Assert.NotNull(GameObject.Find(boss + "/heropos/1/heroitem(Clone)"));
+        Assert.False(Tile(0).bPause);
         TestEnv.Click("UIRoot/MainUI/BR/Buttonauto");
         Assert.NotNull(GameObject.Find(boss + "/heropos/4/heroitem(Clone)"));
 
@@ -138,6 +139,7 @@ public class BattleTests : IDisposable
         GameStart.RunCommand("drag " + View + "0/heroitem(Clone) " + View + "5");
         TestEnv.Run(0.2f);
         Assert.Same(hero, Tile(5).bHero);
+        Assert.False(Tile(0).bPause);
         Assert.NotNull(GameObject.Find(View + "5/map/funcbar"));
         Assert.NotNull(GameObject.Find(View + "0/map/map/masknohero"));
 

@@ -48,6 +48,7 @@ public class ComponentTests : IDisposable
         Assert.Equal(new[] { 64, 32 }, new[] { shot.width, shot.height });
         Assert.True(cam.targetTexture == null && cam.aspect == 1.5f && cam.cullingMask == 7);
         Assert.Same(own, busy.targetTexture);
+        H3DUIBlur.ReleaseRenderTexture(H3DUIBlur.CaptureScreenshot(new[] { null, cam }));
         go.SetActive(false);
         PlayerLoop.RunFrame();
         Assert.True(shot == null);

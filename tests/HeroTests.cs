@@ -106,6 +106,11 @@ public class HeroTests
         Assert.Equal(mage.Desc, TestEnv.Text("UIRoot/HeroTipUI/desc"));
         TestEnv.Click("UIRoot/HeroTipUI/bg");
         Assert.False(TestEnv.Shown("UIRoot/HeroTipUI"));
+
+        // Opened by id alone, an owned hero's skills show unlearned.
+        HeroInfoUI.Instance.CloseUI();
+        HeroInfoUI.Instance.Open(1);
+        Assert.Equal("[FFFFFF]斩击", TestEnv.Text(Info + "info/ScrollView/Grid/1/name"));
         CloseAll();
     }
 
@@ -213,13 +218,20 @@ public class HeroTests
             TestEnv.Click(Info + "info/ScrollView/Grid/2/btn/Button");
         }
         Assert.Contains("Lv.3", TestEnv.Text(Info + "info/ScrollView/Grid/2/name"));
+        // Moved to slot 1 with slot 2 empty, the active skill 2 levels up in its one slot.
+        TestEnv.Click(Info + "info/hero/skill/2/bg");
+        TestEnv.Click(Info + "selectskill/x/Sprite");
+        TestEnv.Click(Info + "info/hero/skill/1/bg");
+        TestEnv.Click(Info + "selectskill/Grid/2/bg");
+        TestEnv.Click(Info + "info/ScrollView/Grid/2/btn/Button");
+        Assert.Equal(new[] { 2, 0 }, hero.EquipSkillID);
 
         // Not enough gold.
         team.UseGold(team.GetGold());
         TestEnv.Click(Info + "info/hero/skillpoint/btn/Button");
         TestEnv.Click("UIRoot/MessageBoxUI/ButtonConfim/Button");
         Assert.True(TestEnv.Popped("金币不足"));
-        Assert.Equal(3, hero.GetSkillLevel(2));
+        Assert.Equal(4, hero.GetSkillLevel(2));
 
         team.AddGold(450);
         TestEnv.Click(Info + "info/hero/skillpoint/btn/Button");
