@@ -384,8 +384,9 @@ public class BHero : BUnitbase
 
 
             // Attributes are rebuilt before HP is reset, so the new MaxHp is used. The level label
-            // reads heroData, which is already updated, before this.Level is set.
-            this.initAttHero();
+            // reads heroData, which is already updated, before this.Level is set. force takes the
+            // lasting buffs off first, so passives and team skills do not add theirs once more.
+            this.initAttHero(true);
             this.HP = this.MaxHp;
             this.Level = heroData.Level;
             this.UpdateHpBar();

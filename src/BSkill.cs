@@ -72,9 +72,9 @@ public class BSkill
 	}
 	void reinit()
 	{
-		// The colour CD bonus is subtracted here, not added. The total cut is capped at 60%, e.g.
-		// a 5 s CD never drops below 2 s.
-		float decCD=player.GetAtt(EAttID.EAID_SkillCDDec_pct)*0.01f-GetColorCDDec();
+		// The colour CD bonus adds to the general cut. The total cut is capped at 60%, e.g. a 5 s
+		// CD never drops below 2 s.
+		float decCD=player.GetAtt(EAttID.EAID_SkillCDDec_pct)*0.01f+GetColorCDDec();
 		if(decCD>0.6f)decCD=0.6f;
 		currentCD=CD*(1f-decCD);
 		// The cast delay has no cap, so cuts summing to 100% or more make it zero or negative and
@@ -485,9 +485,8 @@ public class BSkill
 				{
 					break;
 				}
-				// The roll runs from 100 to value1, so value2 is the threshold within that range
-				// for adding buff value3.
-				int pct=BattleFuncion.GetRandom(100,value1);
+				// value2 is the percent chance of adding buff value3; value1 is the damage percent.
+				int pct=BattleFuncion.GetRandomPCT();
 				if(pct<value2)
 				{
 					player.Enemy.buffManager.AddBuff(value3,player);

@@ -13,7 +13,11 @@ public class BuffManager
 	{
 		for(int i=0;i<buffList.Count;i++)
 		{
-			buffList[i].Update(Singleton<Battlelogic>.Instance.GetDTime());
+			Buff buff=buffList[i];
+			buff.Update(Singleton<Battlelogic>.Instance.GetDTime());
+			// A buff that ran out has left the list, so the next one is now at i.
+			if(!buffList.Contains(buff))
+				i--;
 		}
 	}
 

@@ -81,6 +81,8 @@ public class Enemy : BUnitbase
         }
         else
         {
+            skillManager.CleanSkill();
+
             // Normal enemies take every positive entry of Skill_list and show no skill icon.
             for (int i = 0; i < mConfig.Skill_list.Count; i++)
             {
@@ -349,8 +351,8 @@ public class Enemy : BUnitbase
             Singleton<GameData>.Instance.AddKillBoss();
         }
 
-        // Double-gold time adds a second full share; the hero's percentage bonus then replaces
-        // that extra instead of adding to it.
+        // Double-gold time adds a second full share; the hero's percentage bonus adds its share
+        // on top.
         int tmp = Gold;
         int tmp1 =0;
         if (Singleton<GameData>.Instance.DoubleGoldTime > 0)
@@ -360,7 +362,7 @@ public class Enemy : BUnitbase
         }
         if (mapItemLogic.bHero!=null &&mapItemLogic.bHero.GetAtt(EAttID.EAID_KillMonsterGold_pct) > 0)
         {//额外掉落
-            tmp1 = (int)(tmp * (1 + mapItemLogic.bHero.GetAtt(EAttID.EAID_KillMonsterGold_pct) * 0.01f));
+            tmp1 += (int)(tmp * mapItemLogic.bHero.GetAtt(EAttID.EAID_KillMonsterGold_pct) * 0.01f);
         }
         // The popup shows the same total that is credited below.
         m_HudTextComponent.Add("G+" + (tmp + tmp1), m_HudTextComponent.stayDuration + 0.1f, HeadTextColorType.Gold, false);

@@ -33,6 +33,8 @@ public class GameData : Singleton<GameData>
 
 		ChengjiuData = new int[10];
 		ChengjiuStar = new int[10];
+		// The heroes above were counted into the old array.
+		ChengjiuCheck();
 
         ShopUpdateTime = 0;
 
@@ -248,9 +250,9 @@ public class GameData : Singleton<GameData>
     {
         string path = FilePath.GetDataFilePath(FileName, false) ;
 		// Throws if the file is missing or too short; there is no fallback here.
-		FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
+		using FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
 
-		BinaryReader r = new BinaryReader(fs);
+		using BinaryReader r = new BinaryReader(fs);
 		baseRandom = r.ReadInt32();
 		diamond = r.ReadInt32();
 		DoubleSpeedTime = r.ReadInt32();

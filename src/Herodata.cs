@@ -159,9 +159,8 @@ public class HeroData
         int expadd = hero.GetAtt(EAttID.EAID_ExpAdd_pct);
         if (expadd > 0)
         {
-            // The bonus adds the whole amount scaled up on top of num, so 10% on 100 gives 100 +
-            // 110 = 210, not 110.
-            exptudeAdd += (int)(num * (1.0f + expadd * 0.01f));
+            // The bonus adds its percentage of num on top, so 10% on 100 gives 100 + 10 = 110.
+            exptudeAdd += (int)(num * expadd * 0.01f);
         }
 
         Exp = Exp + num + exptudeAdd;

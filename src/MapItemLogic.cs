@@ -425,8 +425,8 @@ public class MapItemLogic
         int goldadd = 0;
 
 
-        // Double gold adds one more base amount. The hero bonus adds gold × (1 + pct/100) on top,
-        // so 50% turns 60 gold into 60 + 90 = 150.
+        // Double gold adds one more base amount. The hero bonus adds gold × pct/100 on top, so
+        // 50% turns 60 gold into 60 + 30 = 90.
         if (Singleton<GameData>.Instance.DoubleGoldTime > 0)
         {
             goldadd += gold;
@@ -436,15 +436,17 @@ public class MapItemLogic
         {
             if (bHero.GetAtt(EAttID.EAID_OpenBoxGold_pct) > 0)
             {
-                goldadd += (int)(gold*(1 + bHero.GetAtt(EAttID.EAID_OpenBoxGold_pct) * 0.01f));
+                goldadd += (int)(gold * bHero.GetAtt(EAttID.EAID_OpenBoxGold_pct) * 0.01f);
             }
         }
 
         m_HudTextComponent.Add("G+" + (gold + goldadd), m_HudTextComponent.stayDuration + 0.1f, HeadTextColorType.Gold, false);
         Singleton<TeamData>.Instance.AddGold(gold+ goldadd);
 
-        // Paying out always goes back to searching, even on a finished tile.
-        ChangeMapState(EMapState.MapState_search);
+        // Paying out goes back to searching, even on a finished tile; a forced payout is already
+        // inside a change to another state, which it leaves to finish.
+        if (!bforce)
+            ChangeMapState(EMapState.MapState_search);
         Singleton<GameData>.Instance.AddOpenBox();
 
         AudioTools.PlaySound("coin_drop1_soundpkg", 0.4f,1);
@@ -471,13 +473,14 @@ public class MapItemLogic
         {
             if (bHero.GetAtt(EAttID.EAID_OpenBoxGold_pct) > 0)
             {
-                goldadd += (int)(gold * (1 + bHero.GetAtt(EAttID.EAID_OpenBoxGold_pct) * 0.01f));
+                goldadd += (int)(gold * bHero.GetAtt(EAttID.EAID_OpenBoxGold_pct) * 0.01f);
             }
         }
         m_HudTextComponent.Add("G+" + (gold + goldadd), m_HudTextComponent.stayDuration+0.1f, HeadTextColorType.Gold, false);
         Singleton<TeamData>.Instance.AddGold(gold + goldadd);
 
-        ChangeMapState(EMapState.MapState_search);
+        if (!bforce)
+            ChangeMapState(EMapState.MapState_search);
         Singleton<GameData>.Instance.AddOpenBox();
         AudioTools.PlaySound("coin_drop1_soundpkg", 0.4f,1);
     }

@@ -237,6 +237,12 @@ public class TeamData : Singleton<TeamData>
 
         w.Write(this.BossTimes);
         w.Write(BossTimesAddTime);
+
+        //保存每个hero的经验
+        for (int i = 0; i < HeroDataList.Count; i++)
+        {
+            w.Write(HeroDataList[i].Exp);
+        }
 		
 		w.Close();
 		fs.Close();
@@ -245,9 +251,9 @@ public class TeamData : Singleton<TeamData>
 	public void Load()
     {
 		string path = FilePath.GetDataFilePath(FileName + TeamIndex, false);
-		FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
+		using FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read);
 		
-		BinaryReader r = new BinaryReader(fs);
+		using BinaryReader r = new BinaryReader(fs);
         randomseed = r.ReadInt32();
         gold = r.ReadInt32();
 		int cnt = r.ReadInt32();
@@ -261,8 +267,8 @@ public class TeamData : Singleton<TeamData>
 
         Singleton<MapData>.Instance.Load(r);
         
-		// The talent and boss blocks each catch their own read errors, so a file that ends early
-		// keeps the data read so far.
+		// The talent, boss and experience blocks each catch their own read errors, so a file that
+		// ends early, such as one saved before experience was kept, keeps the data read so far.
 		try
         {
             //读取到没个hero的天赋
@@ -307,6 +313,19 @@ public class TeamData : Singleton<TeamData>
         catch (Exception ex)
         {
             Debug.LogError("boss load " + ex);
+        }
+
+        //读取每个hero的经验
+        try
+        {
+            for (int i = 0; i < HeroDataList.Count; i++)
+            {
+                HeroDataList[i].Exp = r.ReadInt32();
+            }
+        }
+        catch (Exception ex)
+        {
+            Debug.LogError("exp load " + ex);
         }
 
         // If no boss data was read, bosses, the open list and tries are set to their defaults.

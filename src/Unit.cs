@@ -161,8 +161,11 @@ public class Unit : Life
     {
 
         setLifeState(ELifeState.Idle);
-        if (m_movebackAction != null)
-            m_movebackAction();
+        // The callback is cleared before it runs, so it fires once and may start a new move.
+        System.Action moveBack = m_movebackAction;
+        m_movebackAction = null;
+        if (moveBack != null)
+            moveBack();
 
     }
 
@@ -281,7 +284,8 @@ public class Unit : Life
             return;
         }
 
-        m_Animation.CrossFade(strAniName, GlobalVariable.ANIM_CROSS_TIME);
+        // Without bCrossfade the clip switches at once, with no fade.
+        m_Animation.CrossFade(strAniName, bCrossfade ? GlobalVariable.ANIM_CROSS_TIME : 0f);
 
         // Clamp to the clip length, so asking for 2.5 s on a 1.8 s clip starts at 1.8 s.
         if (fTime > m_Animation[strAniName].length)
@@ -684,7 +688,7 @@ public class Unit : Life
                 // at its last angle.
                 cam.enabled = false;
                 cam.transform.eulerAngles = new Vector3(0, 0, 0);
-                cam.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                cam.transform.localRotation = Quaternion.identity;
             }
         }
 
@@ -699,7 +703,7 @@ public class Unit : Life
             {
                 cam.enabled = false;
                 cam.transform.eulerAngles = new Vector3(0, 0, 0);
-                cam.transform.localRotation = new Quaternion(0, 0, 0, 0);
+                cam.transform.localRotation = Quaternion.identity;
             }
         }
     }

@@ -23,6 +23,7 @@ public class BattleTests : IDisposable
         game.TeachIndex = teachIndex;
         game.DoubleGoldTime = 0;
         game.DoubleSpeedTime = 0;
+        game.CardList.Clear();
         LoadGameUI.Instance.SelectTeamIndex = 4;
         TeamUI.Instance.Open(true);
         TestEnv.Click("UIRoot/TeamUI/B/info/Sprite1/Button");
@@ -39,6 +40,16 @@ public class BattleTests : IDisposable
         return done();
     }
 
+    // Cards of one kind, held by every hero in battle at once.
+    static void AddCards(int id, int num)
+    {
+        for (int i = 0; i < num; i++)
+        {
+            Singleton<GameData>.Instance.AddCard(id);
+        }
+        Singleton<Battlelogic>.Instance.ReSetHeroAtt();
+    }
+
     static MapItemLogic Tile(int id) { return Singleton<Battlelogic>.Instance.GetMapItemLogic(id); }
     static int Gold() { return Singleton<TeamData>.Instance.GetGold(); }
 
@@ -50,9 +61,19 @@ public class BattleTests : IDisposable
     }
 
     [Fact]
-    public void HeroesFightUntilATileIsClearedAndItsChestPays()
+    public void HeroesFightUntilATileIsClearedAndKillsAndItsChestPayTheCardBonus()
     {
         NewGame();
+        AddCards(12, 10);   // 金币卡: +50% gold for a kill
+        AddCards(13, 10);   // 宝箱卡: +50% gold from a chest
+        Assert.True(RunUntil(() => Tile(0).enemy != null && !Tile(0).enemy.BDie(), 30));
+        Enemy enemy = Tile(0).enemy;
+        int gold = Gold();
+        DamageResult dr = new DamageResult();
+        dr.Damage = enemy.HP;
+        enemy.DecHp(dr);
+        Assert.Equal(gold + enemy.Gold + enemy.Gold / 2, Gold());
+
         int[] progress = Singleton<MapData>.Instance.mapProgress;
         Assert.True(RunUntil(() => Array.IndexOf(progress, 100) >= 0, 120));
         int t = Array.IndexOf(progress, 100);
@@ -60,17 +81,18 @@ public class BattleTests : IDisposable
         Assert.True(hero.heroData.Level > 1 || hero.heroData.Exp > 0);
         Assert.NotNull(GameObject.Find(View + t + "/taskovertip"));
 
-        int gold = Gold();
+        gold = Gold();
         GameStart.RunCommand("click " + View + t + "/Panel/box");
-        Assert.Equal(gold + 6, Gold());   // stage 1: 1 × 6
+        Assert.Equal(gold + 9, Gold());   // stage 1: 1 × 6, and half of that
         Assert.Null(GameObject.Find(View + t + "/Panel"));
     }
 
     [Fact]
-    public void ABoxFoundWhileSearchingPaysOnlyOnItsTapAndTwiceUnderDoubleGold()
+    public void ABoxFoundWhileSearchingPaysOnlyOnItsTapAndTwiceUnderDoubleGoldPlusTheCardBonus()
     {
         NewGame();
         Singleton<GameData>.Instance.DoubleGoldTime = 1000;
+        AddCards(13, 10);   // 宝箱卡: +50%
         Func<int> boxTile = () => Array.FindIndex(new[] { 0, 1, 2, 3 }, i => GameObject.Find(View + i + "/map/box") != null);
         Assert.True(RunUntil(() => boxTile() >= 0, 120));
         int t = boxTile();
@@ -78,8 +100,8 @@ public class BattleTests : IDisposable
         GameStart.RunCommand("click " + View + t + "/Panel/box");   // the tile's chest is not open yet
         Assert.Equal(gold, Gold());
         GameStart.RunCommand("click " + View + t + "/map/box/sprite");
-        Assert.Equal(gold + 8, Gold());   // stage 1: 4, doubled
-        Assert.Equal("G+8", Hud(View + t + "/hudtext/eff_ui_HudText_effectpkg(Clone)").text);
+        Assert.Equal(gold + 10, Gold());   // stage 1: 4, doubled, and half of 4
+        Assert.Equal("G+10", Hud(View + t + "/hudtext/eff_ui_HudText_effectpkg(Clone)").text);
         Assert.Null(GameObject.Find(View + t + "/map/box"));
     }
 
@@ -209,6 +231,39 @@ public class BattleTests : IDisposable
         Assert.Equal(hero.heroData.Level.ToString(), TestEnv.Text(View + hero.mapItemLogic.MapID + "/heroitem(Clone)/level"));
         Assert.True(hero.MaxHp > hp + 20);
         Assert.Equal(hero.MaxHp, hero.HP);
+
+        AddCards(14, 10);   // 经验卡: +50% experience
+        hero.heroData.AddExp(4, hero);
+        Assert.Equal(6, hero.heroData.Exp);
+
+        // A lasting passive buff is put on again at each level-up, not once more, even one that
+        // stacks (荆棘, with priority 0 here).
+        BuffConfig thorns = Singleton<DataManager>.Instance.GetBuffData(21);
+        thorns.Priority = 0;
+        hero.heroData.HeroTalentIDList.Add(10017);
+        hero.heroData.GoldLevelUp();
+        hero.heroData.GoldLevelUp();
+        thorns.Priority = 1;
+        Assert.Single(hero.buffManager.buffList, b => b.BuffID == 21);
+    }
+
+    [Fact]
+    public void AColourCooldownBonusShortensTheCooldownAndASkillsBuffChanceIsAPercent()
+    {
+        NewGame();
+        BHero hero = Singleton<Battlelogic>.Instance.HeroList[0];
+        hero.SetBaseAtt(EAttID.EAID_Skill_color_black_cdDec_pct, 50);
+        hero.ReSetSkill();   // 斩击: black, 2 s
+        Assert.Equal("1.0", TestEnv.Text(View + hero.mapItemLogic.MapID + "/heroitem(Clone)/skill/1/cd"));
+
+        // Damage of 150% that stuns at a chance of 100%.
+        Assert.True(RunUntil(() => hero.Enemy != null && !hero.Enemy.BDie(), 30));
+        Enemy enemy = (Enemy)hero.Enemy;
+        BSkill skill = new BSkill(1, hero, null);
+        skill.skillConfig = new SkillConfig { Skill_type = { (int)ESkillType.ESkillType_randomdamage_limit_addbuff },
+            Skill_target_list = { 2 }, Skill_value1 = { 150 }, Skill_value2 = { 100 }, Skill_value3 = { 4 } };
+        skill.SkillEffect();
+        Assert.True(enemy.buffManager.BHaveBuffByID(4));
     }
 
     [Fact]

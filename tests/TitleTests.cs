@@ -143,6 +143,7 @@ public class TitleTests
         team.AddGold(321);
         team.HeroDataList[1].SkillLevelUp(team.HeroDataList[1].EquipSkillID[0], 2);
         team.HeroDataList[2].HeroTalentIDList.Add(10003);
+        team.HeroDataList[2].Exp = 4;
         team.HeroDataList[3].index = -1;
         team.GetBossData(100).KillBoss();
         team.GetBossData(101).SetHP(1, 77);
@@ -167,6 +168,7 @@ public class TitleTests
         Assert.Equal(2, team.HeroDataList[0].Level);
         Assert.Equal(2, team.HeroDataList[1].GetSkillLevel(team.HeroDataList[1].EquipSkillID[0]));
         Assert.Equal(new List<int> { 10003 }, team.HeroDataList[2].HeroTalentIDList);
+        Assert.Equal(4, team.HeroDataList[2].Exp);
         Assert.Equal(-1, team.HeroDataList[3].index);
         Assert.Equal(team.GetBossData(100).scenconfig.Type + 5, team.GetBossData(100).GetLevel());
         Assert.Equal(77, team.GetBossData(101).getBossCurrentHP(1));
@@ -177,6 +179,11 @@ public class TitleTests
         team.Save();
         Assert.Equal(saved, File.ReadAllBytes(gameFile));
         Assert.Equal(savedTeam, File.ReadAllBytes(FilePath.GetDataFilePath("teamdata1")));
+        // A save from before experience was kept still loads, with no experience.
+        File.WriteAllBytes(FilePath.GetDataFilePath("teamdata1"), savedTeam[..^(4 * team.HeroDataList.Count)]);
+        team.Load();
+        Assert.Equal(5, team.BossTimes);
+        Assert.Equal(0, team.HeroDataList[2].Exp);
 
         File.WriteAllBytes(gameFile, original);
         data.Load();
