@@ -143,7 +143,7 @@ public class AudioTools : MonoBehaviour
 		return null;
 	}
 
-	private static AudioPlayerInfo GetSoundPlayer(string name)
+	private static AudioPlayerInfo GetSoundPlayer(string name, bool bPlaying = false)
 	{
 		if(string.IsNullOrEmpty(name))
 		{
@@ -155,9 +155,9 @@ public class AudioTools : MonoBehaviour
 			{
 				continue;
 			}
-			// Only a slot that holds this name and is not playing gets reused. A sound that is
-			// still playing gets a second slot instead of being restarted.
-			if (m_SoundPlayer[i].name == name && m_SoundPlayer[i].isPlaying () == false)
+			// PlaySound asks for a slot that holds this name and is not playing, so a sound that is
+			// still playing gets a second slot instead of being restarted. Pause asks for a playing one.
+			if (m_SoundPlayer[i].name == name && m_SoundPlayer[i].isPlaying () == bPlaying)
 			{
 				return m_SoundPlayer[i];
 			}
@@ -335,6 +335,7 @@ public class AudioTools : MonoBehaviour
 		{
 			// Reuses the clip already loaded and starts from the stored playTime. A sound paused
 			// mid-way therefore continues from there, not from the start.
+			pi.usedTime = TimeControl.Instance.GetTime();
 			pi.Play(pi.playTime, fVol,	pitch,	false);
 		}
 		else
@@ -347,6 +348,7 @@ public class AudioTools : MonoBehaviour
                 pi.Release();
                 pi.name = name;
                 pi.vol = fVol;
+                pi.pitch = pitch;
                 // The new timestamp makes this the newest slot, so GetUnusedSoundPlayer takes it
                 // last.
                 pi.usedTime = TimeControl.Instance.GetTime();
@@ -409,7 +411,7 @@ public class AudioTools : MonoBehaviour
 
 	public static void Pause(string name)
 	{
-		AudioPlayerInfo pi = GetSoundPlayer(name);
+		AudioPlayerInfo pi = GetSoundPlayer(name, true);
 		if(null == pi)
 		{
 			return;

@@ -49,6 +49,7 @@ public class DownLoadHelper : MonoBehaviour
 
     public IEnumerator FPointDownload(string url, string saveFile, string outFile, Action<bool> onCompleteCallback = null, Action<string, float> onProgressCallback = null)
     {
+        onProgressCallback = onProgressCallback ?? delegate { };
         Stream ns = null;
         HttpWebRequest request = null;
 
@@ -122,6 +123,7 @@ public class DownLoadHelper : MonoBehaviour
         catch (Exception e)
         {
             Debug.Log("Exception url="+url+" e=" + e.ToString());
+            fs.Close();
             onCompleteCallback(false);
             yield break;
         }
@@ -197,6 +199,7 @@ public class DownLoadHelper : MonoBehaviour
 
     public IEnumerator UnGZ(string ZipFile, string outFile, Action<bool> onCompleteCallback = null, Action<string, float> onProgressCallback = null)
     {
+        onProgressCallback = onProgressCallback ?? delegate { };
         string strZipPath = ZipFile;
         int size = BUFF_SIZE;
         byte[] data = new byte[BUFF_SIZE];
@@ -272,6 +275,7 @@ public class DownLoadHelper : MonoBehaviour
 
     public IEnumerator UnZip(string ZipFile, string outFile, Action<bool> onCompleteCallback = null, Action<string, float> onProgressCallback = null, bool isUnZipOverRelease = true)
     {
+        onProgressCallback = onProgressCallback ?? delegate { };
         string strZipPath = ZipFile;
         string strUnZipPath = outFile;
         if (!Directory.Exists(strUnZipPath))

@@ -44,9 +44,9 @@ public static class FilePath
 		string type = GetAssetTypeName(eType) + "/";
 		if (Application.platform == RuntimePlatform.Android)
 		{
-			// Android keeps the "!/assets/" segment after persistentDataPath. Editor platforms get
-			// an empty string.
-			path = Application.persistentDataPath + "!/assets/" + type;
+			// Android installs the assets inside the package (the "!/assets/" entry of the APK at
+			// dataPath). Editor platforms get an empty string.
+			path = "jar:file://" + Application.dataPath + "!/assets/" + type;
 		}
 		else if (Application.platform == RuntimePlatform.IPhonePlayer)
 		{

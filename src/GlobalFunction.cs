@@ -216,7 +216,7 @@ public static class GlobalFunction
 			if( tr != null )
 			{
 				// Trail materials are added without the name filter.
-				foreach(Material e in tr.materials)
+				foreach(Material e in tr.sharedMaterials)
 				{
 					materials.Add(e);
 				}
@@ -306,10 +306,12 @@ public static class GlobalFunction
 			httpWebRequest.Timeout = timeOut;
 			httpWebRequest.ReadWriteTimeout = timeOut;
 			
-			WebResponse myWebResponse = httpWebRequest.GetResponse ();
-			// The response body is read as UTF-8.
-			string md5 = new StreamReader(myWebResponse.GetResponseStream(),Encoding.UTF8).ReadToEnd();
-			return md5;
+			using (WebResponse myWebResponse = httpWebRequest.GetResponse ())
+			{
+				// The response body is read as UTF-8. Closing the response closes its stream.
+				string md5 = new StreamReader(myWebResponse.GetResponseStream(),Encoding.UTF8).ReadToEnd();
+				return md5;
+			}
 		}catch (Exception ex){
 			// Any failure is logged and returns empty, which cannot be told apart from an empty
 			// body.

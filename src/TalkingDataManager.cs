@@ -33,7 +33,7 @@ public class TalkingDataManager : MonoBehaviour
 
     void Start()
     {
-        if (_instance != null)
+        if (_instance == null)
         {
             _instance = this;
         }

@@ -27,6 +27,8 @@ public class HelperTests
         Assert.Equal("ResEffect/EffectPKG/eff_ui_HudText_effectpkg", FilePath.GetResourcePath("eff_ui_HudText_effectpkg"));
         Assert.Equal("ResTxt/HeroConfig_txtpkg", FilePath.GetResourcePath("HeroConfig_txtpkg"));
         Assert.Equal("/unknown", FilePath.GetResourcePath("unknown"));
+        // On Android the installed assets lie inside the package.
+        Assert.Equal("jar:file://" + UnityEngine.Application.dataPath + "!/assets/UI/", FilePath.GetInstallPath(EAssetType.UI));
     }
 
     [Fact]

@@ -39,6 +39,13 @@ public class SettingsTests
         Assert.Equal(Language.GetLanguage(Language.kaiqi), GameObject.Find(set + "2/Labels").GetComponent<UILabel>().text);
         Assert.False(Source("SoundSource0").mute);
         Assert.False(Source("MusicSource").mute);
+        // A new sound plays at its pitch, and pausing it by name pauses it where it plays.
+        AudioTools.audiotools.StopAllSound();
+        AudioSource box = Source("SoundSource" + AudioTools.PlaySound("kaibaoxiang_soundpkg", 1f, 1.5f));
+        TestEnv.Run(0.1f);
+        Assert.Equal(1.5f, box.pitch);
+        AudioTools.Pause("kaibaoxiang_soundpkg");
+        Assert.False(box.isPlaying);
 
         UILabel tip = GameObject.Find("UIRoot/GameSetUI/top/tip/info").GetComponent<UILabel>();
         TestEnv.Run(0.2f);

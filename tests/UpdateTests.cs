@@ -136,20 +136,27 @@ public class UpdateTests
     public void DownloadResumesWhereThePartialFileEnds()
     {
         TestEnv.StartGame();
-        byte[] data = new byte[3000];
+        byte[] data = new byte[3 << 20];    // over two reads, so progress is reported
         new System.Random(1).NextBytes(data);
         string save = FilePath.GetDataFilePath("part.bin");
         File.WriteAllBytes(save, data[..1000]);
         bool? done = null;
+        string url;
         using (FileServer server = new FileServer())
         {
+            url = server.Url + "/part.bin";
             server.Files["part.bin"] = data;
-            DownLoadHelper.GetInstance().StartDownload(server.Url + "/part.bin", save, save, ok => done = ok, (tip, p) => { });
-            TestEnv.Run(0.5f);
+            // No progress callback: it is optional.
+            DownLoadHelper.GetInstance().StartDownload(url, save, save, ok => done = ok);
+            for (int i = 0; i < 1000 && done == null; i++) PlayerLoop.RunFrame();
             Assert.Contains("part.bin bytes=1000-", server.Requests);
         }
         Assert.True(done);
         Assert.Equal(data, File.ReadAllBytes(save));
+        // Server gone: the download fails and lets go of the file.
+        DownLoadHelper.GetInstance().StartDownload(url, save, save, ok => done = ok);
+        Assert.False(done);
+        using (new FileStream(save, FileMode.Open, FileAccess.ReadWrite, FileShare.None)) { }
         File.Delete(save);
     }
 
