@@ -225,8 +225,7 @@ public class BattleTests : IDisposable
         NewGame();
         BHero hero = Singleton<Battlelogic>.Instance.HeroList[0];
         int hp = hero.MaxHp;
-        Singleton<GameData>.Instance.AddCard(1);   // 生命卡: +20 HP
-        Singleton<Battlelogic>.Instance.ReSetHeroAtt();
+        AddCards(1, 1);   // 生命卡: +20 HP
         Assert.Equal(hp + 20, hero.MaxHp);
 
         hero.heroData.AddExp(hero.heroData.MaxExp - hero.heroData.Exp, hero);
