@@ -54,8 +54,8 @@ public class HeroInfoUI : UILogicBase
 	{
 		base.Awake(uibase);
 		this.openEffect();
-		this.mono.AddClick(base.transform.Find("B/info/Sprite2/Button").gameObject, new UIMonoBehaviourBase.VoidDelegate(this.Close));
-		this.mono.AddClick(base.transform.Find("B/info/Sprite1/Button").gameObject, new UIMonoBehaviourBase.VoidDelegate(this.LevelUpClick));
+		this.mono.AddClick(base.transform.Find("B/info/Sprite2/Button").gameObject, this.Close);
+		this.mono.AddClick(base.transform.Find("B/info/Sprite1/Button").gameObject, this.LevelUpClick);
 		this.levelUpUseLabel = base.transform.Find("B/info/Sprite1/Button/use/Label").gameObject.GetComponent<UILabel>();
 		// Ownership is read once when the panel is built; UnlockHero changes the layout itself
 		// rather than running Awake again.
@@ -66,7 +66,7 @@ public class HeroInfoUI : UILogicBase
 		this.attackLabel = base.transform.Find("info/hero/att/2").gameObject.GetComponent<UILabel>();
 		this.defenceLabel = base.transform.Find("info/hero/att/3").gameObject.GetComponent<UILabel>();
 		this.skillPointLabel = base.transform.Find("info/hero/skillpoint/point").gameObject.GetComponent<UILabel>();
-		this.mono.AddClick(base.transform.Find("info/hero/skillpoint/btn/Button").gameObject, new UIMonoBehaviourBase.VoidDelegate(this.ReSetSkill));
+		this.mono.AddClick(base.transform.Find("info/hero/skillpoint/btn/Button").gameObject, this.ReSetSkill);
 		this.mono.AddClick(base.transform.Find("B/info/Sprite3/Button").gameObject, delegate(GameObject o)
 		{
 			HeroTalentUI.Instance.Open(this.heroID);
@@ -109,7 +109,7 @@ public class HeroInfoUI : UILogicBase
 			base.transform.Find("info/hero/skillpoint").gameObject.SetActive(false);
 			component.color = Color.black;
 			base.transform.Find("B/info/Sprite4").gameObject.SetActive(true);
-			this.mono.AddClick(base.transform.Find("B/info/Sprite4/Button").gameObject, new UIMonoBehaviourBase.VoidDelegate(this.UnlockHero));
+			this.mono.AddClick(base.transform.Find("B/info/Sprite4/Button").gameObject, this.UnlockHero);
 		}
 		if (this.bLoginShow)
 		{
@@ -130,7 +130,7 @@ public class HeroInfoUI : UILogicBase
 		// not the login view, since UpdateUI reads herodata without a null check.
 		if (this.herodata != null && !this.bLoginShow)
 		{
-			this.mono.UpdateAction = new System.Action(this.UpdateUI);
+			this.mono.UpdateAction = this.UpdateUI;
 			this.lastlevel = this.herodata.Level;
 			this.herodata.GetBaseAtt();
 			// The skill reset button stays hidden below level 5.
@@ -147,7 +147,7 @@ public class HeroInfoUI : UILogicBase
 			// as the slot index.
 			for (int i = 1; i < 3; i++)
 			{
-				this.mono.AddClick(base.transform.Find("info/hero/skill/" + i + "/bg").gameObject, new UIMonoBehaviourBase.VoidDelegate(this.ChangSkillClick));
+				this.mono.AddClick(base.transform.Find("info/hero/skill/" + i + "/bg").gameObject, this.ChangSkillClick);
 			}
 		}
 		else
@@ -155,8 +155,8 @@ public class HeroInfoUI : UILogicBase
 			this.InitEquipSkill(base.transform.Find("info/hero/skill/1"), 0);
 			this.InitEquipSkill(base.transform.Find("info/hero/skill/2"), 0);
 		}
-		this.mono.AddClick(base.transform.Find("selectskill/bg").gameObject, new UIMonoBehaviourBase.VoidDelegate(this.closeSelectSkill));
-		this.mono.AddClick(base.transform.Find("skillinfo/bg").gameObject, new UIMonoBehaviourBase.VoidDelegate(this.closeSkillInfo));
+		this.mono.AddClick(base.transform.Find("selectskill/bg").gameObject, this.closeSelectSkill);
+		this.mono.AddClick(base.transform.Find("skillinfo/bg").gameObject, this.closeSkillInfo);
 		base.transform.Find("skillinfo").gameObject.SetActive(false);
 		this.mono.AddClick(base.transform.Find("info/hero/infobtn").gameObject, delegate(GameObject obj)
 		{
@@ -245,7 +245,7 @@ public class HeroInfoUI : UILogicBase
 		if (index == 2 && this.herodata.EquipSkillID[1] > 0)
 		{
 			base.transform.Find("selectskill/x").gameObject.SetActive(true);
-			this.mono.AddClick(base.transform.Find("selectskill/x/Sprite").gameObject, new UIMonoBehaviourBase.VoidDelegate(this.Remove2skill));
+			this.mono.AddClick(base.transform.Find("selectskill/x/Sprite").gameObject, this.Remove2skill);
 		}
 		else
 		{
@@ -279,7 +279,7 @@ public class HeroInfoUI : UILogicBase
 				{
 					gameObject.transform.Find("level").gameObject.GetComponent<UILabel>().text = string.Empty;
 				}
-				this.mono.AddClick(gameObject.transform.Find("bg").gameObject, new UIMonoBehaviourBase.VoidDelegate(this.SelectChangeSkill));
+				this.mono.AddClick(gameObject.transform.Find("bg").gameObject, this.SelectChangeSkill);
 				// The clone is named after the skill id, which SelectChangeSkill reads back from
 				// the parent name.
 				gameObject.name = skillID.ToString();
@@ -330,7 +330,7 @@ public class HeroInfoUI : UILogicBase
 			(this.herodata.Level - 1) * 100,
 			"金币"
 		});
-		MessageBoxUI.Instance.OpenMassageConfim(text, new ActionBoolBack(this.ReSetSkillConfim));
+		MessageBoxUI.Instance.OpenMassageConfim(text, this.ReSetSkillConfim);
 	}
 
 	private void ReSetSkillConfim(bool br)
@@ -454,8 +454,8 @@ public class HeroInfoUI : UILogicBase
 				gameObject.transform.parent = transform;
 				gameObject.transform.localScale = Vector3.one;
 				this.setSkillInfo(gameObject, this.heroconfig.Skill_list[i], true);
-				this.mono.AddClick(gameObject.transform.Find("btn/Button").gameObject, new UIMonoBehaviourBase.VoidDelegate(this.UpSkill));
-				this.mono.AddClick(gameObject.transform.Find("icon").gameObject, new UIMonoBehaviourBase.VoidDelegate(this.ShowSkillInfoClick));
+				this.mono.AddClick(gameObject.transform.Find("btn/Button").gameObject, this.UpSkill);
+				this.mono.AddClick(gameObject.transform.Find("icon").gameObject, this.ShowSkillInfoClick);
 			}
 		}
 		itemClone.SetActive(false);
