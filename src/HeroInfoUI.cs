@@ -269,7 +269,7 @@ public class HeroInfoUI : UILogicBase
 				gameObject.transform.parent = transform;
 				gameObject.transform.localScale = Vector3.one;
 				UISprite component = gameObject.transform.Find("Sprite").gameObject.GetComponent<UISprite>();
-				component.color = BattleConfig.SkillColor[(int)skillConfig.Color];
+				component.color = BattleConfig.SkillColor[skillConfig.Color];
 				this.mono.SetUITexture(gameObject.transform.Find("Texture").gameObject.GetComponent<UITexture>(), this.GetSkillIcon(skillConfig));
 				if (this.herodata.SkillDataList[i].level >= skillConfig.Max_level)
 				{
@@ -373,7 +373,7 @@ public class HeroInfoUI : UILogicBase
 			trans.Find("effect").gameObject.SetActive(false);
 			trans.Find("level").gameObject.SetActive(true);
 			SkillConfig skillConfig = Singleton<DataManager>.Instance.GetSkillConfig(skillid);
-			trans.Find("Sprite").gameObject.GetComponent<UISprite>().color = BattleConfig.SkillColor[(int)skillConfig.Color];
+			trans.Find("Sprite").gameObject.GetComponent<UISprite>().color = BattleConfig.SkillColor[skillConfig.Color];
 			this.mono.SetUITexture(trans.Find("Texture").gameObject.GetComponent<UITexture>(), this.GetSkillIcon(skillConfig));
 			trans.Find("level").gameObject.GetComponent<UILabel>().text = "Lv." + this.herodata.GetSkillLevel(skillid);
 		}
@@ -515,7 +515,7 @@ public class HeroInfoUI : UILogicBase
 		go.name = skillid.ToString();
 		SkillConfig skillConfig = Singleton<DataManager>.Instance.GetSkillConfig(skillid);
 		int num = this.GetSkillLevel(skillid);
-		string text = BattleConfig.SkillColorStr[(int)skillConfig.Color] + skillConfig.Name;
+		string text = BattleConfig.SkillColorStr[skillConfig.Color] + skillConfig.Name;
 		// The level suffix is shown only for learned skills with an id below 99.
 		if (num > 0 && skillid < 99)
 		{
@@ -554,7 +554,7 @@ public class HeroInfoUI : UILogicBase
 		if (bfirst)
 		{
 			UISprite component = go.transform.Find("icon/Sprite").gameObject.GetComponent<UISprite>();
-			component.color = BattleConfig.SkillColor[(int)skillConfig.Color];
+			component.color = BattleConfig.SkillColor[skillConfig.Color];
 			this.mono.SetUITexture(go.transform.Find("icon/Texture").gameObject.GetComponent<UITexture>(), this.GetSkillIcon(skillConfig));
 			// Cast_type 2 is labelled passive and has no cooldown row; every other type is
 			// labelled active.
