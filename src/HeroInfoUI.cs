@@ -72,7 +72,7 @@ public class HeroInfoUI : UILogicBase
 			HeroTalentUI.Instance.Open(this.heroID);
 		});
 		this.heroconfig = Singleton<DataManager>.Instance.GetHeroData(this.heroID);
-		UITexture component = base.transform.Find("info/hero/model/Texture").gameObject.GetComponent<UITexture>();
+		UITexture modelTexture = base.transform.Find("info/hero/model/Texture").gameObject.GetComponent<UITexture>();
 		if (this.bhave)
 		{
 			if (this.bLoginShow)
@@ -107,7 +107,7 @@ public class HeroInfoUI : UILogicBase
 			this.levelLabel.text = "1";
 			this.expLabel.text = "--";
 			base.transform.Find("info/hero/skillpoint").gameObject.SetActive(false);
-			component.color = Color.black;
+			modelTexture.color = Color.black;
 			base.transform.Find("B/info/Sprite4").gameObject.SetActive(true);
 			this.mono.AddClick(base.transform.Find("B/info/Sprite4/Button").gameObject, this.UnlockHero);
 		}
@@ -122,7 +122,7 @@ public class HeroInfoUI : UILogicBase
 			base.transform.Find("info/hero/tip").gameObject.SetActive(false);
 			base.transform.Find("info/hero/skillpoint").gameObject.SetActive(false);
 		}
-		this.mono.SetUITexture(component, this.heroconfig.Icon);
+		this.mono.SetUITexture(modelTexture, this.heroconfig.Icon);
 		base.transform.Find("info/title").gameObject.GetComponent<UILabel>().text = Language.GetLanguage(this.heroconfig.Name);
 		this.initSkill();
 		base.transform.Find("selectskill").gameObject.SetActive(false);
@@ -175,9 +175,9 @@ public class HeroInfoUI : UILogicBase
 			{
 				Singleton<GameData>.Instance.UseDiamond(288);
 				Singleton<GameData>.Instance.AddHero(this.heroID);
-				TweenRotation component = base.transform.Find("info/hero/lock").gameObject.GetComponent<TweenRotation>();
-				component.ResetToBeginning();
-				component.PlayForward();
+				TweenRotation lockTurn = base.transform.Find("info/hero/lock").gameObject.GetComponent<TweenRotation>();
+				lockTurn.ResetToBeginning();
+				lockTurn.PlayForward();
 				// The lock turns for 0.4 s and is then hidden, when the model texture's black
 				// locked tint is reset to white.
 				this.mono.BehaviourInvoke(delegate
@@ -187,9 +187,9 @@ public class HeroInfoUI : UILogicBase
 					component2.color = Color.white;
 				}, 0.4f);
 				base.transform.Find("B/info/Sprite4").gameObject.SetActive(false);
-				TweenAlpha component3 = base.transform.Find("info/hero/model/lighttop").gameObject.GetComponent<TweenAlpha>();
-				component3.ResetToBeginning();
-				component3.PlayForward();
+				TweenAlpha lightFade = base.transform.Find("info/hero/model/lighttop").gameObject.GetComponent<TweenAlpha>();
+				lightFade.ResetToBeginning();
+				lightFade.PlayForward();
 				Singleton<GameData>.Instance.Save();
 				HeroListUI.Instance.UnLockHero(this.heroID);
 			}
@@ -253,8 +253,8 @@ public class HeroInfoUI : UILogicBase
 		}
 		GameObject itemClone = base.transform.Find("selectskill/item").gameObject;
 		itemClone.SetActive(true);
-		Transform transform = base.transform.Find("selectskill/Grid");
-		GlobalFunction.ClearChild(transform);
+		Transform grid = base.transform.Find("selectskill/Grid");
+		GlobalFunction.ClearChild(grid);
 		for (int i = 0; i < this.herodata.SkillDataList.Count; i++)
 		{
 			int skillID = this.herodata.SkillDataList[i].skillID;
@@ -265,28 +265,28 @@ public class HeroInfoUI : UILogicBase
 				SkillConfig skillConfig = Singleton<DataManager>.Instance.GetSkillConfig(skillID);
 				// The template is active while it is cloned so the copies start active; it is
 				// hidden again after the loop.
-				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(itemClone);
-				gameObject.transform.parent = transform;
-				gameObject.transform.localScale = Vector3.one;
-				UISprite component = gameObject.transform.Find("Sprite").gameObject.GetComponent<UISprite>();
+				GameObject item = UnityEngine.Object.Instantiate<GameObject>(itemClone);
+				item.transform.parent = grid;
+				item.transform.localScale = Vector3.one;
+				UISprite component = item.transform.Find("Sprite").gameObject.GetComponent<UISprite>();
 				component.color = BattleConfig.SkillColor[skillConfig.Color];
-				this.mono.SetUITexture(gameObject.transform.Find("Texture").gameObject.GetComponent<UITexture>(), this.GetSkillIcon(skillConfig));
+				this.mono.SetUITexture(item.transform.Find("Texture").gameObject.GetComponent<UITexture>(), this.GetSkillIcon(skillConfig));
 				if (this.herodata.SkillDataList[i].level >= skillConfig.Max_level)
 				{
-					gameObject.transform.Find("level").gameObject.GetComponent<UILabel>().text = string.Empty;
+					item.transform.Find("level").gameObject.GetComponent<UILabel>().text = string.Empty;
 				}
 				else
 				{
-					gameObject.transform.Find("level").gameObject.GetComponent<UILabel>().text = string.Empty;
+					item.transform.Find("level").gameObject.GetComponent<UILabel>().text = string.Empty;
 				}
-				this.mono.AddClick(gameObject.transform.Find("bg").gameObject, this.SelectChangeSkill);
+				this.mono.AddClick(item.transform.Find("bg").gameObject, this.SelectChangeSkill);
 				// The clone is named after the skill id, which SelectChangeSkill reads back from
 				// the parent name.
-				gameObject.name = skillID.ToString();
+				item.name = skillID.ToString();
 			}
 		}
 		itemClone.SetActive(false);
-		transform.gameObject.GetComponent<UIGrid>().repositionNow = true;
+		grid.gameObject.GetComponent<UIGrid>().repositionNow = true;
 		base.transform.Find("selectskill").gameObject.SetActive(true);
 	}
 
@@ -300,17 +300,17 @@ public class HeroInfoUI : UILogicBase
 
 	private void SelectChangeSkill(GameObject obj)
 	{
-		int num = Convert.ToInt32(obj.transform.parent.name);
-		if (num > 0)
+		int skillID = Convert.ToInt32(obj.transform.parent.name);
+		if (skillID > 0)
 		{
 			// lastSkillSelect is 1 or 2, which maps to EquipSkillID index 0 or 1.
-			if (num == this.herodata.EquipSkillID[this.lastSkillSelect - 1])
+			if (skillID == this.herodata.EquipSkillID[this.lastSkillSelect - 1])
 			{
 				this.closeSelectSkill(null);
 				return;
 			}
-			this.herodata.EquipSkillID[this.lastSkillSelect - 1] = num;
-			this.InitEquipSkill(base.transform.Find("info/hero/skill/" + this.lastSkillSelect), num);
+			this.herodata.EquipSkillID[this.lastSkillSelect - 1] = skillID;
+			this.InitEquipSkill(base.transform.Find("info/hero/skill/" + this.lastSkillSelect), skillID);
 			Singleton<GameEventMgr>.Instance.ExecuteEvent(BattleConfig.HeroRefreshSkill_event, this.heroID);
 			this.closeSelectSkill(null);
 		}
@@ -444,22 +444,22 @@ public class HeroInfoUI : UILogicBase
 	private void initSkill()
 	{
 		GameObject itemClone = base.transform.Find("info/ScrollView/item").gameObject;
-		Transform transform = base.transform.Find("info/ScrollView/Grid");
+		Transform grid = base.transform.Find("info/ScrollView/Grid");
 		itemClone.SetActive(true);
 		for (int i = 0; i < this.heroconfig.Skill_list.Count; i++)
 		{
 			if (this.heroconfig.Skill_list[i] > 0)
 			{
-				GameObject gameObject = UnityEngine.Object.Instantiate<GameObject>(itemClone);
-				gameObject.transform.parent = transform;
-				gameObject.transform.localScale = Vector3.one;
-				this.setSkillInfo(gameObject, this.heroconfig.Skill_list[i], true);
-				this.mono.AddClick(gameObject.transform.Find("btn/Button").gameObject, this.UpSkill);
-				this.mono.AddClick(gameObject.transform.Find("icon").gameObject, this.ShowSkillInfoClick);
+				GameObject item = UnityEngine.Object.Instantiate<GameObject>(itemClone);
+				item.transform.parent = grid;
+				item.transform.localScale = Vector3.one;
+				this.setSkillInfo(item, this.heroconfig.Skill_list[i], true);
+				this.mono.AddClick(item.transform.Find("btn/Button").gameObject, this.UpSkill);
+				this.mono.AddClick(item.transform.Find("icon").gameObject, this.ShowSkillInfoClick);
 			}
 		}
 		itemClone.SetActive(false);
-		transform.gameObject.GetComponent<UIGrid>().repositionNow = true;
+		grid.gameObject.GetComponent<UIGrid>().repositionNow = true;
 		SkillConfig skillConfig = Singleton<DataManager>.Instance.GetSkillConfig(this.heroconfig.Team_skill);
 		base.transform.Find("info/hero/teamskill/desc").gameObject.GetComponent<UILabel>().text = skillConfig.Name + ":" + skillConfig.Describe;
 	}
@@ -468,8 +468,8 @@ public class HeroInfoUI : UILogicBase
 	{
 		// The button sits two levels below the row, and the row is named after its skill id by
 		// setSkillInfo.
-		int num = Convert.ToInt32(go.transform.parent.parent.name);
-		SkillConfig skillConfig = Singleton<DataManager>.Instance.GetSkillConfig(num);
+		int skillID = Convert.ToInt32(go.transform.parent.parent.name);
+		SkillConfig skillConfig = Singleton<DataManager>.Instance.GetSkillConfig(skillID);
 		// Learning fails when the remaining skill points are fewer than the skill's Point_num
 		// cost.
 		if (this.herodata.GetLeftSkillPoint() < skillConfig.Point_num)
@@ -477,34 +477,34 @@ public class HeroInfoUI : UILogicBase
 			PopWordUI.Instance.Pop(Language.GetLanguage(Language.jinengdianbuzu), Color.red);
 			return;
 		}
-		int num2 = this.herodata.GetSkillLevel(num);
-		num2++;
-		this.herodata.SkillLevelUp(num, num2);
-		this.setSkillInfo(go.transform.parent.parent.gameObject, num, false);
+		int level = this.herodata.GetSkillLevel(skillID);
+		level++;
+		this.herodata.SkillLevelUp(skillID, level);
+		this.setSkillInfo(go.transform.parent.parent.gameObject, skillID, false);
 		this.skillPointLabel.text = this.herodata.GetLeftSkillPoint().ToString();
 		Singleton<GameEventMgr>.Instance.ExecuteEvent(BattleConfig.HeroRefresh_event, this.heroID);
-		if (this.herodata.EquipSkillID[0] == num)
+		if (this.herodata.EquipSkillID[0] == skillID)
 		{
 			this.InitEquipSkill(base.transform.Find("info/hero/skill/1"), this.herodata.EquipSkillID[0]);
 		}
-		else if (this.herodata.EquipSkillID[1] == num)
+		else if (this.herodata.EquipSkillID[1] == skillID)
 		{
 			this.InitEquipSkill(base.transform.Find("info/hero/skill/2"), this.herodata.EquipSkillID[1]);
 		}
 		// A Cast_type 1 skill that is in neither slot is put into the first empty slot once it is
 		// learned. If both slots are full, nothing is equipped.
-		if (skillConfig.Cast_type == 1 && this.herodata.EquipSkillID[0] != num && this.herodata.EquipSkillID[1] != num)
+		if (skillConfig.Cast_type == 1 && this.herodata.EquipSkillID[0] != skillID && this.herodata.EquipSkillID[1] != skillID)
 		{
 			if (this.herodata.EquipSkillID[0] == 0)
 			{
-				this.herodata.EquipSkillID[0] = num;
-				this.InitEquipSkill(base.transform.Find("info/hero/skill/1"), num);
+				this.herodata.EquipSkillID[0] = skillID;
+				this.InitEquipSkill(base.transform.Find("info/hero/skill/1"), skillID);
 				Singleton<GameEventMgr>.Instance.ExecuteEvent(BattleConfig.HeroRefreshSkill_event, this.heroID);
 			}
 			else if (this.herodata.EquipSkillID[1] == 0)
 			{
-				this.herodata.EquipSkillID[1] = num;
-				this.InitEquipSkill(base.transform.Find("info/hero/skill/2"), num);
+				this.herodata.EquipSkillID[1] = skillID;
+				this.InitEquipSkill(base.transform.Find("info/hero/skill/2"), skillID);
 				Singleton<GameEventMgr>.Instance.ExecuteEvent(BattleConfig.HeroRefreshSkill_event, this.heroID);
 			}
 		}
@@ -514,14 +514,14 @@ public class HeroInfoUI : UILogicBase
 	{
 		go.name = skillid.ToString();
 		SkillConfig skillConfig = Singleton<DataManager>.Instance.GetSkillConfig(skillid);
-		int num = this.GetSkillLevel(skillid);
-		string text = BattleConfig.SkillColorStr[skillConfig.Color] + skillConfig.Name;
+		int level = this.GetSkillLevel(skillid);
+		string nameText = BattleConfig.SkillColorStr[skillConfig.Color] + skillConfig.Name;
 		// The level suffix is shown only for learned skills with an id below 99.
-		if (num > 0 && skillid < 99)
+		if (level > 0 && skillid < 99)
 		{
-			text = text + "[00FD04] Lv." + num;
+			nameText = nameText + "[00FD04] Lv." + level;
 		}
-		go.transform.Find("name").gameObject.GetComponent<UILabel>().text = text;
+		go.transform.Find("name").gameObject.GetComponent<UILabel>().text = nameText;
 		go.transform.Find("desc").gameObject.GetComponent<UILabel>().text = skillConfig.Describe;
 		if (this.bLoginShow)
 		{
@@ -536,7 +536,7 @@ public class HeroInfoUI : UILogicBase
 		else
 		{
 			go.transform.Find("lock").gameObject.SetActive(false);
-			if (num < skillConfig.Max_level)
+			if (level < skillConfig.Max_level)
 			{
 				go.transform.Find("btn").gameObject.SetActive(true);
 				go.transform.Find("btn/Button/Label").gameObject.GetComponent<UILabel>().text = Language.GetLanguage(Language.xuexi);
@@ -566,20 +566,20 @@ public class HeroInfoUI : UILogicBase
 			else
 			{
 				go.transform.Find("type").gameObject.GetComponent<UILabel>().text = "([14CF00]主动[-])";
-				go.transform.Find("cd/c1").gameObject.GetComponent<UILabel>().text = "冷却:" + Function.GetSkillCD(skillConfig, num) + "s";
-				go.transform.Find("cd/c2").gameObject.GetComponent<UILabel>().text = "前摇:" + Function.GetSkillAD(skillConfig, num) + "s";
+				go.transform.Find("cd/c1").gameObject.GetComponent<UILabel>().text = "冷却:" + Function.GetSkillCD(skillConfig, level) + "s";
+				go.transform.Find("cd/c2").gameObject.GetComponent<UILabel>().text = "前摇:" + Function.GetSkillAD(skillConfig, level) + "s";
 			}
 		}
 	}
 
 	private int LevelUpUseGold()
 	{
-		int num = this.herodata.GetLevelUpGold();
+		int gold = this.herodata.GetLevelUpGold();
 		// The GetLevelUpGold result is overwritten here, so the price is always 10 gold per
 		// missing experience point. For example, Exp 300 of MaxExp 500 costs (500 - 300) * 10 =
 		// 2000 gold.
-		num = (this.herodata.MaxExp - this.herodata.Exp) * 10;
-		return num;
+		gold = (this.herodata.MaxExp - this.herodata.Exp) * 10;
+		return gold;
 	}
 
 	private void LevelUpClick(GameObject go)
@@ -588,9 +588,9 @@ public class HeroInfoUI : UILogicBase
 		{
 			// The price is read before GoldLevelUp, because afterwards Exp and MaxExp belong to
 			// the new level and would give a different amount.
-			int num = this.LevelUpUseGold();
+			int gold = this.LevelUpUseGold();
 			this.herodata.GoldLevelUp();
-			Singleton<TeamData>.Instance.UseGold(num);
+			Singleton<TeamData>.Instance.UseGold(gold);
 			TeamUI.Instance.UpdateHeroLevel(this.herodata.ID);
 			// With a battle hero, UpdateUI already shows live BHero values, so only the plain hero
 			// data needs its base attributes recomputed and redrawn here.
@@ -608,26 +608,26 @@ public class HeroInfoUI : UILogicBase
 
 	private void openEffect()
 	{
-		TweenAlpha component = base.gameObject.GetComponent<TweenAlpha>();
-		component.from = 0f;
-		component.to = 1f;
-		component.ResetToBeginning();
-		component.PlayForward();
-		TweenPosition component2 = base.transform.Find("B/info").gameObject.GetComponent<TweenPosition>();
-		component2.from = new Vector3(0f, -200f, 0f);
-		component2.to = Vector3.zero;
-		component2.delay = 0.15f;
-		component2.ResetToBeginning();
-		component2.PlayForward();
+		TweenAlpha fade = base.gameObject.GetComponent<TweenAlpha>();
+		fade.from = 0f;
+		fade.to = 1f;
+		fade.ResetToBeginning();
+		fade.PlayForward();
+		TweenPosition slide = base.transform.Find("B/info").gameObject.GetComponent<TweenPosition>();
+		slide.from = new Vector3(0f, -200f, 0f);
+		slide.to = Vector3.zero;
+		slide.delay = 0.15f;
+		slide.ResetToBeginning();
+		slide.PlayForward();
 	}
 
 	private void Close(GameObject obj)
 	{
-		TweenAlpha component = base.gameObject.GetComponent<TweenAlpha>();
-		component.from = 1f;
-		component.to = 0f;
-		component.ResetToBeginning();
-		component.PlayForward();
+		TweenAlpha fade = base.gameObject.GetComponent<TweenAlpha>();
+		fade.from = 1f;
+		fade.to = 0f;
+		fade.ResetToBeginning();
+		fade.PlayForward();
 		// The panel closes after 0.2 s so the fade-out can play.
 		this.mono.BehaviourInvoke(delegate
 		{
@@ -649,13 +649,13 @@ public class HeroInfoUI : UILogicBase
 		// One talent point is granted per 5 levels, less the talents already taken, and the result
 		// never drops below zero. For example, level 17 gives 3 points; with 1 talent taken, 2
 		// points remain.
-		int num = this.herodata.Level / 5;
-		int num2 = num - this.herodata.HeroTalentIDList.Count;
-		if (num2 < 0)
+		int points = this.herodata.Level / 5;
+		int leftPoints = points - this.herodata.HeroTalentIDList.Count;
+		if (leftPoints < 0)
 		{
-			num2 = 0;
+			leftPoints = 0;
 		}
-		return num2;
+		return leftPoints;
 	}
 
 	public void UpdateTalentRedpoint()
