@@ -183,8 +183,7 @@ public class HeroInfoUI : UILogicBase
 				this.mono.BehaviourInvoke(delegate
 				{
 					base.transform.Find("info/hero/lock").gameObject.SetActive(false);
-					UITexture component2 = base.transform.Find("info/hero/model/Texture").gameObject.GetComponent<UITexture>();
-					component2.color = Color.white;
+					base.transform.Find("info/hero/model/Texture").gameObject.GetComponent<UITexture>().color = Color.white;
 				}, 0.4f);
 				base.transform.Find("B/info/Sprite4").gameObject.SetActive(false);
 				TweenAlpha lightFade = base.transform.Find("info/hero/model/lighttop").gameObject.GetComponent<TweenAlpha>();
@@ -268,8 +267,7 @@ public class HeroInfoUI : UILogicBase
 				GameObject item = UnityEngine.Object.Instantiate<GameObject>(itemClone);
 				item.transform.parent = grid;
 				item.transform.localScale = Vector3.one;
-				UISprite component = item.transform.Find("Sprite").gameObject.GetComponent<UISprite>();
-				component.color = BattleConfig.SkillColor[skillConfig.Color];
+				item.transform.Find("Sprite").gameObject.GetComponent<UISprite>().color = BattleConfig.SkillColor[skillConfig.Color];
 				this.mono.SetUITexture(item.transform.Find("Texture").gameObject.GetComponent<UITexture>(), this.GetSkillIcon(skillConfig));
 				if (this.herodata.SkillDataList[i].level >= skillConfig.Max_level)
 				{
@@ -319,17 +317,10 @@ public class HeroInfoUI : UILogicBase
 	private void ReSetSkill(GameObject obj)
 	{
 		string text = Language.GetLanguage(Language.chongzhijineng);
-		string text2 = text;
 		// The reset price is (Level - 1) * 100 gold, so a level 1 hero resets for free and a level
 		// 6 hero pays 500. ReSetSkillConfim computes the same amount again, so the two formulas
 		// must stay equal.
-		text = string.Concat(new object[]
-		{
-			text2,
-			"\n花费[FFB400]",
-			(this.herodata.Level - 1) * 100,
-			"金币"
-		});
+		text += "\n花费[FFB400]" + (this.herodata.Level - 1) * 100 + "金币";
 		MessageBoxUI.Instance.OpenMassageConfim(text, this.ReSetSkillConfim);
 	}
 
@@ -553,8 +544,7 @@ public class HeroInfoUI : UILogicBase
 		// first built; later calls update only the name, description and button.
 		if (bfirst)
 		{
-			UISprite component = go.transform.Find("icon/Sprite").gameObject.GetComponent<UISprite>();
-			component.color = BattleConfig.SkillColor[skillConfig.Color];
+			go.transform.Find("icon/Sprite").gameObject.GetComponent<UISprite>().color = BattleConfig.SkillColor[skillConfig.Color];
 			this.mono.SetUITexture(go.transform.Find("icon/Texture").gameObject.GetComponent<UITexture>(), this.GetSkillIcon(skillConfig));
 			// Cast_type 2 is labelled passive and has no cooldown row; every other type is
 			// labelled active.
