@@ -484,7 +484,7 @@ public class HeroInfoUI : UILogicBase
 		}
 		// A Cast_type 1 skill that is in neither slot is put into the first empty slot once it is
 		// learned. If both slots are full, nothing is equipped.
-		if (skillConfig.Cast_type == 1 && this.herodata.EquipSkillID[0] != skillID && this.herodata.EquipSkillID[1] != skillID)
+		if (skillConfig.Cast_type == (int)ECastType.ECast_Active && this.herodata.EquipSkillID[0] != skillID && this.herodata.EquipSkillID[1] != skillID)
 		{
 			if (this.herodata.EquipSkillID[0] == 0)
 			{
@@ -548,7 +548,7 @@ public class HeroInfoUI : UILogicBase
 			this.mono.SetUITexture(go.transform.Find("icon/Texture").gameObject.GetComponent<UITexture>(), this.GetSkillIcon(skillConfig));
 			// Cast_type 2 is labelled passive and has no cooldown row; every other type is
 			// labelled active.
-			if (skillConfig.Cast_type == 2)
+			if (skillConfig.Cast_type == (int)ECastType.ECast_Passive)
 			{
 				go.transform.Find("type").gameObject.GetComponent<UILabel>().text = "(被动)";
 				go.transform.Find("cd").gameObject.SetActive(false);
