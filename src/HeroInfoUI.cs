@@ -250,8 +250,8 @@ public class HeroInfoUI : UILogicBase
 		{
 			base.transform.Find("selectskill/x").gameObject.SetActive(false);
 		}
-		GameObject itemClone = base.transform.Find("selectskill/item").gameObject;
-		itemClone.SetActive(true);
+		GameObject template = base.transform.Find("selectskill/item").gameObject;
+		template.SetActive(true);
 		Transform grid = base.transform.Find("selectskill/Grid");
 		GlobalFunction.ClearChild(grid);
 		for (int i = 0; i < this.herodata.SkillDataList.Count; i++)
@@ -264,7 +264,7 @@ public class HeroInfoUI : UILogicBase
 				SkillConfig skillConfig = Singleton<DataManager>.Instance.GetSkillConfig(skillID);
 				// The template is active while it is cloned so the copies start active; it is
 				// hidden again after the loop.
-				GameObject item = UnityEngine.Object.Instantiate<GameObject>(itemClone);
+				GameObject item = UnityEngine.Object.Instantiate<GameObject>(template);
 				item.transform.parent = grid;
 				item.transform.localScale = Vector3.one;
 				item.transform.Find("Sprite").gameObject.GetComponent<UISprite>().color = BattleConfig.SkillColor[skillConfig.Color];
@@ -283,7 +283,7 @@ public class HeroInfoUI : UILogicBase
 				item.name = skillID.ToString();
 			}
 		}
-		itemClone.SetActive(false);
+		template.SetActive(false);
 		grid.gameObject.GetComponent<UIGrid>().repositionNow = true;
 		base.transform.Find("selectskill").gameObject.SetActive(true);
 	}
@@ -434,14 +434,14 @@ public class HeroInfoUI : UILogicBase
 
 	private void initSkill()
 	{
-		GameObject itemClone = base.transform.Find("info/ScrollView/item").gameObject;
+		GameObject template = base.transform.Find("info/ScrollView/item").gameObject;
 		Transform grid = base.transform.Find("info/ScrollView/Grid");
-		itemClone.SetActive(true);
+		template.SetActive(true);
 		for (int i = 0; i < this.heroconfig.Skill_list.Count; i++)
 		{
 			if (this.heroconfig.Skill_list[i] > 0)
 			{
-				GameObject item = UnityEngine.Object.Instantiate<GameObject>(itemClone);
+				GameObject item = UnityEngine.Object.Instantiate<GameObject>(template);
 				item.transform.parent = grid;
 				item.transform.localScale = Vector3.one;
 				this.setSkillInfo(item, this.heroconfig.Skill_list[i], true);
@@ -449,7 +449,7 @@ public class HeroInfoUI : UILogicBase
 				this.mono.AddClick(item.transform.Find("icon").gameObject, this.ShowSkillInfoClick);
 			}
 		}
-		itemClone.SetActive(false);
+		template.SetActive(false);
 		grid.gameObject.GetComponent<UIGrid>().repositionNow = true;
 		SkillConfig skillConfig = Singleton<DataManager>.Instance.GetSkillConfig(this.heroconfig.Team_skill);
 		base.transform.Find("info/hero/teamskill/desc").gameObject.GetComponent<UILabel>().text = skillConfig.Name + ":" + skillConfig.Describe;
