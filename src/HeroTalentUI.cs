@@ -63,10 +63,10 @@ public class HeroTalentUI : UILogicBase
     {
         // One point per five levels, less the talents already learned, never below zero. For
         // example, level 17 gives 3, and with 2 learned that leaves 1.
-        int num = herodata.Level/5;
-        int num2 = num - herodata.HeroTalentIDList.Count;
-        if (num2 < 0) num2 = 0;
-        return num2;
+        int points = herodata.Level/5;
+        int leftPoints = points - herodata.HeroTalentIDList.Count;
+        if (leftPoints < 0) leftPoints = 0;
+        return leftPoints;
     }
     /// <summary>
     /// 显示天赋列表（随机显示前4个）
