@@ -63,14 +63,14 @@ public class BossBoxOpenUI : UILogicBase
             transform.Find("info/Panel").gameObject.SetActive(true);
             // Diamonds are 3 plus one per 5 stages, plus GetRandom(0, 1), capped at 10. For
             // example, stage 12 gives 5 plus the bonus, and stage 35 or above always gives 10.
-            int num = 3 + Battlelogic.Instance.stageID / 5;
-            num += BattleFuncion.GetRandom(0, 1);//额外奖励
-            if (num > 10)
+            int diamonds = 3 + Battlelogic.Instance.stageID / 5;
+            diamonds += BattleFuncion.GetRandom(0, 1);//额外奖励
+            if (diamonds > 10)
             {
-                num = 10;
+                diamonds = 10;
             }
-            transform.Find("info/Panel/item/Label").gameObject.GetComponent<UILabel>().text = "+"+num;
-            GameData.Instance.AddDiamond(num);
+            transform.Find("info/Panel/item/Label").gameObject.GetComponent<UILabel>().text = "+"+diamonds;
+            GameData.Instance.AddDiamond(diamonds);
             // Removal from the map, closing and the +20 boosts wait 1 s so the opened box stays
             // visible first.
             Singleton<TimerManager>.Instance.Schedule(1f, delegate(Timer timer)
