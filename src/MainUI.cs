@@ -101,8 +101,8 @@ public class MainUI : UILogicBase
         // Uses the first hero in the team; HeroDataList must not be empty.
         string icon = Singleton<TeamData>.Instance.HeroDataList[0].GetIcon();
         icon = icon.Replace("_iconpkg", "a_iconpkg");
-        UITexture tmep = transform.Find("B/Sprite1/Button/Texture").gameObject.GetComponent<UITexture>();
-        mono.SetUITexture(tmep, icon);
+        UITexture texture = transform.Find("B/Sprite1/Button/Texture").gameObject.GetComponent<UITexture>();
+        mono.SetUITexture(texture, icon);
     }
     public void ChengjiuRedCheck()
     {
@@ -258,10 +258,10 @@ public class MainUI : UILogicBase
             {
                 // Revival cost grows with level and remaining die time, floored at 1; for example
                 // money 10, level 5, dieTime 30, die time 60 gives 25.
-                int num = (int)(BattleConfig.Hero_die_Level_money * dieHeroList[i].Level * dieHeroList[i].dieTime / BattleConfig.Hero_die_time);
-                if (num < 1)
-                    num = 1;
-                transform.Find("BR/Grid/" + dieHeroList[i].ID + "/num").gameObject.GetComponent<UILabel>().text = num + "";
+                int cost = (int)(BattleConfig.Hero_die_Level_money * dieHeroList[i].Level * dieHeroList[i].dieTime / BattleConfig.Hero_die_time);
+                if (cost < 1)
+                    cost = 1;
+                transform.Find("BR/Grid/" + dieHeroList[i].ID + "/num").gameObject.GetComponent<UILabel>().text = cost + "";
                 continue;
             }
         }
@@ -291,20 +291,20 @@ public class MainUI : UILogicBase
             }
         }
         
-        GameObject tmep = UnityEngine.Object.Instantiate(transform.Find("BR/item").gameObject);
-        tmep.transform.parent = transform.Find("BR/Grid");
-        tmep.transform.localScale = Vector3.one;
-        tmep.name = hero.ID + "";
-        tmep.SetActive(true);
+        GameObject item = UnityEngine.Object.Instantiate(transform.Find("BR/item").gameObject);
+        item.transform.parent = transform.Find("BR/Grid");
+        item.transform.localScale = Vector3.one;
+        item.name = hero.ID + "";
+        item.SetActive(true);
         string icon = hero.heroConfig.Icon;
         icon = icon.Replace("_iconpkg", "a_iconpkg");
-        UITexture textture = tmep.transform.Find("icon").gameObject.GetComponent<UITexture>();
+        UITexture textture = item.transform.Find("icon").gameObject.GetComponent<UITexture>();
         mono.SetUITexture(textture, icon);
         // Unlike Update and HeroDieClick, this first label has no floor of 1, but Update
         // overwrites it on the next frame.
-        tmep.transform.Find("num").gameObject.GetComponent<UILabel>().text = (int)(BattleConfig.Hero_die_Level_money * hero.Level * hero.dieTime / BattleConfig.Hero_die_time) + "";
+        item.transform.Find("num").gameObject.GetComponent<UILabel>().text = (int)(BattleConfig.Hero_die_Level_money * hero.Level * hero.dieTime / BattleConfig.Hero_die_time) + "";
 
-        mono.AddClick(tmep, HeroDieClick);
+        mono.AddClick(item, HeroDieClick);
         transform.Find("BR/Grid").gameObject.GetComponent<UIGrid>().repositionNow = true;
     }
     /// <summary>
@@ -322,12 +322,12 @@ public class MainUI : UILogicBase
             {
                 if (dieHeroList[i].AIState == EAIState.EAIState_die)
                 {
-                    int num = (int)(BattleConfig.Hero_die_Level_money * dieHeroList[i].Level * dieHeroList[i].dieTime / BattleConfig.Hero_die_time);
-                    if (num < 1)
-                        num = 1;
-                    if(Singleton<TeamData>.Instance.GetGold() >= num)
+                    int cost = (int)(BattleConfig.Hero_die_Level_money * dieHeroList[i].Level * dieHeroList[i].dieTime / BattleConfig.Hero_die_time);
+                    if (cost < 1)
+                        cost = 1;
+                    if(Singleton<TeamData>.Instance.GetGold() >= cost)
                     {
-                        Singleton<TeamData>.Instance.UseGold(num);
+                        Singleton<TeamData>.Instance.UseGold(cost);
                         dieHeroList[i].dieTime = -1;
                     }
                     else
