@@ -46,11 +46,11 @@ public class ShopUI : UILogicBase
         init();
 
         // Both countdowns show the same remaining refresh time.
-        UILabelTimeUpDownCount com = transform.Find("ScrollView/info/shop1/time").gameObject.GetComponent<UILabelTimeUpDownCount>();
-         com.SetTimeDown(Singleton<GameData>.Instance.GetShopLeftTime());
+        UILabelTimeUpDownCount countdown = transform.Find("ScrollView/info/shop1/time").gameObject.GetComponent<UILabelTimeUpDownCount>();
+         countdown.SetTimeDown(Singleton<GameData>.Instance.GetShopLeftTime());
      
-         com = transform.Find("ScrollView/info/shop2/time").gameObject.GetComponent<UILabelTimeUpDownCount>();
-         com.SetTimeDown(Singleton<GameData>.Instance.GetShopLeftTime());
+         countdown = transform.Find("ScrollView/info/shop2/time").gameObject.GetComponent<UILabelTimeUpDownCount>();
+         countdown.SetTimeDown(Singleton<GameData>.Instance.GetShopLeftTime());
 
 
     }
