@@ -22,10 +22,10 @@ public class TeamHeroDrageDropItem : UIDragDropItem
     {
         if (surface != null)
         {
-            TeamHeroDrageDropItem test = surface.GetComponent<TeamHeroDrageDropItem>();
-            if (test != null)
+            TeamHeroDrageDropItem target = surface.GetComponent<TeamHeroDrageDropItem>();
+            if (target != null)
             {
-                if (test == this) //拖放到自己还原
+                if (target == this) //拖放到自己还原
                 {
                     if (lastsurface != null)
                     {
@@ -37,15 +37,15 @@ public class TeamHeroDrageDropItem : UIDragDropItem
                     return;
                 }
                 Vector3 vt = gameObject.transform.localPosition;
-                if (Vector3.Distance(vt, test.transform.localPosition) < 50) //拖动时，如果此牌与目标牌距离小于50，显示选中动画
+                if (Vector3.Distance(vt, target.transform.localPosition) < 50) //拖动时，如果此牌与目标牌距离小于50，显示选中动画
                 {
-                    test.transform.Find("effect").gameObject.SetActive(true);
+                    target.transform.Find("effect").gameObject.SetActive(true);
                 }
-                if (lastsurface != null && lastsurface != test)
+                if (lastsurface != null && lastsurface != target)
                 {
                     lastsurface.transform.Find("effect").gameObject.SetActive(false);
                 }
-                lastsurface = test;
+                lastsurface = target;
             }
             else if (lastsurface != null)
             {
