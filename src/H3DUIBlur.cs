@@ -127,10 +127,10 @@ public class H3DUIBlur : MonoBehaviour
             mat = new Material(tmpShader);
         }
         // A 24-bit depth buffer lets 3D cameras depth-test while rendering into it.
-        RenderTexture mock = new RenderTexture(width, height, 24);
-        mock.wrapMode = TextureWrapMode.Clamp;
-        mock.filterMode = FilterMode.Bilinear;
-        return mock;
+        RenderTexture texture = new RenderTexture(width, height, 24);
+        texture.wrapMode = TextureWrapMode.Clamp;
+        texture.filterMode = FilterMode.Bilinear;
+        return texture;
     }
     /// <summary>
     /// 释放RenderTexture
