@@ -1,5 +1,5 @@
 // Stand-in for the JSON node base bundled with the Umeng Unity SDK, which Umeng.JSONObject
-// (src/Umeng/nat_resources.cs) derives from. Written from its callers and the JSON grammar.
+// (src/Umeng/JSONObject.cs) derives from. Written from its callers and the JSON grammar.
 using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
