@@ -175,7 +175,7 @@ namespace Umeng
             // Tag 2 marks an object. It is followed by the entry count, then each length-prefixed
             // key and its node, and a reader must consume them in that order.
             aWriter.Write((byte)JSONNodeType.Object);
-            aWriter.Write((int)m_Dict.Count);
+            aWriter.Write(m_Dict.Count);
             foreach (string K in m_Dict.Keys)
             {
                 aWriter.Write(K);
