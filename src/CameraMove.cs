@@ -80,18 +80,18 @@ public class CameraMove : MonoBehaviour
 
     void ScaleCamera()
     {
-        Vector2 tempPosition1 = Input.GetTouch(0).position;
-        Vector2 tempPosition2 = Input.GetTouch(1).position;
+        Vector2 newPosition1 = Input.GetTouch(0).position;
+        Vector2 newPosition2 = Input.GetTouch(1).position;
 
-        float oldDistance = Vector3.Distance(tempPosition1, tempPosition2);
-        float newDistance = Vector3.Distance(oldPosition1, oldPosition2);
+        float newDistance = Vector3.Distance(newPosition1, newPosition2);
+        float oldDistance = Vector3.Distance(oldPosition1, oldPosition2);
 
         // Positive means the fingers moved closer together. With a span going from 200 to 150,
         // scaleFactor 1 and deltaTime 0.04: (200-150)*0.04 = 2, and the ortho size rises by 0.02.
-        distance = (-oldDistance + newDistance) * scaleFactor * Time.deltaTime;
+        distance = (-newDistance + oldDistance) * scaleFactor * Time.deltaTime;
 
-        oldPosition1 = tempPosition1;
-        oldPosition2 = tempPosition2;
+        oldPosition1 = newPosition1;
+        oldPosition2 = newPosition2;
     }
 
     void LateUpdate()
