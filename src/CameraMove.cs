@@ -22,7 +22,7 @@ public class CameraMove : MonoBehaviour
     private float mx = 0.0f;
     private float my = 0.0f;
     private Vector3 start;
-    private bool lasttowtouch = false;
+    private bool lastTwoTouch = false;
     // Update is called once per frame  
     void Update()
     {
@@ -49,7 +49,7 @@ public class CameraMove : MonoBehaviour
                 }
             }
             m_IsSingleFinger = false;
-            lasttowtouch = true;
+            lastTwoTouch = true;
         }
         else
         {
@@ -60,9 +60,9 @@ public class CameraMove : MonoBehaviour
 
             // After a pinch ends, the drag origin is reset so the lifted finger does not cause a
             // sudden pan.
-            if (lasttowtouch)
+            if (lastTwoTouch)
             {
-                lasttowtouch = false;
+                lastTwoTouch = false;
                 start = Input.mousePosition;
             }
             else if (Input.GetMouseButton(0))
