@@ -50,12 +50,12 @@ public class DownLoadHelper : MonoBehaviour
     public IEnumerator FPointDownload(string url, string saveFile, string outFile, Action<bool> onCompleteCallback = null, Action<string, float> onProgressCallback = null)
     {
         onProgressCallback = onProgressCallback ?? delegate { };
-        Stream ns = null;
+        Stream responseStream = null;
         HttpWebRequest request = null;
 
         //计算下载文件的大小
-        string str1 = string.Empty;
-        string str2 = string.Empty;
+        string sizeText = string.Empty;
+        string percentText = string.Empty;
 
         long countLength = 0;//文件总大小
 
@@ -67,20 +67,20 @@ public class DownLoadHelper : MonoBehaviour
             request = (HttpWebRequest)WebRequest.Create(url);
 
             //获取总下载大小
-            HttpWebRequest request2 = (HttpWebRequest)WebRequest.Create(url);
-            countLength = request2.GetResponse().ContentLength;
-            request2.Abort();
-            request2 = null;
+            HttpWebRequest sizeRequest = (HttpWebRequest)WebRequest.Create(url);
+            countLength = sizeRequest.GetResponse().ContentLength;
+            sizeRequest.Abort();
+            sizeRequest = null;
 
             request.Timeout = 10000; //超时时间 
 
-            long p = 0; // 另一种是以上次下载的长度接着下载
+            long existingLength = 0; // 另一种是以上次下载的长度接着下载
             if (System.IO.File.Exists(saveFile) && !saveFile.Contains("_txtpkg"))
             {
                 fs = System.IO.File.OpenWrite(saveFile);
-                p = fs.Length;
+                existingLength = fs.Length;
 
-                if (countLength - p <= 0)
+                if (countLength - existingLength <= 0)
                 {
                     fs.Close();
                     request.Abort();
@@ -97,8 +97,8 @@ public class DownLoadHelper : MonoBehaviour
                     yield break;
                 }
 
-                fs.Seek(p, System.IO.SeekOrigin.Begin);
-                if (p > 0) request.AddRange((int)p);
+                fs.Seek(existingLength, System.IO.SeekOrigin.Begin);
+                if (existingLength > 0) request.AddRange((int)existingLength);
             }
             else
             {
@@ -118,7 +118,7 @@ public class DownLoadHelper : MonoBehaviour
         //获取响应流
         try
         {
-            ns = request.GetResponse().GetResponseStream();
+            responseStream = request.GetResponse().GetResponseStream();
         }
         catch (Exception e)
         {
@@ -129,10 +129,10 @@ public class DownLoadHelper : MonoBehaviour
         }
 
         int len = DownLoadHelper.BUFF_SIZE;
-        byte[] nbytes = new byte[len];
+        byte[] readBuffer = new byte[len];
 
         int nReadSize = 0;
-        nReadSize = ns.Read(nbytes, 0, len);
+        nReadSize = responseStream.Read(readBuffer, 0, len);
 
         decimal downPercent = 0;//百分比
         bool downloadFailed = false;
@@ -140,16 +140,16 @@ public class DownLoadHelper : MonoBehaviour
         {
             try
             {
-                fs.Write(nbytes, 0, nReadSize);
-                nReadSize = ns.Read(nbytes, 0, len);
+                fs.Write(readBuffer, 0, nReadSize);
+                nReadSize = responseStream.Read(readBuffer, 0, len);
 
                 if (runFram == updateFram)
                 {
                     runFram = 0;
                     downPercent = Math.Round(Convert.ToDecimal(Convert.ToDouble(fs.Length) / Convert.ToDouble(countLength) * 100), 2);
-                    str1 = "已下载:" + fs.Length / 1024 + "kb /" + countLength / 1024 + "kb";
-                    str2 = "下载进度:" + downPercent.ToString() + "%";
-                    onProgressCallback(str1 + str2, 1f * fs.Length / countLength);
+                    sizeText = "已下载:" + fs.Length / 1024 + "kb /" + countLength / 1024 + "kb";
+                    percentText = "下载进度:" + downPercent.ToString() + "%";
+                    onProgressCallback(sizeText + percentText, 1f * fs.Length / countLength);
                 }
                 else
                 {
@@ -164,14 +164,14 @@ public class DownLoadHelper : MonoBehaviour
             }
             if (downloadFailed)
             {
-                ns.Close();
+                responseStream.Close();
                 fs.Close();
                 yield break;
             }
             yield return false;
         }
 
-        ns.Close();
+        responseStream.Close();
         fs.Close();
         request.Abort();
         request = null;
@@ -206,7 +206,7 @@ public class DownLoadHelper : MonoBehaviour
         bool unpackFailed = false;
 
         using (
-            GZipInputStream s =
+            GZipInputStream gzipStream =
                 new GZipInputStream(System.IO.File.OpenRead(strZipPath)))
         {
             using (FileStream streamWriter = File.Create(outFile))
@@ -224,7 +224,7 @@ public class DownLoadHelper : MonoBehaviour
                     }
                     try
                     {
-                        size = s.Read(data, 0, data.Length);
+                        size = gzipStream.Read(data, 0, data.Length);
                     }
                     catch(Exception e)
                     {
@@ -307,12 +307,12 @@ public class DownLoadHelper : MonoBehaviour
         }
 
         if (strUnZipPath.LastIndexOf('/') != strUnZipPath.Length - 1) { strUnZipPath += "/"; }
-        using (ZipInputStream s = new ZipInputStream(File.OpenRead(strZipPath)))
+        using (ZipInputStream zipStream = new ZipInputStream(File.OpenRead(strZipPath)))
         {
             bool checkBaseDir = false;
             ZipEntry theEntry;
 
-            while ((theEntry = s.GetNextEntry()) != null)
+            while ((theEntry = zipStream.GetNextEntry()) != null)
             {
                 currDecompressedSize++;
                 string process = string.Empty;
@@ -361,7 +361,7 @@ public class DownLoadHelper : MonoBehaviour
                             {
                                 runFram++;
                             }
-                            size = s.Read(data, 0, data.Length);
+                            size = zipStream.Read(data, 0, data.Length);
                             if (size > 0)
                             {
                                 yield return false;
