@@ -117,21 +117,21 @@ public static class GlobalFunction
 	/// Sets the layer recurrence.根据父节点设置子节点层级(GameObject版本)
 	/// </summary>
 	/// <param name="Obj">Object.父节点</param>
-	/// <param name="LayerName">Layer name.层级名</param>
+	/// <param name="layer">Layer.层级</param>
 	//设置所以孩子节点层次
-	public static void SetLayerRecurrence(GameObject Obj, int LayerName)
+	public static void SetLayerRecurrence(GameObject Obj, int layer)
 	{
 		if(null == Obj)
 		{
 			return;
 		}
 		
-		Obj.layer = LayerName;
+		Obj.layer = layer;
 		
 		foreach (Transform trans in Obj.transform)
 		{
-			trans.gameObject.layer = LayerName;
-			SetLayerRecurrence(trans.gameObject, LayerName);
+			trans.gameObject.layer = layer;
+			SetLayerRecurrence(trans.gameObject, layer);
 		}
 	}
 
@@ -494,8 +494,8 @@ public static class GlobalFunction
 		string deviceModel = SystemInfo.deviceModel;
 		// Height over width. Above 1.8277777 counts as a notch screen. For example, 2436/1125 ≈
 		// 2.17 gives true, and 1920/1080 ≈ 1.78 gives false.
-		float hwquanlity = (GlobalScripts.ScreenHeight*1.00f)/GlobalScripts.ScreenWidth;
-		if(hwquanlity>1.8277777f)
+		float heightOverWidth = (GlobalScripts.ScreenHeight*1.00f)/GlobalScripts.ScreenWidth;
+		if(heightOverWidth>1.8277777f)
 		{
 			bRst = true;
 		}
