@@ -276,12 +276,12 @@ public static class GlobalFunction
 	}
 
 	/// <summary>
-	/// X the zsqr magnitude.在平面坐标上计算两点的距离，忽略y
+	/// XZ distance.在平面坐标上计算两点的距离，忽略y
 	/// </summary>
 	/// <returns>距离</returns>
 	/// <param name="a">向量a</param>
 	/// <param name="b">向量b</param>
-	public static float XZSqrMagnitude(Vector3 a, Vector3 b)
+	public static float XZDistance(Vector3 a, Vector3 b)
 	{
 		// Returns the unsquared distance on the XZ plane. For example, (0,5,0) and (3,9,4) give 5.
 		Vector2 A = new Vector2(a.x, a.z);

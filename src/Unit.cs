@@ -127,7 +127,7 @@ public class Unit : Life
         // This is a squared distance on the XZ plane, so a waypoint counts as reached within about
         // 0.45 units (the square root of 0.2). Only the final waypoint snaps exactly, so
         // intermediate turns stay smooth.
-        if (GlobalFunction.XZSqrMagnitude(Position, vNextPos) < 0.2f)
+        if (GlobalFunction.XZDistance(Position, vNextPos) < 0.2f)
         {
             if (m_vMovePath.Count <= 1)
                 Position = vNextPos;
