@@ -318,7 +318,7 @@ public class DownLoadHelper : MonoBehaviour
                 string process = string.Empty;
                 if (theEntry.Name.Contains("lua_message_luapkg") || theEntry.Name.Contains("lua_uilogic_luapkg"))
                 {
-                    UpdateManager.isRoadedLua = true;
+                    UpdateManager.isLoadedLua = true;
                 }
                 string directoryName = Path.GetDirectoryName(theEntry.Name);
                 string fileName = Path.GetFileName(theEntry.Name);

@@ -6,7 +6,7 @@ using UnityEngine;
 public class UpdateManager : Singleton<UpdateManager>
 {
     // 解压时发现 lua 包就置为 true (DownLoadHelper.UnZip)
-    public static bool isRoadedLua = false;
+    public static bool isLoadedLua = false;
 
     /// <summary>
     /// 把数据文件夹里的 Resource.zip 解压到数据文件夹; isReleaseZip 为 true 时解压完删除 zip.

@@ -182,13 +182,13 @@ public class UpdateTests
         }
         try
         {
-            UpdateManager.isRoadedLua = false;
+            UpdateManager.isLoadedLua = false;
             helper.DoAndroidPreDeCompression();
             Assert.Equal(1f, helper.mStaPercentAndroid);
             helper.startUnZip("");
             TestEnv.Run(0.5f);
             Assert.Equal("ztest/a.txt", File.ReadAllText(FilePath.GetDataFilePath("ztest/a.txt")));
-            Assert.True(UpdateManager.isRoadedLua);
+            Assert.True(UpdateManager.isLoadedLua);
             Assert.False(File.Exists(Path.Combine(Application.persistentDataPath, "ztest_evil.txt")));
             Assert.Contains("UnZip skip entry ../ztest_evil.txt", errors);
             Assert.True(File.Exists(zip));
