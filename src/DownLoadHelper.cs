@@ -469,8 +469,7 @@ public class DownLoadHelper : MonoBehaviour
         }
         get
         {
-            float data = jc.CallStatic<float>("GetPercent");
-            Percent = data;
+            Percent = jc.CallStatic<float>("GetPercent");
             return Percent;
         }
     }

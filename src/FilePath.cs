@@ -21,16 +21,12 @@ public static class FilePath
 	public static string GetBuildPath(EAssetType eType)
 	{
 		// GetBuildPath() returns empty, so the result is just the type folder, e.g. "UI/".
-		string path = GetBuildPath() + GetAssetTypeName(eType) + "/";
-
-		return path;
+		return GetBuildPath() + GetAssetTypeName(eType) + "/";
 	}
 
 	public static string GetBuildPath()
 	{
-		string path = string.Empty;		
-		
-		return path;
+		return string.Empty;
 	}
 
 	/// <summary>
@@ -117,9 +113,7 @@ public static class FilePath
 	/// <param name="bWWW">If set to <c>true</c> b WWW.是否用WWW类加载</param>
 	public static string GetSavePath(EAssetType eType, bool bWWW)
 	{
-		string path = GetSavePath(bWWW) + GetAssetTypeName(eType) + "/";
-
-		return path;
+		return GetSavePath(bWWW) + GetAssetTypeName(eType) + "/";
 	}
 
 	/// <summary>

@@ -44,13 +44,11 @@ public class Function
     public static float GetSkillCD(SkillConfig skillConfig, int level)
     {
         // Config stores CD and AD in tenths of a second; level has no effect.
-        float cd = skillConfig.Cd * 0.1f ;
-        return cd;
+        return skillConfig.Cd * 0.1f ;
     }
 
     public static float GetSkillAD(SkillConfig skillConfig, int level)
     {
-        float ad = skillConfig.Ad * 0.1f;
-        return ad;
+        return skillConfig.Ad * 0.1f;
     }
 }

@@ -309,8 +309,7 @@ public static class GlobalFunction
 			using (WebResponse myWebResponse = httpWebRequest.GetResponse ())
 			{
 				// The response body is read as UTF-8. Closing the response closes its stream.
-				string md5 = new StreamReader(myWebResponse.GetResponseStream(),Encoding.UTF8).ReadToEnd();
-				return md5;
+				return new StreamReader(myWebResponse.GetResponseStream(),Encoding.UTF8).ReadToEnd();
 			}
 		}catch (Exception ex){
 			// Any failure is logged and returns empty, which cannot be told apart from an empty

@@ -192,7 +192,6 @@ public class UpdataDataManger : Singleton<UpdataDataManger>
 
     public string GetServerfile(string url)
     {
-        string code = GlobalFunction.httpRequest(url);
-        return code;
+        return GlobalFunction.httpRequest(url);
     }
 }
