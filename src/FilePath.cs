@@ -332,7 +332,7 @@ public static class FilePath
 		}
 	}
 
-	public static string getDatePath()
+	public static string getDataPath()
 	{ 
 				return Application.dataPath; 
 	}
