@@ -140,9 +140,9 @@ public static class FilePath
 		int iLength = strName.Length;
 
 		// The substring keeps the underscore, which is why the case labels include it.
-		string sSub = strName.Substring(iIndex, iLength-iIndex);
+		string suffix = strName.Substring(iIndex, iLength-iIndex);
 
-		switch(sSub.ToLower())
+		switch(suffix.ToLower())
 		{
 		case "_txtpkg":
 			return EAssetType.Txt;
