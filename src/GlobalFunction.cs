@@ -322,19 +322,19 @@ public static class GlobalFunction
 	/// <summary>
 	/// Clears the child.删除所有子节点（是否立即删除存疑）
 	/// </summary>
-	/// <param name="go">Go.父节点</param>
-	public static void ClearChild(Transform go)
+	/// <param name="parent">Parent.父节点</param>
+	public static void ClearChild(Transform parent)
 	{
-		if (go == null)
+		if (parent == null)
 		{
 			return;
 		}
 		
 		// Object.Destroy is deferred to the end of the frame, so the children still exist after
 		// this returns. Going backwards keeps indices valid.
-		for (int i = go.childCount - 1; i >= 0; i--)
+		for (int i = parent.childCount - 1; i >= 0; i--)
 		{
-			UnityEngine.Object.Destroy(go.GetChild(i).gameObject);
+			UnityEngine.Object.Destroy(parent.GetChild(i).gameObject);
 		}
 	}
 
