@@ -22,7 +22,7 @@ public class CameraMove : MonoBehaviour
     private float mx = 0.0f;
     private float my = 0.0f;
     private Vector3 start;
-    private bool lasttowtouch = false;
+    private bool lastTwoTouch = false;
     // Update is called once per frame  
     void Update()
     {
@@ -49,7 +49,7 @@ public class CameraMove : MonoBehaviour
                 }
             }
             m_IsSingleFinger = false;
-            lasttowtouch = true;
+            lastTwoTouch = true;
         }
         else
         {
@@ -60,9 +60,9 @@ public class CameraMove : MonoBehaviour
 
             // After a pinch ends, the drag origin is reset so the lifted finger does not cause a
             // sudden pan.
-            if (lasttowtouch)
+            if (lastTwoTouch)
             {
-                lasttowtouch = false;
+                lastTwoTouch = false;
                 start = Input.mousePosition;
             }
             else if (Input.GetMouseButton(0))
@@ -80,18 +80,18 @@ public class CameraMove : MonoBehaviour
 
     void ScaleCamera()
     {
-        Vector2 tempPosition1 = Input.GetTouch(0).position;
-        Vector2 tempPosition2 = Input.GetTouch(1).position;
+        Vector2 newPosition1 = Input.GetTouch(0).position;
+        Vector2 newPosition2 = Input.GetTouch(1).position;
 
-        float oldDistance = Vector3.Distance(tempPosition1, tempPosition2);
-        float newDistance = Vector3.Distance(oldPosition1, oldPosition2);
+        float newDistance = Vector3.Distance(newPosition1, newPosition2);
+        float oldDistance = Vector3.Distance(oldPosition1, oldPosition2);
 
         // Positive means the fingers moved closer together. With a span going from 200 to 150,
         // scaleFactor 1 and deltaTime 0.04: (200-150)*0.04 = 2, and the ortho size rises by 0.02.
-        distance = (-oldDistance + newDistance) * scaleFactor * Time.deltaTime;
+        distance = (-newDistance + oldDistance) * scaleFactor * Time.deltaTime;
 
-        oldPosition1 = tempPosition1;
-        oldPosition2 = tempPosition2;
+        oldPosition1 = newPosition1;
+        oldPosition2 = newPosition2;
     }
 
     void LateUpdate()

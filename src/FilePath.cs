@@ -21,16 +21,12 @@ public static class FilePath
 	public static string GetBuildPath(EAssetType eType)
 	{
 		// GetBuildPath() returns empty, so the result is just the type folder, e.g. "UI/".
-		string path = GetBuildPath() + GetAssetTypeName(eType) + "/";
-
-		return path;
+		return GetBuildPath() + GetAssetTypeName(eType) + "/";
 	}
 
 	public static string GetBuildPath()
 	{
-		string path = string.Empty;		
-		
-		return path;
+		return string.Empty;
 	}
 
 	/// <summary>
@@ -117,9 +113,7 @@ public static class FilePath
 	/// <param name="bWWW">If set to <c>true</c> b WWW.是否用WWW类加载</param>
 	public static string GetSavePath(EAssetType eType, bool bWWW)
 	{
-		string path = GetSavePath(bWWW) + GetAssetTypeName(eType) + "/";
-
-		return path;
+		return GetSavePath(bWWW) + GetAssetTypeName(eType) + "/";
 	}
 
 	/// <summary>
@@ -146,9 +140,9 @@ public static class FilePath
 		int iLength = strName.Length;
 
 		// The substring keeps the underscore, which is why the case labels include it.
-		string sSub = strName.Substring(iIndex, iLength-iIndex);
+		string suffix = strName.Substring(iIndex, iLength-iIndex);
 
-		switch(sSub.ToLower())
+		switch(suffix.ToLower())
 		{
 		case "_txtpkg":
 			return EAssetType.Txt;
@@ -338,7 +332,7 @@ public static class FilePath
 		}
 	}
 
-	public static string getDatePath()
+	public static string getDataPath()
 	{ 
 				return Application.dataPath; 
 	}

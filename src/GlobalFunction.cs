@@ -117,21 +117,21 @@ public static class GlobalFunction
 	/// Sets the layer recurrence.根据父节点设置子节点层级(GameObject版本)
 	/// </summary>
 	/// <param name="Obj">Object.父节点</param>
-	/// <param name="LayerName">Layer name.层级名</param>
+	/// <param name="layer">Layer.层级</param>
 	//设置所以孩子节点层次
-	public static void SetLayerRecurrence(GameObject Obj, int LayerName)
+	public static void SetLayerRecurrence(GameObject Obj, int layer)
 	{
 		if(null == Obj)
 		{
 			return;
 		}
 		
-		Obj.layer = LayerName;
+		Obj.layer = layer;
 		
 		foreach (Transform trans in Obj.transform)
 		{
-			trans.gameObject.layer = LayerName;
-			SetLayerRecurrence(trans.gameObject, LayerName);
+			trans.gameObject.layer = layer;
+			SetLayerRecurrence(trans.gameObject, layer);
 		}
 	}
 
@@ -276,12 +276,12 @@ public static class GlobalFunction
 	}
 
 	/// <summary>
-	/// X the zsqr magnitude.在平面坐标上计算两点的距离，忽略y
+	/// XZ distance.在平面坐标上计算两点的距离，忽略y
 	/// </summary>
 	/// <returns>距离</returns>
 	/// <param name="a">向量a</param>
 	/// <param name="b">向量b</param>
-	public static float XZSqrMagnitude(Vector3 a, Vector3 b)
+	public static float XZDistance(Vector3 a, Vector3 b)
 	{
 		// Returns the unsquared distance on the XZ plane. For example, (0,5,0) and (3,9,4) give 5.
 		Vector2 A = new Vector2(a.x, a.z);
@@ -309,8 +309,7 @@ public static class GlobalFunction
 			using (WebResponse myWebResponse = httpWebRequest.GetResponse ())
 			{
 				// The response body is read as UTF-8. Closing the response closes its stream.
-				string md5 = new StreamReader(myWebResponse.GetResponseStream(),Encoding.UTF8).ReadToEnd();
-				return md5;
+				return new StreamReader(myWebResponse.GetResponseStream(),Encoding.UTF8).ReadToEnd();
 			}
 		}catch (Exception ex){
 			// Any failure is logged and returns empty, which cannot be told apart from an empty
@@ -323,19 +322,19 @@ public static class GlobalFunction
 	/// <summary>
 	/// Clears the child.删除所有子节点（是否立即删除存疑）
 	/// </summary>
-	/// <param name="go">Go.父节点</param>
-	public static void ClearChild(Transform go)
+	/// <param name="parent">Parent.父节点</param>
+	public static void ClearChild(Transform parent)
 	{
-		if (go == null)
+		if (parent == null)
 		{
 			return;
 		}
 		
 		// Object.Destroy is deferred to the end of the frame, so the children still exist after
 		// this returns. Going backwards keeps indices valid.
-		for (int i = go.childCount - 1; i >= 0; i--)
+		for (int i = parent.childCount - 1; i >= 0; i--)
 		{
-			UnityEngine.Object.Destroy(go.GetChild(i).gameObject);
+			UnityEngine.Object.Destroy(parent.GetChild(i).gameObject);
 		}
 	}
 
@@ -494,8 +493,8 @@ public static class GlobalFunction
 		string deviceModel = SystemInfo.deviceModel;
 		// Height over width. Above 1.8277777 counts as a notch screen. For example, 2436/1125 ≈
 		// 2.17 gives true, and 1920/1080 ≈ 1.78 gives false.
-		float hwquanlity = (GlobalScripts.ScreenHeight*1.00f)/GlobalScripts.ScreenWidth;
-		if(hwquanlity>1.8277777f)
+		float heightOverWidth = (GlobalScripts.ScreenHeight*1.00f)/GlobalScripts.ScreenWidth;
+		if(heightOverWidth>1.8277777f)
 		{
 			bRst = true;
 		}
