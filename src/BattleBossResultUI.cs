@@ -107,19 +107,19 @@ public class BattleBossResultUI : UILogicBase
             }
             //杀死boss获得卡片
             int cardnum = TeamData.Instance.BossCard[sceneID % 100];
-            GameObject o_item = transform.Find("info/get/carditem").gameObject;
+            GameObject cardTemplate = transform.Find("info/get/carditem").gameObject;
             Transform parent = transform.Find("info/get/Grid");
             // The template must be active while it is cloned so the copies start active. It is
             // hidden again after the loop.
-            o_item.SetActive(true);
+            cardTemplate.SetActive(true);
             for (int i=0; i<cardnum; i++)
             {
-                GameObject b_item = GameObject.Instantiate(o_item) as GameObject;
-                b_item.transform.parent = parent;
+                GameObject cardItem = GameObject.Instantiate(cardTemplate) as GameObject;
+                cardItem.transform.parent = parent;
                 // X scale 0 hides each card until its TweenScale grows it. Delays start at 2.3 s
                 // and step 0.5 s, so the third card starts at 3.3 s.
-                b_item.transform.localScale = new Vector3(0,1,1);//设置大小
-                TweenScale tween = b_item.GetComponent<TweenScale>();
+                cardItem.transform.localScale = new Vector3(0,1,1);//设置大小
+                TweenScale tween = cardItem.GetComponent<TweenScale>();
                 tween.delay = 0.5f * i + 2.3f;
                 tween.ResetToBeginning();
                 tween.PlayForward();//附加动画
@@ -136,14 +136,14 @@ public class BattleBossResultUI : UILogicBase
                     name = name + " " + itemconfig.Att_value + "%";
                 }
                 
-                b_item.transform.Find("Label").gameObject.GetComponent<UILabel>().text = name;
-                b_item.GetComponent<UISprite>().spriteName = "q" + (itemconfig.Quality + 1).ToString();
-                b_item.transform.Find("Sprite").gameObject.GetComponent<UISprite>().spriteName = "qq" + (itemconfig.Quality + 1).ToString();
-                UITexture icon = b_item.transform.Find("Texture").gameObject.GetComponent<UITexture>();
+                cardItem.transform.Find("Label").gameObject.GetComponent<UILabel>().text = name;
+                cardItem.GetComponent<UISprite>().spriteName = "q" + (itemconfig.Quality + 1).ToString();
+                cardItem.transform.Find("Sprite").gameObject.GetComponent<UISprite>().spriteName = "qq" + (itemconfig.Quality + 1).ToString();
+                UITexture icon = cardItem.transform.Find("Texture").gameObject.GetComponent<UITexture>();
                 mono.SetUITexture(icon, itemconfig.Icon);
                 GameData.Instance.AddCard(cardID);
             }
-            o_item.SetActive(false);
+            cardTemplate.SetActive(false);
             // UIGrid lays out the new children on its next update.
             parent.gameObject.GetComponent<UIGrid>().repositionNow = true;
             
@@ -159,9 +159,9 @@ public class BattleBossResultUI : UILogicBase
     private int GetRandomCardID()
     {
         ShopItem shopitem = new ShopItem();
-        ItemConfigTable pItemConfigTable = DataManager.Instance.GetItemTable();
-        int buyid = BattleFuncion.GetRandom(0, pItemConfigTable.Data.Count - 1);
-        return pItemConfigTable.Data[buyid].Id;
+        ItemConfigTable itemTable = DataManager.Instance.GetItemTable();
+        int index = BattleFuncion.GetRandom(0, itemTable.Data.Count - 1);
+        return itemTable.Data[index].Id;
     } 
     /// <summary>
     /// 0.4 s into the 1 s transition, this closes the result and fight screens and returns to the
