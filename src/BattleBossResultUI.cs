@@ -114,7 +114,7 @@ public class BattleBossResultUI : UILogicBase
             cardTemplate.SetActive(true);
             for (int i=0; i<cardnum; i++)
             {
-                GameObject cardItem = GameObject.Instantiate(cardTemplate) as GameObject;
+                GameObject cardItem = GameObject.Instantiate(cardTemplate);
                 cardItem.transform.parent = parent;
                 // X scale 0 hides each card until its TweenScale grows it. Delays start at 2.3 s
                 // and step 0.5 s, so the third card starts at 3.3 s.
