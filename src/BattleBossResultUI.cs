@@ -158,7 +158,6 @@ public class BattleBossResultUI : UILogicBase
     }
     private int GetRandomCardID()
     {
-        ShopItem shopitem = new ShopItem();
         ItemConfigTable itemTable = DataManager.Instance.GetItemTable();
         int index = BattleFuncion.GetRandom(0, itemTable.Data.Count - 1);
         return itemTable.Data[index].Id;
