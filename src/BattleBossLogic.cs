@@ -22,8 +22,8 @@ public class BattleBossLogic : MapItemLogic
 
         showTime = 40 + 0.5f;
 
-        MonsterConfig monsterMinerConfig = Singleton<DataManager>.Instance.GetMonsterConfig(bossdata.scenconfig.Bossid);
-        transform.Find("bossmapitem/name").gameObject.GetComponent<UILabel>().text = monsterMinerConfig.Name;
+        MonsterConfig bossConfig = Singleton<DataManager>.Instance.GetMonsterConfig(bossdata.scenconfig.Bossid);
+        transform.Find("bossmapitem/name").gameObject.GetComponent<UILabel>().text = bossConfig.Name;
         transform.Find("bossmapitem/level").gameObject.GetComponent<UILabel>().text = "Lv." + bossdata.GetLevel();
     }
 
@@ -38,26 +38,26 @@ public class BattleBossLogic : MapItemLogic
 
     private void HeroOutPutInit()
     {
-        GameObject outgameObject = transform.Find("out/hero").gameObject;
+        GameObject outTemplate = transform.Find("out/hero").gameObject;
         Transform outGrid = transform.Find("out/Grid");
         for (int i = 0; i < HeroList.Count; i++)
         {
-            GameObject inOutTrans = GameObject.Instantiate(outgameObject);
-            inOutTrans.transform.parent = outGrid;
-            inOutTrans.transform.localScale = Vector3.one;
+            GameObject outItem = GameObject.Instantiate(outTemplate);
+            outItem.transform.parent = outGrid;
+            outItem.transform.localScale = Vector3.one;
 
             HeroConfig heroConfig = Singleton<DataManager>.Instance.GetHeroData(HeroList[i].ID);
             string str = heroConfig.Icon;
             str = str.Replace("_iconpkg", "a_iconpkg");
-            BattleBossUI.Instance.mono.SetUITexture(inOutTrans.transform.Find("hero").gameObject.GetComponent<UITexture>(), str);
+            BattleBossUI.Instance.mono.SetUITexture(outItem.transform.Find("hero").gameObject.GetComponent<UITexture>(), str);
 
-            HeroList[i].bossOutPutbar = inOutTrans.transform.Find("bar").gameObject.GetComponent<UISlider>();
+            HeroList[i].bossOutPutbar = outItem.transform.Find("bar").gameObject.GetComponent<UISlider>();
             HeroList[i].bossOutPutbar.value = 0;
-            HeroList[i].bossOutPutLabel = inOutTrans.transform.Find("bar/num").gameObject.GetComponent<UILabel>();
+            HeroList[i].bossOutPutLabel = outItem.transform.Find("bar/num").gameObject.GetComponent<UILabel>();
             HeroList[i].bossOutPutLabel.text = string.Empty;
-            inOutTrans.transform.Find("level").gameObject.GetComponent<UILabel>().text = "Lv." + HeroList[i].Level;
+            outItem.transform.Find("level").gameObject.GetComponent<UILabel>().text = "Lv." + HeroList[i].Level;
         }
-        outgameObject.SetActive(false);
+        outTemplate.SetActive(false);
         outGrid.GetComponent<UIGrid>().repositionNow = true;
     }
 
@@ -303,7 +303,7 @@ public class BattleBossLogic : MapItemLogic
 
     public override List<BUnitbase> GetSkillTarget(BUnitbase unit, ECastTargetType tType)
     {
-        List<BUnitbase> equitTarget = new List<BUnitbase>();
+        List<BUnitbase> targets = new List<BUnitbase>();
         if (unit.unitType == EUnitType.Hero)
         {
             if (tType == ECastTargetType.ECTT_SingleEnemy)
@@ -319,16 +319,16 @@ public class BattleBossLogic : MapItemLogic
 
                 can.Add(boss);
 
-                equitTarget.Add(can[BattleFuncion.GetRandom(0, can.Count - 1)]);
+                targets.Add(can[BattleFuncion.GetRandom(0, can.Count - 1)]);
             }
             else if (tType == ECastTargetType.ECTT_AllEnemy)
             {
-                equitTarget.Add(boss);
+                targets.Add(boss);
                 for (int i = 0; i < EnemyList.Count; i++)
                 {
                     if (!EnemyList[i].BDie())
                     {
-                        equitTarget.Add(EnemyList[i]);
+                        targets.Add(EnemyList[i]);
                     }
                 }
             }
@@ -343,7 +343,7 @@ public class BattleBossLogic : MapItemLogic
                     }
                 }
                 if (can.Count > 0)
-                    equitTarget.Add(can[BattleFuncion.GetRandom(0, can.Count - 1)]);
+                    targets.Add(can[BattleFuncion.GetRandom(0, can.Count - 1)]);
             }
             else if (tType == ECastTargetType.ECTT_AllFriend)
             {
@@ -351,13 +351,13 @@ public class BattleBossLogic : MapItemLogic
                 {
                     if (!HeroList[i].BDie())
                     {
-                        equitTarget.Add(HeroList[i]);
+                        targets.Add(HeroList[i]);
                     }
                 }
             }
             else if (tType == ECastTargetType.ECTT_Self)
             {
-                equitTarget.Add(unit);
+                targets.Add(unit);
             }
             else if (tType == ECastTargetType.ECTT_DieFriend)
             {
@@ -365,7 +365,7 @@ public class BattleBossLogic : MapItemLogic
                 {
                     if (HeroList[i].BDie())
                     {
-                        equitTarget.Add(HeroList[i]);
+                        targets.Add(HeroList[i]);
                     }
                 }
             }
@@ -376,16 +376,16 @@ public class BattleBossLogic : MapItemLogic
             {
                 if (HeroList.Count > 0)
                 {
-                    List<int> smallHp = new List<int>();
+                    List<int> aliveIndexes = new List<int>();
                     for (int i = 0; i < HeroList.Count; i++)
                     {
                         if (!HeroList[i].BDie())
                         {
-                            smallHp.Add(i);
+                            aliveIndexes.Add(i);
                         }
                     }
-                    if (smallHp.Count > 0)
-                        equitTarget.Add(HeroList[smallHp[BattleFuncion.GetRandom(0, smallHp.Count - 1)]]);
+                    if (aliveIndexes.Count > 0)
+                        targets.Add(HeroList[aliveIndexes[BattleFuncion.GetRandom(0, aliveIndexes.Count - 1)]]);
                 }
             }
             else if (tType == ECastTargetType.ECTT_AllEnemy)
@@ -394,15 +394,15 @@ public class BattleBossLogic : MapItemLogic
                 {
                     if (!HeroList[i].BDie())
                     {
-                        equitTarget.Add(HeroList[i]);
+                        targets.Add(HeroList[i]);
                     }
                 }
             }
             else if (tType == ECastTargetType.ECTT_Self)
             {
-                equitTarget.Add(unit);
+                targets.Add(unit);
             }
         }
-        return equitTarget;
+        return targets;
     }
 }
