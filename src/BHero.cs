@@ -93,7 +93,7 @@ public class BHero : BUnitbase
 
         // Allocated with 50 entries, which matches the card attribute bound checked in
         // initAttHero.
-        addAtt = new int[50];
+        addAtt = new int[(int)EAttID.EAID_max];
     }
 
     /// <summary>
@@ -270,7 +270,7 @@ public class BHero : BUnitbase
             ItemConfig config = Singleton<DataManager>.Instance.GetItemConfig(Singleton<GameData>.Instance.CardList[i].CardID);
             // baseAtt was allocated with 50 slots in the constructor, so card attributes of type
             // 50 or above are skipped rather than indexing past the array.
-            if (config.Att_type < 50)
+            if (config.Att_type < (int)EAttID.EAID_max)
             {
                 // Each card contributes its value times the number held. For example, Att_value 5
                 // with num 3 adds 15.

@@ -4,8 +4,8 @@ using System.Collections.Generic;
 
 public class BUnitbase
 {
-    protected int[] baseAtt = new int[50];
-    protected int[] addAtt = new int[50];
+    protected int[] baseAtt = new int[(int)EAttID.EAID_max];
+    protected int[] addAtt = new int[(int)EAttID.EAID_max];
     public MapItemLogic mapItemLogic;
     public BSkillManager skillManager;
     public BuffManager buffManager;

@@ -6,14 +6,14 @@ public class GlobalAtt : Singleton<GlobalAtt>{
     /// One slot per EAttID value; every EAttID cast to int must stay below 50 or GetGlobalAtt
     /// throws.
     /// </summary>
-    public int[] GAtt = new int[50];
+    public int[] GAtt = new int[(int)EAttID.EAID_max];
     public GlobalAtt()
     {
     }
 
     public void Reset()
     {
-        GAtt = new int[50];
+        GAtt = new int[(int)EAttID.EAID_max];
     }
 
     public int GetGlobalAtt(EAttID type)

@@ -187,7 +187,7 @@ public class HeroData
     public int[] baseAtt;
     public int[] GetBaseAtt()
     {
-        this.baseAtt = new int[50];
+        this.baseAtt = new int[(int)EAttID.EAID_max];
 
         this.baseAtt[(int)EAttID.EAID_MaxHP] = this.heroConfig.Att_value[0] + this.Level * this.heroConfig.Level_att[0];
         // Attack growth per level is stored in tenths, e.g. 25 per level at level 4 adds 10.
