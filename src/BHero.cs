@@ -164,7 +164,7 @@ public class BHero : BUnitbase
                 SkillConfig skillconfig = Singleton<DataManager>.Instance.GetSkillConfig(skilldata.skillID);
                 // Only Cast_type 2 entries are treated as passive here; other cast types are
                 // handled by the skill manager at runtime.
-                if (skillconfig.Cast_type == 2)
+                if (skillconfig.Cast_type == (int)ECastType.ECast_Passive)
                 {
                     for (int k = 0; k < skillconfig.Skill_type.Count; k++)
                     {
@@ -234,7 +234,7 @@ public class BHero : BUnitbase
         for (int j = 0; j < heroData.HeroTalentIDList.Count; j++)
         {
             SkillConfig skillconfig = Singleton<DataManager>.Instance.GetSkillConfig(heroData.HeroTalentIDList[j]);
-            if (skillconfig.Cast_type == 2)
+            if (skillconfig.Cast_type == (int)ECastType.ECast_Passive)
             {
                 for (int k = 0; k < skillconfig.Skill_type.Count; k++)
                 {
