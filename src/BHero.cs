@@ -345,15 +345,15 @@ public class BHero : BUnitbase
         // size gets no bonus.
         if (Singleton<TeamData>.Instance.GetTeamNum() == 2)
         {
-            this.baseAtt[17] += 100;
-            this.baseAtt[16] += 100;
-            this.baseAtt[15] += 100;
+            this.baseAtt[(int)EAttID.EAID_ExpAdd_pct] += 100;
+            this.baseAtt[(int)EAttID.EAID_OpenBoxGold_pct] += 100;
+            this.baseAtt[(int)EAttID.EAID_KillMonsterGold_pct] += 100;
         }
         else if (Singleton<TeamData>.Instance.GetTeamNum() == 3)
         {
-            this.baseAtt[17] += 50;
-            this.baseAtt[16] += 50;
-            this.baseAtt[15] += 50;
+            this.baseAtt[(int)EAttID.EAID_ExpAdd_pct] += 50;
+            this.baseAtt[(int)EAttID.EAID_OpenBoxGold_pct] += 50;
+            this.baseAtt[(int)EAttID.EAID_KillMonsterGold_pct] += 50;
         }
 
         UpdateHpBar();
