@@ -165,11 +165,11 @@ public class BUnitbase
                 // Reflection uses the cursed damage: 100 becomes 130 and reflects 39. The
                 // reflected hit passes breturn false, so the attacker's own reflection does not
                 // fire back.
-                int v = (int)(damage.Damage * 0.3f);
+                int reflected = (int)(damage.Damage * 0.3f);
                 DamageResult dr;
                 dr = new DamageResult();
                 dr.Type = EDamageType.Normal;
-                dr.Damage = v;
+                dr.Damage = reflected;
                 damage.AttackUnit.DecHp(dr, false);
             }
         }
@@ -212,12 +212,12 @@ public class BUnitbase
         if (damage.Type != EDamageType.Miss)
         {
             // Abs means a negative damage value still lowers HP rather than healing.
-            int v = System.Math.Abs(damage.Damage);
-            HP = HP - v;
+            int loss = System.Math.Abs(damage.Damage);
+            HP = HP - loss;
             if (bBossBattle && damage.AttackUnit != null)
             {
                 // Output counts the whole hit, including damage past zero HP.
-                damage.AttackUnit.OutPut += v;
+                damage.AttackUnit.OutPut += loss;
             }
             if (HP <= 0)
             {
@@ -660,16 +660,16 @@ public class BUnitbase
     {
         get
         {
-            int v = 0;
+            int missingHpBonus = 0;
             if (buffManager.BHaveBuffType(EBuffType.BuffType_hp_less_addDamage))
             {
                 // The bonus grows with missing HP and uses only the base attack. Base 200, MaxHp
                 // 1000 and HP 250 give 150, using integer division.
-                v = baseAtt[(int)EAttID.EAID_Attack] * (MaxHp - HP) / MaxHp;
+                missingHpBonus = baseAtt[(int)EAttID.EAID_Attack] * (MaxHp - HP) / MaxHp;
             }
             // Adding 0.5 rounds the percentage-scaled base to the nearest integer before the flat
             // and missing-HP bonuses are added.
-            int iattack = (int)(baseAtt[(int)EAttID.EAID_Attack] * (1 + GetAtt(EAttID.EAID_AddAttack_pct) * 0.01f) + 0.5f) + addAtt[(int)EAttID.EAID_Attack] + v;
+            int iattack = (int)(baseAtt[(int)EAttID.EAID_Attack] * (1 + GetAtt(EAttID.EAID_AddAttack_pct) * 0.01f) + 0.5f) + addAtt[(int)EAttID.EAID_Attack] + missingHpBonus;
             if (unitType == EUnitType.Hero)
             {
                 if (Singleton<GameData>.Instance.DoubleAttackTime > 0)
@@ -685,20 +685,20 @@ public class BUnitbase
     {
         get
         {
-            int va = 0;
+            int levelBonus = 0;
             if (buffManager.BHaveBuffType(EBuffType.BuffType_AddDefenceByLevel))
             {
                 // The level bonus is capped at 15.
                 if (Level <= 15)
                 {
-                    va = Level;
+                    levelBonus = Level;
                 }
                 else
                 {
-                    va = 15;
+                    levelBonus = 15;
                 }
             }
-            return baseAtt[(int)EAttID.EAID_Defence] + addAtt[(int)EAttID.EAID_Defence] + va;
+            return baseAtt[(int)EAttID.EAID_Defence] + addAtt[(int)EAttID.EAID_Defence] + levelBonus;
         }
     }
     public int GetAtt(EAttID etype)
