@@ -710,7 +710,7 @@ public class BUnitbase
     /// </summary>
     public int GetAtt(int etype)
     {
-        return baseAtt[(int)etype] + addAtt[(int)etype];
+        return baseAtt[etype] + addAtt[etype];
     }
     public void ChangAtt(EAttID etype, int num)
     {
@@ -719,7 +719,7 @@ public class BUnitbase
     }
     public void ChangAtt(int etype, int num)
     {
-        addAtt[(int)etype] += num;
+        addAtt[etype] += num;
     }
     public virtual void Update()
     {
