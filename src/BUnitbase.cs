@@ -652,8 +652,7 @@ public class BUnitbase
             // The value is (base + add) times (1 + pct/100), truncated, then plus the flat amount.
             // For example, 1000 with 20 percent and 50 flat gives 1250.
             int att = baseAtt[(int)EAttID.EAID_MaxHP] + addAtt[(int)EAttID.EAID_MaxHP];
-            int cur = (int)(att * (1 + GetAtt(EAttID.EAID_AddHp_pct) * 0.01f)) + GetAtt(EAttID.EAID_AddHp_num);
-            return cur;
+            return (int)(att * (1 + GetAtt(EAttID.EAID_AddHp_pct) * 0.01f)) + GetAtt(EAttID.EAID_AddHp_num);
         }
     }
     public int Attack
@@ -837,7 +836,7 @@ public class BUnitbase
         }
         if (null != m_HudTextComponent)
         {
-            UILabel label = m_HudTextComponent.Add(text, m_HudTextComponent.stayDuration, hType, bBig);
+            m_HudTextComponent.Add(text, m_HudTextComponent.stayDuration, hType, bBig);
         }
     }
 

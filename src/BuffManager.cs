@@ -91,7 +91,6 @@ public class BuffManager
 				}
 			}
 		}
-		EBuffType type=(EBuffType)buffData.Buff_type;
 		// Buffs with a non-zero priority do not stack: adding the same config ID again only resets
 		// the existing one's timer.
 		if(carrier!=null&&buffData.Priority!=0)//优先级图标

@@ -492,7 +492,7 @@ public class Unit : Life
         if (null != m_HudTextComponent)
         {
 
-            UILabel lab = m_HudTextComponent.Add(_StrHead, m_HudTextComponent.stayDuration, type,false);
+            m_HudTextComponent.Add(_StrHead, m_HudTextComponent.stayDuration, type,false);
         }
     }
 
