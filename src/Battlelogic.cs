@@ -101,10 +101,10 @@ public class Battlelogic : Singleton<Battlelogic>
 
         for (int i = 0; i < 8; i++)
         {
-            GameObject o = GameObject.Instantiate(mapItem);
-            o.transform.parent = trans;
-            o.transform.localScale = Vector3.one;
-            o.name = i + "";
+            GameObject tile = GameObject.Instantiate(mapItem);
+            tile.transform.parent = trans;
+            tile.transform.localScale = Vector3.one;
+            tile.name = i + "";
 
             int posx = 176;
             if (i % 2 == 0)
@@ -113,9 +113,9 @@ public class Battlelogic : Singleton<Battlelogic>
             }
 
 
-            o.transform.localPosition = new Vector3(posx, 200 - 320 * (i / 2), 0);
+            tile.transform.localPosition = new Vector3(posx, 200 - 320 * (i / 2), 0);
 
-            MapItemLogic mapItemLogic = new MapItemLogic(i, o.transform);
+            MapItemLogic mapItemLogic = new MapItemLogic(i, tile.transform);
             mapItemLogic.SetProgress(Singleton<MapData>.Instance.mapProgress[i] * 0.01f);
             MapItemList.Add(mapItemLogic);
         }
@@ -274,9 +274,9 @@ public class Battlelogic : Singleton<Battlelogic>
         {
             for (int i = 0; i < HeroList.Count; i++)
             {
-                BHero temp = HeroList[i];
-                temp.mapItemLogic.RemoveHero(temp);
-                temp.SetBossMapItem(bossLogic);
+                BHero hero = HeroList[i];
+                hero.mapItemLogic.RemoveHero(hero);
+                hero.SetBossMapItem(bossLogic);
             }
 
             scrollBar.AimValue = 0.98f;
@@ -286,24 +286,24 @@ public class Battlelogic : Singleton<Battlelogic>
             int min = 1000;
             for (int i = 0; i < HeroList.Count; i++)
             {
-                BHero temp = HeroList[i];
-                if (temp.mapItemLogic.mapprogress >= 1)
+                BHero hero = HeroList[i];
+                if (hero.mapItemLogic.mapprogress >= 1)
                 {
                     MapItemLogic map = GetTaskNullHeroItem();
                     if (map != null)
                     {
-                        temp.mapItemLogic.RemoveHero(temp);
-                        temp.SetMapItem(map, true);
+                        hero.mapItemLogic.RemoveHero(hero);
+                        hero.SetMapItem(map, true);
                     }
                 }
             }
 
             for (int i = 0; i < HeroList.Count; i++)
             {
-                BHero temp = HeroList[i];
-                if (temp.mapItemLogic.mapprogress < 1 && min > temp.mapItemLogic.MapID)
+                BHero hero = HeroList[i];
+                if (hero.mapItemLogic.mapprogress < 1 && min > hero.mapItemLogic.MapID)
                 {
-                    min = temp.mapItemLogic.MapID;
+                    min = hero.mapItemLogic.MapID;
                 }
             }
             if (min <= 1)
@@ -332,8 +332,8 @@ public class Battlelogic : Singleton<Battlelogic>
             bool bmapcomplete = false;
             for (int i = 0; i < HeroList.Count; i++)
             {
-                BHero temp = HeroList[i];
-                if (temp.mapItemLogic.mapprogress >= 1)
+                BHero hero = HeroList[i];
+                if (hero.mapItemLogic.mapprogress >= 1)
                 {
                     bmapcomplete = true;
                     break;
@@ -354,8 +354,8 @@ public class Battlelogic : Singleton<Battlelogic>
         {
             for (int i = 0; i < HeroList.Count; i++)
             {
-                BHero temp = HeroList[i];
-                if (temp.mapItemLogic.Bboss)
+                BHero hero = HeroList[i];
+                if (hero.mapItemLogic.Bboss)
                     return false;
             }
             return true;
@@ -459,12 +459,12 @@ public class Battlelogic : Singleton<Battlelogic>
 
     public int GetMonsterID()
     {
-        List<int> can = new List<int>();
+        List<int> monsterIDs = new List<int>();
         for (int i = 0; i < sceneConfig.Monster_id.Count; i++)
         {
             if (sceneConfig.Monster_id[i] > 0)
             {
-                can.Add(sceneConfig.Monster_id[i]);
+                monsterIDs.Add(sceneConfig.Monster_id[i]);
             }
         }
 
@@ -495,13 +495,13 @@ public class Battlelogic : Singleton<Battlelogic>
             }
         }
 
-        if (can.Count == 0)
+        if (monsterIDs.Count == 0)
         {
             Debug.LogError("GetMonsterID error");
             return BattleFuncion.GetRandom(2, 60);
         }
 
-        return can[BattleFuncion.GetRandom(0, can.Count - 1)];
+        return monsterIDs[BattleFuncion.GetRandom(0, monsterIDs.Count - 1)];
     }
 
     public int GetBossID()
