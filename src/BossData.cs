@@ -95,21 +95,21 @@ public class BossData
     public int GetBossLefeCDTime()
     {
         TimeSpan t = DateTime.UtcNow - new DateTime(2010, 1, 1, 0, 0, 0, 0);
-        int lefeTime= 600 - ((int)t.TotalSeconds - killTime);
+        int leftTime= 600 - ((int)t.TotalSeconds - killTime);
 
-        if (lefeTime < 0)
+        if (leftTime < 0)
         {
-            lefeTime = 0;
+            leftTime = 0;
         }
 
         // A kill time in the future, after a clock change, ends the cooldown instead of making it
         // longer.
-        if (lefeTime > 600)
+        if (leftTime > 600)
         {
-            lefeTime = 0;
+            leftTime = 0;
         }
 
-        return lefeTime;
+        return leftTime;
     }
 
     /// <summary>
