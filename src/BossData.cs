@@ -62,7 +62,7 @@ public class BossData
     }
 
 
-    public float GetHossHpBarValue()
+    public float GetBossHpBarValue()
     {
         return HP[0] * 1.0f / GetBossMaxHP(0);
     }
@@ -92,7 +92,7 @@ public class BossData
         return result;
     }
 
-    public int GetBossLefeCDTime()
+    public int GetBossLeftCDTime()
     {
         TimeSpan t = DateTime.UtcNow - new DateTime(2010, 1, 1, 0, 0, 0, 0);
         int leftTime= 600 - ((int)t.TotalSeconds - killTime);

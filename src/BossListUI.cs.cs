@@ -52,11 +52,11 @@ public class BossListUI : UILogicBase
             b_item.transform.Find("reward/dnum").gameObject.GetComponent<UILabel>().text = "x" + TeamData.Instance.BossDiamond[bossdata.ID % 100];
             b_item.transform.Find("reward/knum").gameObject.GetComponent<UILabel>().text = "x" + TeamData.Instance.BossCard[bossdata.ID % 100];
             //是否变成进度条
-            float cdtime = bossdata.GetBossLefeCDTime();
+            float cdtime = bossdata.GetBossLeftCDTime();
             if (cdtime <= 0)
             {
                 UISlider hpbar = b_item.transform.Find("funcbar").gameObject.GetComponent<UISlider>();
-                hpbar.value = bossdata.GetHossHpBarValue();
+                hpbar.value = bossdata.GetBossHpBarValue();
                 b_item.transform.Find("funcbar").gameObject.SetActive(true);
                 b_item.transform.Find("Sprite1").gameObject.SetActive(true);
                 b_item.transform.Find("times").gameObject.SetActive(false);
