@@ -22,7 +22,7 @@ public class BattleBossLogic : MapItemLogic
 
         showTime = 40 + 0.5f;
 
-        MonsterConfig bossConfig = Singleton<DataManager>.Instance.GetMonsterConfig(bossdata.scenconfig.Bossid);
+        MonsterConfig bossConfig = Singleton<DataManager>.Instance.GetMonsterConfig(bossdata.sceneConfig.Bossid);
         transform.Find("bossmapitem/name").gameObject.GetComponent<UILabel>().text = bossConfig.Name;
         transform.Find("bossmapitem/level").gameObject.GetComponent<UILabel>().text = "Lv." + bossdata.GetLevel();
     }

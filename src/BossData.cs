@@ -10,7 +10,7 @@ public class BossData
 {
     public int ID;
 
-    public SceneConfig scenconfig;
+    public SceneConfig sceneConfig;
 
     public int killTime;
     int killNum;
@@ -24,7 +24,7 @@ public class BossData
     public BossData(int id)
     {
         ID = id;
-        scenconfig = Singleton<DataManager>.Instance.GetSceneConfig(ID);
+        sceneConfig = Singleton<DataManager>.Instance.GetSceneConfig(ID);
     }
 
     public void SetHP(int index, int value)
@@ -58,7 +58,7 @@ public class BossData
     public int GetLevel()
     {
         // The level rises by 5 with each kill, so the HP formulas grow with kills.
-        return scenconfig.Type + killNum * 5;
+        return sceneConfig.Type + killNum * 5;
     }
 
 
@@ -132,7 +132,7 @@ public class BossData
     {
         ID = r.ReadInt32();
         // The scene config is loaded before the HP cap, because GetBossMaxHP depends on its level.
-        scenconfig = Singleton<DataManager>.Instance.GetSceneConfig(ID);
+        sceneConfig = Singleton<DataManager>.Instance.GetSceneConfig(ID);
         killNum = r.ReadInt32();
         killTime = r.ReadInt32();
         

@@ -170,7 +170,7 @@ public class TitleTests
         Assert.Equal(new List<int> { 10003 }, team.HeroDataList[2].HeroTalentIDList);
         Assert.Equal(4, team.HeroDataList[2].Exp);
         Assert.Equal(-1, team.HeroDataList[3].index);
-        Assert.Equal(team.GetBossData(100).scenconfig.Type + 5, team.GetBossData(100).GetLevel());
+        Assert.Equal(team.GetBossData(100).sceneConfig.Type + 5, team.GetBossData(100).GetLevel());
         Assert.Equal(77, team.GetBossData(101).getBossCurrentHP(1));
         Assert.Equal(new List<int> { 100, 101 }, team.OpenBossIDList);
         Assert.Equal(5, team.BossTimes);
