@@ -201,19 +201,19 @@ public class BossMapItemLogic:MapItemLogic
 			{
 				if(heroList.Count>0)
 				{
-					List<int>templist=new List<int>();
+					List<int>aliveIndexes=new List<int>();
 					for(int i=0;i<heroList.Count;i++)
 					{
 						if(!heroList[i].BDie())
 						{
-							templist.Add(i);
+							aliveIndexes.Add(i);
 						}
 					}
-					if(templist.Count>0)
+					if(aliveIndexes.Count>0)
 					{
 						// GetRandom is called with an upper bound of Count-1, so it must include
 						// both bounds for every living hero to be reachable.
-						list.Add(heroList[templist[BattleFuncion.GetRandom(0,templist.Count-1)]]);
+						list.Add(heroList[aliveIndexes[BattleFuncion.GetRandom(0,aliveIndexes.Count-1)]]);
 					}
 				}
 			}
