@@ -51,7 +51,7 @@ public class BHero : BUnitbase
             // heroobj for null before touching it.
             Singleton<GameEventMgr>.Instance.RegisterEvent(BattleConfig.HeroLevelUp_event, HeroLevelUpEvent);
             Singleton<GameEventMgr>.Instance.RegisterEvent(BattleConfig.HeroRefresh_event, HeroRefreshEvent);
-            Singleton<GameEventMgr>.Instance.RegisterEvent(BattleConfig.HeroRefreshSkill_event, this.HeroRefreshSkilEvent);
+            Singleton<GameEventMgr>.Instance.RegisterEvent(BattleConfig.HeroRefreshSkill_event, this.HeroRefreshSkillEvent);
         }
         modelObj = heroobj.transform.Find("model/hero").gameObject; 
         basetrans = go.transform;
@@ -116,12 +116,12 @@ public class BHero : BUnitbase
         if (heroData.EquipSkillID[0] > 0)
         {
             BSkill skill = new BSkill(heroData.EquipSkillID[0], this, heroobj.transform.Find("skill/1"));
-            skillManager.AddSKill(skill);
+            skillManager.AddSkill(skill);
         }
         if (heroData.EquipSkillID[1] > 0)
         {
             BSkill skill = new BSkill(heroData.EquipSkillID[1], this, heroobj.transform.Find("skill/2"));
-            skillManager.AddSKill(skill);
+            skillManager.AddSkill(skill);
         }
         else
         {
@@ -427,7 +427,7 @@ public class BHero : BUnitbase
 
     }
 
-    void HeroRefreshSkilEvent(object param)
+    void HeroRefreshSkillEvent(object param)
     {
         if (this.heroobj == null)
         {
@@ -465,7 +465,7 @@ public class BHero : BUnitbase
 
         // Any skill in progress is broken because the hero changed tiles. Live heroes then restart
         // thinking, and skills are rebuilt afterwards.
-        this.BreakCurrenSkill();
+        this.BreakCurrentSkill();
         if (!this.BDie())
         {
             this.ChangeAI(EAIState.EAIState_think);

@@ -298,7 +298,7 @@ public class BSkill
 				{
 					if(list[i].unitType!=player.unitType)
 					{
-						list[i].BreakCurrenSkill();
+						list[i].BreakCurrentSkill();
 						targetbHero=true;
 					}
 				}
@@ -306,7 +306,7 @@ public class BSkill
 				{
 					if(player.Enemy!=null&&!player.Enemy.BDie())
 					{
-						player.Enemy.BreakCurrenSkill();
+						player.Enemy.BreakCurrentSkill();
 					}
 				}
 			}break;

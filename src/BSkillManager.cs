@@ -8,7 +8,7 @@ public class BSkillManager
 	{
 		player=_player;
 	}
-	public void AddSKill(BSkill skill)
+	public void AddSkill(BSkill skill)
 	{
 		SkillList.Add(skill);
 	}

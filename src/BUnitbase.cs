@@ -221,9 +221,9 @@ public class BUnitbase
             }
             if (HP <= 0)
             {
-                // HP is clamped to 0 before ChangDie, so death handling always sees exactly 0.
+                // HP is clamped to 0 before ChangeDie, so death handling always sees exactly 0.
                 HP = 0;
-                ChangDie();
+                ChangeDie();
                 //击中目标死亡
                 if (null != damage.AttackUnit && damage.AttackUnit.buffManager.BHaveBuffType(EBuffType.BuffType_KillEnemy_addBuff))
                 {
@@ -292,7 +292,7 @@ public class BUnitbase
     /// <summary>
     /// Only heroes enter the die state and its respawn timer. Monsters only get OnDie.
     /// </summary>
-    private void ChangDie()
+    private void ChangeDie()
     {
         if (unitType == EUnitType.Hero)
         {
@@ -573,7 +573,7 @@ public class BUnitbase
             }
         }
     }
-    public void BreakCurrenSkill()
+    public void BreakCurrentSkill()
     {
         // A boss ignores the interrupt unless the random value is above 25.
         if (bBoss && (BattleFuncion.GetRandomPCT() > 25))
@@ -711,12 +711,12 @@ public class BUnitbase
     {
         return baseAtt[etype] + addAtt[etype];
     }
-    public void ChangAtt(EAttID etype, int num)
+    public void ChangeAtt(EAttID etype, int num)
     {
         // Changes add up in addAtt. baseAtt stays as set by SetBaseAtt.
         addAtt[(int)etype] += num;
     }
-    public void ChangAtt(int etype, int num)
+    public void ChangeAtt(int etype, int num)
     {
         addAtt[etype] += num;
     }

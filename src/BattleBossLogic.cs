@@ -107,7 +107,7 @@ public class BattleBossLogic : MapItemLogic
                     if (enemy.mConfig.Skill_list[j] > 0)
                     {
                         BSkill skill = new BSkill(enemy.mConfig.Skill_list[j], enemy, null);
-                        enemy.skillManager.AddSKill(skill);
+                        enemy.skillManager.AddSkill(skill);
                     }
                 }
 

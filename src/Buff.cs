@@ -176,7 +176,7 @@ public class Buff : BuffBase
 		{
 			if(buffConfig.Attribute_id[i]>0)
 			{
-				carrier.ChangAtt(buffConfig.Attribute_id[i],buffConfig.Attribute[i]*plusMinus);
+				carrier.ChangeAtt(buffConfig.Attribute_id[i],buffConfig.Attribute[i]*plusMinus);
 				
 			}
 		}

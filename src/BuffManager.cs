@@ -182,7 +182,7 @@ public class BuffManager
 	/// Clears the list without running any remove logic, so stat changes from these buffs are not
 	/// reversed.
 	/// </summary>
-	public void EnmeyRemoveAllBuff()
+	public void EnemyRemoveAllBuff()
 	{
 		buffList.Clear();
 	}

@@ -38,7 +38,7 @@ public class Enemy : BUnitbase
     {
         Level = Singleton<Battlelogic>.Instance.GetLevel();
         // Buffs from the previous occupant are cleared before the new stats are computed.
-        buffManager.EnmeyRemoveAllBuff();
+        buffManager.EnemyRemoveAllBuff();
         if (bBoss)
         {
             ID = Singleton<Battlelogic>.Instance.GetBossID();
@@ -50,12 +50,12 @@ public class Enemy : BUnitbase
             if (mConfig.Skill_list[0] > 0)
             {
                 BSkill skill = new BSkill(mConfig.Skill_list[0], this, mapItemLogic.mapTrans.Find("map/skill/1"));
-                skillManager.AddSKill(skill);
+                skillManager.AddSkill(skill);
             }
             if (mConfig.Skill_list[1] > 0)
             {
                 BSkill skill = new BSkill(mConfig.Skill_list[1], this, mapItemLogic.mapTrans.Find("map/skill/2"));
-                skillManager.AddSKill(skill);
+                skillManager.AddSkill(skill);
             }
 
             buffitem = mapItemLogic.mapTrans.Find("map/enemy/buff/item").gameObject;
@@ -89,7 +89,7 @@ public class Enemy : BUnitbase
                 if (mConfig.Skill_list[i] > 0)
                 {
                     BSkill skill = new BSkill(mConfig.Skill_list[i], this, null);
-                    skillManager.AddSKill(skill);
+                    skillManager.AddSkill(skill);
                 }
             }
 
@@ -141,12 +141,12 @@ public class Enemy : BUnitbase
             if (mConfig.Skill_list[0] > 0)
             {
                 BSkill skill = new BSkill(mConfig.Skill_list[0], this, mapItemLogic.mapTrans.Find("map/skill/1"));
-                skillManager.AddSKill(skill);
+                skillManager.AddSkill(skill);
             }
             if (mConfig.Skill_list[1] > 0)
             {
                 BSkill skill = new BSkill(mConfig.Skill_list[1], this, mapItemLogic.mapTrans.Find("map/skill/2"));
-                skillManager.AddSKill(skill);
+                skillManager.AddSkill(skill);
             }
 
             buffitem = mapItemLogic.mapTrans.Find("map/boss/buff/item").gameObject;
@@ -164,7 +164,7 @@ public class Enemy : BUnitbase
                 if (mConfig.Skill_list[i] > 0)
                 {
                     BSkill skill = new BSkill(mConfig.Skill_list[i], this, null);
-                    skillManager.AddSKill(skill);
+                    skillManager.AddSkill(skill);
                 }
             }
             
