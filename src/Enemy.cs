@@ -68,16 +68,16 @@ public class Enemy : BUnitbase
             BattleUI.Instance.mono.SetUITexture(mapItemLogic.mapTrans.Find("map/enemy/texture").gameObject.GetComponent<UITexture>(), mConfig.Model);
 
             // Level / 3 is clamped to 1 so that the random ranges below never start at zero width;
-            // for example, at Level 7, tmp = 2.
-            int tmp = Level / 3;
-            if (tmp < 1)
+            // for example, at Level 7, bonusMax = 2.
+            int bonusMax = Level / 3;
+            if (bonusMax < 1)
             {
-                tmp = 1;
+                bonusMax = 1;
             }
             // Boss reward at Level 7 is (14 + GetRandom(0, 2)) * 4 for gold and (7 + GetRandom(1,
             // 2)) * 8 for experience.
-            Gold = (Level * 2 + BattleFuncion.GetRandom(0, tmp)) * 4;
-            Exp = (Level + BattleFuncion.GetRandom(1, tmp) )* 8;
+            Gold = (Level * 2 + BattleFuncion.GetRandom(0, bonusMax)) * 4;
+            Exp = (Level + BattleFuncion.GetRandom(1, bonusMax) )* 8;
         }
         else
         {
@@ -101,15 +101,15 @@ public class Enemy : BUnitbase
 
             BattleUI.Instance.mono.SetUITexture(mapItemLogic.mapTrans.Find("map/enemy/Texture").gameObject.GetComponent<UITexture>(), mConfig.Model);
 
-            int tmp = Level / 3;
-            if (tmp < 1)
+            int bonusMax = Level / 3;
+            if (bonusMax < 1)
             {
-                tmp = 1;
+                bonusMax = 1;
             }
             // Only the random part is doubled here, unlike the boss formula, which scales the
             // whole sum.
-            Gold = Level * 2 + BattleFuncion.GetRandom(0, tmp) * 2;
-            Exp = Level + BattleFuncion.GetRandom(1, tmp);
+            Gold = Level * 2 + BattleFuncion.GetRandom(0, bonusMax) * 2;
+            Exp = Level + BattleFuncion.GetRandom(1, bonusMax);
 
             // These two monster ids give five times experience or five times gold.
             if (ID == 61)
@@ -262,8 +262,8 @@ public class Enemy : BUnitbase
 
         int reduce = 0;
         // Reads the first team hero, so HeroDataList must be non-empty.
-        HeroConfig team = Singleton<DataManager>.Instance.GetHeroData(Singleton<TeamData>.Instance.HeroDataList[0].ID);
-        if (team.Team_skill == 180)
+        HeroConfig leader = Singleton<DataManager>.Instance.GetHeroData(Singleton<TeamData>.Instance.HeroDataList[0].ID);
+        if (leader.Team_skill == 180)
         {
             reduce = 20;
         }
@@ -276,10 +276,10 @@ public class Enemy : BUnitbase
 
             for (int i = 0; i < Singleton<GameData>.Instance.CardList.Count; i++)
             {
-                ItemConfig constitem = Singleton<DataManager>.Instance.GetItemConfig(Singleton<GameData>.Instance.CardList[i].CardID);
-                if (constitem.Att_type == 53)
+                ItemConfig card = Singleton<DataManager>.Instance.GetItemConfig(Singleton<GameData>.Instance.CardList[i].CardID);
+                if (card.Att_type == 53)
                 {
-                    reduce = reduce + constitem.Att_value;
+                    reduce = reduce + card.Att_value;
                 }
             }
 
@@ -297,12 +297,12 @@ public class Enemy : BUnitbase
             }
 
             // Boss dodge is Level / 2, capped at 8.
-            int step = Level / 2;
-            if (step > 8)
+            int miss = Level / 2;
+            if (miss > 8)
             {
-                step = 8;
+                miss = 8;
             }
-            SetBaseAtt(EAttID.EAID_Miss, step);
+            SetBaseAtt(EAttID.EAID_Miss, miss);
 
             if (Level > 4)
             {
@@ -353,20 +353,20 @@ public class Enemy : BUnitbase
 
         // Double-gold time adds a second full share; the hero's percentage bonus adds its share
         // on top.
-        int tmp = Gold;
-        int tmp1 =0;
+        int baseGold = Gold;
+        int bonusGold =0;
         if (Singleton<GameData>.Instance.DoubleGoldTime > 0)
         {
-            tmp1 += tmp;
+            bonusGold += baseGold;
         
         }
         if (mapItemLogic.bHero!=null &&mapItemLogic.bHero.GetAtt(EAttID.EAID_KillMonsterGold_pct) > 0)
         {//额外掉落
-            tmp1 += (int)(tmp * mapItemLogic.bHero.GetAtt(EAttID.EAID_KillMonsterGold_pct) * 0.01f);
+            bonusGold += (int)(baseGold * mapItemLogic.bHero.GetAtt(EAttID.EAID_KillMonsterGold_pct) * 0.01f);
         }
         // The popup shows the same total that is credited below.
-        m_HudTextComponent.Add("G+" + (tmp + tmp1), m_HudTextComponent.stayDuration + 0.1f, HeadTextColorType.Gold, false);
-        Singleton<TeamData>.Instance.AddGold(tmp + tmp1);
+        m_HudTextComponent.Add("G+" + (baseGold + bonusGold), m_HudTextComponent.stayDuration + 0.1f, HeadTextColorType.Gold, false);
+        Singleton<TeamData>.Instance.AddGold(baseGold + bonusGold);
 
     }
 }
