@@ -83,12 +83,12 @@ public class GameData : Singleton<GameData>
         TimeSpan ts = System.DateTime.UtcNow - new DateTime(2010, 1, 1, 0, 0, 0, 0);
         // Free stock refreshes 300 seconds after the last update, e.g. updated at 1000 and now
         // 1120 gives 180 left; never below 0.
-        int t = 300 - (((int)ts.TotalSeconds) - ShopUpdateTime);
-        if (t < 0)
+        int leftTime = 300 - (((int)ts.TotalSeconds) - ShopUpdateTime);
+        if (leftTime < 0)
         {
-            t = 0;
+            leftTime = 0;
         }
-        return t;
+        return leftTime;
     }
 
 
@@ -270,9 +270,9 @@ public class GameData : Singleton<GameData>
         CardList.Clear();
 		for (int i = 0; i < cnt; i++)
 		{
-            CardData hd = new CardData();
-            hd.Load(r);
-			CardList.Add(hd);
+            CardData card = new CardData();
+            card.Load(r);
+			CardList.Add(card);
 		}
 
 		for(int i = 0; i < 10; i++)
@@ -287,18 +287,18 @@ public class GameData : Singleton<GameData>
 		cnt = r.ReadInt32();
 		for (int i = 0; i < cnt; i++)
 		{
-			ShopItem hd = new ShopItem();
-			hd.Load(r);
-			freeShopItem.Add(hd);
+			ShopItem item = new ShopItem();
+			item.Load(r);
+			freeShopItem.Add(item);
 		}
 		
 		cardShopItem.Clear();
 		cnt = r.ReadInt32();
 		for (int i = 0; i < cnt; i++)
 		{
-			ShopItem hd = new ShopItem();
-			hd.Load(r);
-			cardShopItem.Add(hd);
+			ShopItem item = new ShopItem();
+			item.Load(r);
+			cardShopItem.Add(item);
 		}
 
 		this.TeachIndex = r.ReadInt32();
