@@ -16,10 +16,10 @@ public class HeroSkillData
     public int level = 0;//当前等级
 	public ECastType castType = ECastType.ECast_Passive;//施法类型
 	
-    public HeroSkillData(int id, int l)
+    public HeroSkillData(int id, int lv)
     {
         skillID = id;
-        level = l;
+        level = lv;
         sconfig = Singleton<DataManager>.Instance.GetSkillConfig(skillID);
         // Fails if GetSkillConfig returns null for an unknown skill ID.
         castType = (ECastType)sconfig.Cast_type;
@@ -155,15 +155,15 @@ public class HeroData
     {
         if (num <= 0)
             return;
-        int exptudeAdd = 0;
-        int expadd = hero.GetAtt(EAttID.EAID_ExpAdd_pct);
-        if (expadd > 0)
+        int bonusExp = 0;
+        int expAddPct = hero.GetAtt(EAttID.EAID_ExpAdd_pct);
+        if (expAddPct > 0)
         {
             // The bonus adds its percentage of num on top, so 10% on 100 gives 100 + 10 = 110.
-            exptudeAdd += (int)(num * expadd * 0.01f);
+            bonusExp += (int)(num * expAddPct * 0.01f);
         }
 
-        Exp = Exp + num + exptudeAdd;
+        Exp = Exp + num + bonusExp;
         //判断升级
         int levelupexp = MaxExp;
         // A loop, so one large gain can give several levels, firing the event once per level.
@@ -231,9 +231,9 @@ public class HeroData
 		EquipSkillID[0] = r.ReadInt32();
         EquipSkillID[1] = r.ReadInt32();
         //已学技能
-        int skillhavedcnt = r.ReadInt32();
+        int skillCount = r.ReadInt32();
         SkillDataList.Clear();
-        for (int j = 0; j < skillhavedcnt; j++)
+        for (int j = 0; j < skillCount; j++)
         {
             // Arguments are evaluated left to right, so the skill ID is read before the level.
             HeroSkillData hsd = new HeroSkillData(r.ReadInt32(), r.ReadInt32());
