@@ -396,9 +396,9 @@ public class MapItemLogic
     void CheckSearchResult()
     {
         loopMapMono.bUpdate = false;
-        int GetRandom = BattleFuncion.GetRandomPCT();
+        int roll = BattleFuncion.GetRandomPCT();
         // Boxes never come twice in a row: after a box the next search always leads to a battle.
-        if (!blastSearchBox && GetRandom < BattleConfig.Search_box_pct)
+        if (!blastSearchBox && roll < BattleConfig.Search_box_pct)
         {
             ChangeMapState(EMapState.MapState_boxOpen);
             blastSearchBox = true;
@@ -681,9 +681,9 @@ public class MapItemLogic
                 }
                 if (list.Count > 0)
                 {
-                    BUnitbase tempb = list[BattleFuncion.GetRandom(0, list.Count - 1)];
+                    BUnitbase picked = list[BattleFuncion.GetRandom(0, list.Count - 1)];
                     list.Clear();
-                    list.Add(tempb);
+                    list.Add(picked);
                 }
             }
             else if (tType == ECastTargetType.ECTT_DieFriend)
