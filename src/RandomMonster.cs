@@ -41,14 +41,14 @@ public class RandomMonster : MonoBehaviour
 		int ry = BattleFuncion.GetRandom(0,maxy) - maxy/2;
 		
 		transform.localPosition = new Vector3(rx,ry,0);
-		TweenAlpha to = this.gameObject.GetComponent<TweenAlpha>();
+		TweenAlpha fade = this.gameObject.GetComponent<TweenAlpha>();
 		
-		to.from = 0;
-		to.to = 0.15f;
+		fade.from = 0;
+		fade.to = 0.15f;
 		// Reset before setting duration so the tween replays from alpha 0.
-		to.ResetToBeginning();
-		to.duration = 0.5f;
-		to.PlayForward();
+		fade.ResetToBeginning();
+		fade.duration = 0.5f;
+		fade.PlayForward();
         nextShowTime = BattleFuncion.GetRandom(1, 5);
         transform.localRotation = Quaternion.Euler(new Vector3(0,0,BattleFuncion.GetRandom(0,360)));
 	}
