@@ -292,17 +292,17 @@ public class TeamData : Singleton<TeamData>
         try
         {
             this.BossList.Clear();
-            int bosscounr = r.ReadInt32();
-            for (int i = 0; i < bosscounr; i++)
+            int bossCount = r.ReadInt32();
+            for (int i = 0; i < bossCount; i++)
             {
-                BossData sbd = new BossData();
-                sbd.Load(r);
-                BossList.Add(sbd);
+                BossData bossData = new BossData();
+                bossData.Load(r);
+                BossList.Add(bossData);
             }
 
-            int openbosss = r.ReadInt32();
+            int openBossCount = r.ReadInt32();
             OpenBossIDList.Clear();
-            for (int i = 0; i < openbosss; i++)
+            for (int i = 0; i < openBossCount; i++)
             {
                 OpenBossIDList.Add(r.ReadInt32());
             }
