@@ -49,8 +49,8 @@ public class Unit : Life
         {
             return;
         }
-        ELifeState _eAIState = getLifeState();
-        switch (_eAIState)
+        ELifeState state = getLifeState();
+        switch (state)
         {
             case ELifeState.Idle:
                 break;
@@ -399,7 +399,7 @@ public class Unit : Life
         }
     }
 
-    public void AddHeadText(HeadTextColorType bufftype, string szFont)
+    public void AddHeadText(HeadTextColorType colorType, string text)
     {
 
         if (m_HeadText == null)
@@ -416,7 +416,7 @@ public class Unit : Life
         if (null != m_HudTextComponent)
         {
 
-            m_HudTextComponent.Add(szFont, m_HudTextComponent.stayDuration, bufftype,false);
+            m_HudTextComponent.Add(text, m_HudTextComponent.stayDuration, colorType,false);
         }
 
 
