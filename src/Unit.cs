@@ -508,15 +508,15 @@ public class Unit : Life
     private UISprite m_BloodBar;
     private UISprite m_BloodBarBG;
     private GameObject m_BloodBarObj;
-    public void SetBloodBar(float fPrecent)
+    public void SetBloodBar(float fPercent)
     {
         if (null != m_BloodBar)
         {
-            m_BloodBar.fillAmount = fPrecent;
+            m_BloodBar.fillAmount = fPercent;
         }
     }
 
-    public void VisibelBloodBar(bool bVis)
+    public void VisibleBloodBar(bool bVis)
     {
         if (null != m_BloodBarObj)
         {
@@ -991,7 +991,7 @@ public class Unit : Life
             ResourceManager.Instance.CreateResource(m_szBaseResList[i], new AssetLoadFinish(LoadBaseResourceCallBack), null);
         }
     }
-    public virtual void LoadInstanceResrouces(ResourceLoadFinish callback, object param)
+    public virtual void LoadInstanceResources(ResourceLoadFinish callback, object param)
     {
         m_iLoadInstanceCount = 0;
         m_LoadInstanceCallback = callback;
