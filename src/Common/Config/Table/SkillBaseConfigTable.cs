@@ -90,7 +90,7 @@ namespace Common.Config.Table
       {
         field.Name = "skillBaseConfigMap";
         field.Type = TType.Map;
-        field.ID = (short) 1;
+        field.ID = 1;
         await oprot.WriteFieldBeginAsync(field, cancellationToken);
         await oprot.WriteMapBeginAsync(new TMap(TType.I32, TType.Struct, this.SkillBaseConfigMap.Count), cancellationToken);
         foreach (int index in this.SkillBaseConfigMap.Keys)
@@ -110,7 +110,7 @@ namespace Common.Config.Table
       StringBuilder stringBuilder = new StringBuilder("SkillBaseConfigTable(");
       stringBuilder.Append("SkillBaseConfigMap: ");
       // This appends the dictionary's type name, not its entries.
-      stringBuilder.Append((object) this.SkillBaseConfigMap);
+      stringBuilder.Append(this.SkillBaseConfigMap);
       stringBuilder.Append(")");
       return stringBuilder.ToString();
     }
