@@ -308,18 +308,18 @@ public class BattleBossLogic : MapItemLogic
         {
             if (tType == ECastTargetType.ECTT_SingleEnemy)
             {
-                List<BUnitbase> can = new List<BUnitbase>();
+                List<BUnitbase> candidates = new List<BUnitbase>();
                 for (int i = 0; i < EnemyList.Count; i++)
                 {
                     if (!EnemyList[i].BDie())
                     {
-                        can.Add(EnemyList[i]);
+                        candidates.Add(EnemyList[i]);
                     }
                 }
 
-                can.Add(boss);
+                candidates.Add(boss);
 
-                targets.Add(can[BattleFuncion.GetRandom(0, can.Count - 1)]);
+                targets.Add(candidates[BattleFuncion.GetRandom(0, candidates.Count - 1)]);
             }
             else if (tType == ECastTargetType.ECTT_AllEnemy)
             {
@@ -334,16 +334,16 @@ public class BattleBossLogic : MapItemLogic
             }
             else if (tType == ECastTargetType.ECTT_SingleFriend || tType == ECastTargetType.ECTT_randomFriend)
             {
-                List<BUnitbase> can = new List<BUnitbase>();
+                List<BUnitbase> candidates = new List<BUnitbase>();
                 for (int i = 0; i < HeroList.Count; i++)
                 {
                     if (!HeroList[i].BDie() && HeroList[i] != unit)
                     {
-                        can.Add(HeroList[i]);
+                        candidates.Add(HeroList[i]);
                     }
                 }
-                if (can.Count > 0)
-                    targets.Add(can[BattleFuncion.GetRandom(0, can.Count - 1)]);
+                if (candidates.Count > 0)
+                    targets.Add(candidates[BattleFuncion.GetRandom(0, candidates.Count - 1)]);
             }
             else if (tType == ECastTargetType.ECTT_AllFriend)
             {
