@@ -25,10 +25,10 @@ public class BSkill
 		player=_player;
 		skillTrans=_skilltrans;
 		skillConfig = Singleton<DataManager>.Instance.GetSkillConfig(id);
-		// Config target type 5 (all friends) is read as 2 (single enemy) for the skill's own
+		// Config target type 5 (all enemies) is read as 2 (single enemy) for the skill's own
 		// targeting; effect entries keep their own target list.
-		if(skillConfig.Cast_target_type==5)
-			skillConfig.Cast_target_type=2;
+		if(skillConfig.Cast_target_type==(int)ECastTargetType.ECTT_AllEnemy)
+			skillConfig.Cast_target_type=(int)ECastTargetType.ECTT_SingleEnemy;
 		castTargetType=(ECastTargetType)skillConfig.Cast_target_type;
 		colorType=(ESkill_Color_type)skillConfig.Color;
 		if(skillTrans!=null)
