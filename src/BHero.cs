@@ -51,7 +51,7 @@ public class BHero : BUnitbase
             // heroobj for null before touching it.
             Singleton<GameEventMgr>.Instance.RegisterEvent(BattleConfig.HeroLevelUp_event, HeroLevelUpEvent);
             Singleton<GameEventMgr>.Instance.RegisterEvent(BattleConfig.HeroRefresh_event, HeroRefreshEvent);
-            Singleton<GameEventMgr>.Instance.RegisterEvent(BattleConfig.HeroRefreshSkill_event, this.HeroRefreshSkilEvent);
+            Singleton<GameEventMgr>.Instance.RegisterEvent(BattleConfig.HeroRefreshSkill_event, this.HeroRefreshSkillEvent);
         }
         modelObj = heroobj.transform.Find("model/hero").gameObject; 
         basetrans = go.transform;
@@ -93,7 +93,7 @@ public class BHero : BUnitbase
 
         // Allocated with 50 entries, which matches the card attribute bound checked in
         // initAttHero.
-        addAtt = new int[50];
+        addAtt = new int[(int)EAttID.EAID_max];
     }
 
     /// <summary>
@@ -116,12 +116,12 @@ public class BHero : BUnitbase
         if (heroData.EquipSkillID[0] > 0)
         {
             BSkill skill = new BSkill(heroData.EquipSkillID[0], this, heroobj.transform.Find("skill/1"));
-            skillManager.AddSKill(skill);
+            skillManager.AddSkill(skill);
         }
         if (heroData.EquipSkillID[1] > 0)
         {
             BSkill skill = new BSkill(heroData.EquipSkillID[1], this, heroobj.transform.Find("skill/2"));
-            skillManager.AddSKill(skill);
+            skillManager.AddSkill(skill);
         }
         else
         {
@@ -164,7 +164,7 @@ public class BHero : BUnitbase
                 SkillConfig skillconfig = Singleton<DataManager>.Instance.GetSkillConfig(skilldata.skillID);
                 // Only Cast_type 2 entries are treated as passive here; other cast types are
                 // handled by the skill manager at runtime.
-                if (skillconfig.Cast_type == 2)
+                if (skillconfig.Cast_type == (int)ECastType.ECast_Passive)
                 {
                     for (int k = 0; k < skillconfig.Skill_type.Count; k++)
                     {
@@ -234,7 +234,7 @@ public class BHero : BUnitbase
         for (int j = 0; j < heroData.HeroTalentIDList.Count; j++)
         {
             SkillConfig skillconfig = Singleton<DataManager>.Instance.GetSkillConfig(heroData.HeroTalentIDList[j]);
-            if (skillconfig.Cast_type == 2)
+            if (skillconfig.Cast_type == (int)ECastType.ECast_Passive)
             {
                 for (int k = 0; k < skillconfig.Skill_type.Count; k++)
                 {
@@ -270,7 +270,7 @@ public class BHero : BUnitbase
             ItemConfig config = Singleton<DataManager>.Instance.GetItemConfig(Singleton<GameData>.Instance.CardList[i].CardID);
             // baseAtt was allocated with 50 slots in the constructor, so card attributes of type
             // 50 or above are skipped rather than indexing past the array.
-            if (config.Att_type < 50)
+            if (config.Att_type < (int)EAttID.EAID_max)
             {
                 // Each card contributes its value times the number held. For example, Att_value 5
                 // with num 3 adds 15.
@@ -345,15 +345,15 @@ public class BHero : BUnitbase
         // size gets no bonus.
         if (Singleton<TeamData>.Instance.GetTeamNum() == 2)
         {
-            this.baseAtt[17] += 100;
-            this.baseAtt[16] += 100;
-            this.baseAtt[15] += 100;
+            this.baseAtt[(int)EAttID.EAID_ExpAdd_pct] += 100;
+            this.baseAtt[(int)EAttID.EAID_OpenBoxGold_pct] += 100;
+            this.baseAtt[(int)EAttID.EAID_KillMonsterGold_pct] += 100;
         }
         else if (Singleton<TeamData>.Instance.GetTeamNum() == 3)
         {
-            this.baseAtt[17] += 50;
-            this.baseAtt[16] += 50;
-            this.baseAtt[15] += 50;
+            this.baseAtt[(int)EAttID.EAID_ExpAdd_pct] += 50;
+            this.baseAtt[(int)EAttID.EAID_OpenBoxGold_pct] += 50;
+            this.baseAtt[(int)EAttID.EAID_KillMonsterGold_pct] += 50;
         }
 
         UpdateHpBar();
@@ -427,7 +427,7 @@ public class BHero : BUnitbase
 
     }
 
-    void HeroRefreshSkilEvent(object param)
+    void HeroRefreshSkillEvent(object param)
     {
         if (this.heroobj == null)
         {
@@ -465,7 +465,7 @@ public class BHero : BUnitbase
 
         // Any skill in progress is broken because the hero changed tiles. Live heroes then restart
         // thinking, and skills are rebuilt afterwards.
-        this.BreakCurrenSkill();
+        this.BreakCurrentSkill();
         if (!this.BDie())
         {
             this.ChangeAI(EAIState.EAIState_think);

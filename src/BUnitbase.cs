@@ -4,8 +4,8 @@ using System.Collections.Generic;
 
 public class BUnitbase
 {
-    protected int[] baseAtt = new int[50];
-    protected int[] addAtt = new int[50];
+    protected int[] baseAtt = new int[(int)EAttID.EAID_max];
+    protected int[] addAtt = new int[(int)EAttID.EAID_max];
     public MapItemLogic mapItemLogic;
     public BSkillManager skillManager;
     public BuffManager buffManager;
@@ -165,11 +165,11 @@ public class BUnitbase
                 // Reflection uses the cursed damage: 100 becomes 130 and reflects 39. The
                 // reflected hit passes breturn false, so the attacker's own reflection does not
                 // fire back.
-                int v = (int)(damage.Damage * 0.3f);
+                int reflected = (int)(damage.Damage * 0.3f);
                 DamageResult dr;
                 dr = new DamageResult();
                 dr.Type = EDamageType.Normal;
-                dr.Damage = v;
+                dr.Damage = reflected;
                 damage.AttackUnit.DecHp(dr, false);
             }
         }
@@ -212,18 +212,18 @@ public class BUnitbase
         if (damage.Type != EDamageType.Miss)
         {
             // Abs means a negative damage value still lowers HP rather than healing.
-            int v = System.Math.Abs(damage.Damage);
-            HP = HP - v;
+            int loss = System.Math.Abs(damage.Damage);
+            HP = HP - loss;
             if (bBossBattle && damage.AttackUnit != null)
             {
                 // Output counts the whole hit, including damage past zero HP.
-                damage.AttackUnit.OutPut += v;
+                damage.AttackUnit.OutPut += loss;
             }
             if (HP <= 0)
             {
-                // HP is clamped to 0 before ChangDie, so death handling always sees exactly 0.
+                // HP is clamped to 0 before ChangeDie, so death handling always sees exactly 0.
                 HP = 0;
-                ChangDie();
+                ChangeDie();
                 //击中目标死亡
                 if (null != damage.AttackUnit && damage.AttackUnit.buffManager.BHaveBuffType(EBuffType.BuffType_KillEnemy_addBuff))
                 {
@@ -292,7 +292,7 @@ public class BUnitbase
     /// <summary>
     /// Only heroes enter the die state and its respawn timer. Monsters only get OnDie.
     /// </summary>
-    private void ChangDie()
+    private void ChangeDie()
     {
         if (unitType == EUnitType.Hero)
         {
@@ -573,7 +573,7 @@ public class BUnitbase
             }
         }
     }
-    public void BreakCurrenSkill()
+    public void BreakCurrentSkill()
     {
         // A boss ignores the interrupt unless the random value is above 25.
         if (bBoss && (BattleFuncion.GetRandomPCT() > 25))
@@ -652,24 +652,23 @@ public class BUnitbase
             // The value is (base + add) times (1 + pct/100), truncated, then plus the flat amount.
             // For example, 1000 with 20 percent and 50 flat gives 1250.
             int att = baseAtt[(int)EAttID.EAID_MaxHP] + addAtt[(int)EAttID.EAID_MaxHP];
-            int cur = (int)(att * (1 + GetAtt(EAttID.EAID_AddHp_pct) * 0.01f)) + GetAtt(EAttID.EAID_AddHp_num);
-            return cur;
+            return (int)(att * (1 + GetAtt(EAttID.EAID_AddHp_pct) * 0.01f)) + GetAtt(EAttID.EAID_AddHp_num);
         }
     }
     public int Attack
     {
         get
         {
-            int v = 0;
+            int missingHpBonus = 0;
             if (buffManager.BHaveBuffType(EBuffType.BuffType_hp_less_addDamage))
             {
                 // The bonus grows with missing HP and uses only the base attack. Base 200, MaxHp
                 // 1000 and HP 250 give 150, using integer division.
-                v = baseAtt[(int)EAttID.EAID_Attack] * (MaxHp - HP) / MaxHp;
+                missingHpBonus = baseAtt[(int)EAttID.EAID_Attack] * (MaxHp - HP) / MaxHp;
             }
             // Adding 0.5 rounds the percentage-scaled base to the nearest integer before the flat
             // and missing-HP bonuses are added.
-            int iattack = (int)(baseAtt[(int)EAttID.EAID_Attack] * (1 + GetAtt(EAttID.EAID_AddAttack_pct) * 0.01f) + 0.5f) + addAtt[(int)EAttID.EAID_Attack] + v;
+            int iattack = (int)(baseAtt[(int)EAttID.EAID_Attack] * (1 + GetAtt(EAttID.EAID_AddAttack_pct) * 0.01f) + 0.5f) + addAtt[(int)EAttID.EAID_Attack] + missingHpBonus;
             if (unitType == EUnitType.Hero)
             {
                 if (Singleton<GameData>.Instance.DoubleAttackTime > 0)
@@ -685,20 +684,20 @@ public class BUnitbase
     {
         get
         {
-            int va = 0;
+            int levelBonus = 0;
             if (buffManager.BHaveBuffType(EBuffType.BuffType_AddDefenceByLevel))
             {
                 // The level bonus is capped at 15.
                 if (Level <= 15)
                 {
-                    va = Level;
+                    levelBonus = Level;
                 }
                 else
                 {
-                    va = 15;
+                    levelBonus = 15;
                 }
             }
-            return baseAtt[(int)EAttID.EAID_Defence] + addAtt[(int)EAttID.EAID_Defence] + va;
+            return baseAtt[(int)EAttID.EAID_Defence] + addAtt[(int)EAttID.EAID_Defence] + levelBonus;
         }
     }
     public int GetAtt(EAttID etype)
@@ -710,16 +709,16 @@ public class BUnitbase
     /// </summary>
     public int GetAtt(int etype)
     {
-        return baseAtt[(int)etype] + addAtt[(int)etype];
+        return baseAtt[etype] + addAtt[etype];
     }
-    public void ChangAtt(EAttID etype, int num)
+    public void ChangeAtt(EAttID etype, int num)
     {
         // Changes add up in addAtt. baseAtt stays as set by SetBaseAtt.
         addAtt[(int)etype] += num;
     }
-    public void ChangAtt(int etype, int num)
+    public void ChangeAtt(int etype, int num)
     {
-        addAtt[(int)etype] += num;
+        addAtt[etype] += num;
     }
     public virtual void Update()
     {
@@ -837,7 +836,7 @@ public class BUnitbase
         }
         if (null != m_HudTextComponent)
         {
-            UILabel label = m_HudTextComponent.Add(text, m_HudTextComponent.stayDuration, hType, bBig);
+            m_HudTextComponent.Add(text, m_HudTextComponent.stayDuration, hType, bBig);
         }
     }
 

@@ -10,7 +10,7 @@ public class BossData
 {
     public int ID;
 
-    public SceneConfig scenconfig;
+    public SceneConfig sceneConfig;
 
     public int killTime;
     int killNum;
@@ -24,7 +24,7 @@ public class BossData
     public BossData(int id)
     {
         ID = id;
-        scenconfig = Singleton<DataManager>.Instance.GetSceneConfig(ID);
+        sceneConfig = Singleton<DataManager>.Instance.GetSceneConfig(ID);
     }
 
     public void SetHP(int index, int value)
@@ -58,11 +58,11 @@ public class BossData
     public int GetLevel()
     {
         // The level rises by 5 with each kill, so the HP formulas grow with kills.
-        return scenconfig.Type + killNum * 5;
+        return sceneConfig.Type + killNum * 5;
     }
 
 
-    public float GetHossHpBarValue()
+    public float GetBossHpBarValue()
     {
         return HP[0] * 1.0f / GetBossMaxHP(0);
     }
@@ -92,24 +92,24 @@ public class BossData
         return result;
     }
 
-    public int GetBossLefeCDTime()
+    public int GetBossLeftCDTime()
     {
         TimeSpan t = DateTime.UtcNow - new DateTime(2010, 1, 1, 0, 0, 0, 0);
-        int lefeTime= 600 - ((int)t.TotalSeconds - killTime);
+        int leftTime= 600 - ((int)t.TotalSeconds - killTime);
 
-        if (lefeTime < 0)
+        if (leftTime < 0)
         {
-            lefeTime = 0;
+            leftTime = 0;
         }
 
         // A kill time in the future, after a clock change, ends the cooldown instead of making it
         // longer.
-        if (lefeTime > 600)
+        if (leftTime > 600)
         {
-            lefeTime = 0;
+            leftTime = 0;
         }
 
-        return lefeTime;
+        return leftTime;
     }
 
     /// <summary>
@@ -132,7 +132,7 @@ public class BossData
     {
         ID = r.ReadInt32();
         // The scene config is loaded before the HP cap, because GetBossMaxHP depends on its level.
-        scenconfig = Singleton<DataManager>.Instance.GetSceneConfig(ID);
+        sceneConfig = Singleton<DataManager>.Instance.GetSceneConfig(ID);
         killNum = r.ReadInt32();
         killTime = r.ReadInt32();
         

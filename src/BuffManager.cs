@@ -91,7 +91,6 @@ public class BuffManager
 				}
 			}
 		}
-		EBuffType type=(EBuffType)buffData.Buff_type;
 		// Buffs with a non-zero priority do not stack: adding the same config ID again only resets
 		// the existing one's timer.
 		if(carrier!=null&&buffData.Priority!=0)//优先级图标
@@ -183,7 +182,7 @@ public class BuffManager
 	/// Clears the list without running any remove logic, so stat changes from these buffs are not
 	/// reversed.
 	/// </summary>
-	public void EnmeyRemoveAllBuff()
+	public void EnemyRemoveAllBuff()
 	{
 		buffList.Clear();
 	}

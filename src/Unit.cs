@@ -49,8 +49,8 @@ public class Unit : Life
         {
             return;
         }
-        ELifeState _eAIState = getLifeState();
-        switch (_eAIState)
+        ELifeState state = getLifeState();
+        switch (state)
         {
             case ELifeState.Idle:
                 break;
@@ -399,7 +399,7 @@ public class Unit : Life
         }
     }
 
-    public void AddHeadText(HeadTextColorType bufftype, string szFont)
+    public void AddHeadText(HeadTextColorType colorType, string text)
     {
 
         if (m_HeadText == null)
@@ -416,7 +416,7 @@ public class Unit : Life
         if (null != m_HudTextComponent)
         {
 
-            m_HudTextComponent.Add(szFont, m_HudTextComponent.stayDuration, bufftype,false);
+            m_HudTextComponent.Add(text, m_HudTextComponent.stayDuration, colorType,false);
         }
 
 
@@ -492,7 +492,7 @@ public class Unit : Life
         if (null != m_HudTextComponent)
         {
 
-            UILabel lab = m_HudTextComponent.Add(_StrHead, m_HudTextComponent.stayDuration, type,false);
+            m_HudTextComponent.Add(_StrHead, m_HudTextComponent.stayDuration, type,false);
         }
     }
 
@@ -508,15 +508,15 @@ public class Unit : Life
     private UISprite m_BloodBar;
     private UISprite m_BloodBarBG;
     private GameObject m_BloodBarObj;
-    public void SetBloodBar(float fPrecent)
+    public void SetBloodBar(float fPercent)
     {
         if (null != m_BloodBar)
         {
-            m_BloodBar.fillAmount = fPrecent;
+            m_BloodBar.fillAmount = fPercent;
         }
     }
 
-    public void VisibelBloodBar(bool bVis)
+    public void VisibleBloodBar(bool bVis)
     {
         if (null != m_BloodBarObj)
         {
@@ -991,7 +991,7 @@ public class Unit : Life
             ResourceManager.Instance.CreateResource(m_szBaseResList[i], new AssetLoadFinish(LoadBaseResourceCallBack), null);
         }
     }
-    public virtual void LoadInstanceResrouces(ResourceLoadFinish callback, object param)
+    public virtual void LoadInstanceResources(ResourceLoadFinish callback, object param)
     {
         m_iLoadInstanceCount = 0;
         m_LoadInstanceCallback = callback;
