@@ -124,9 +124,8 @@ public class Unit : Life
 
         Position = Vector3.MoveTowards(Position, vNextPos, MoveSpeed * Time.deltaTime);
 
-        // This is a squared distance on the XZ plane, so a waypoint counts as reached within about
-        // 0.45 units (the square root of 0.2). Only the final waypoint snaps exactly, so
-        // intermediate turns stay smooth.
+        // A waypoint counts as reached within 0.2 units on the XZ plane. Only the final waypoint
+        // snaps exactly, so intermediate turns stay smooth.
         if (GlobalFunction.XZDistance(Position, vNextPos) < 0.2f)
         {
             if (m_vMovePath.Count <= 1)
